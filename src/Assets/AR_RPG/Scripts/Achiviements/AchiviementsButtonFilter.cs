@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Assets.AR_RPG.Scripts.Achiviements
+{
+    /// <summary>
+    /// Empty behaviour; it only marks the object it is attached to.
+    /// </summary>
+    public class AchiviementsButtonFilter : MonoBehaviour
+    {
+        // Use this for initialization
+        void Start()
+        {
+
+        }
+
+        // Update is called once per frame
+        void Update()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Assets.AR_RPG.Scripts.Arena
+{
+    /// <summary>
+    /// Component with no behaviour of its own.
+    /// </summary>
+    public class BattleEventsController : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,22 @@
+using Assets.AR_RPG.Scripts.UI.ScrollItems.ReorderableList;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Assets.AR_RPG.Scripts.Arena
+{
+    /// <summary>
+    /// This class has no behaviour.
+    /// </summary>
+    public class TestState : MonoBehaviour
+    {
+        // Use this for initialization
+        void Start () {
+		
+        }
+	
+        // Update is called once per frame
+        void Update () {
+		
+        }
+    }
+}

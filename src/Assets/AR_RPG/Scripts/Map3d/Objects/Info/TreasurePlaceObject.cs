@@ -1,0 +1,9 @@
+namespace Assets.AR_RPG.Scripts.Map3d.Objects.Info
+{
+    /// <summary>
+    /// Marker type that keeps treasure places apart in MapObjects.
+    /// </summary>
+    public class TreasurePlaceObject:MapObjectBase
+    {
+    }
+}

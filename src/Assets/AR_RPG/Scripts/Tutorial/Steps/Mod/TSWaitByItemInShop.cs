@@ -1,0 +1,37 @@
+namespace Assets.AR_RPG.Scripts.Tutorial.Steps.Mod
+{
+    using Assets.AR_RPG.Scripts.Utils;
+    using Assets.NetworkApi.Scripts.Api.Commands.Shop;
+    using UnityEngine;
+
+    /// <summary>
+    /// Waits for the shop buy command, then clears the listener and exits.
+    /// </summary>
+    public class TSWaitByItemInShop : TutorialStepBase, LocalHookServer.IHookCommand
+    {
+        private string nameMethod;
+
+        public override void EnterStep(TutorialSteps learningSteps)
+        {
+            ShopBuyItem buttle = new ShopBuyItem();
+            nameMethod = buttle.GetUrlPrefixPublic();
+
+            AccessController<LocalHookServer>.instance.HookCommandToServerListener = this;
+        }
+
+        public bool OnHookCommandToServer(long id, string nameMethod, string json)
+        {
+            Debug.Log(nameMethod + " - " + this.nameMethod);
+            // Matches when the stored prefix contains the incoming method name.
+            if (this.nameMethod.Contains(nameMethod))
+            {
+                AccessController<LocalHookServer>.instance.HookCommandToServerListener = null;
+                ExitStep();
+                // False on a match and true otherwise, so the caller can tell a matched command
+                // from any other.
+                return false;
+            }
+            return true;
+        }
+    }
+}

@@ -1,0 +1,38 @@
+namespace Assets.AR_RPG.Scripts.Tutorial.Steps.Mod
+{
+    using Assets.AR_RPG.Scripts.Quests;
+    using Assets.AR_RPG.Scripts.Utils;
+    using System.Collections;
+    using UnityEngine;
+
+    /// <summary>
+    /// Checks every 0.2 seconds and exits once the active quests window is inactive.
+    /// </summary>
+    public class TSWaitCloseQuestWindow : TutorialStepBase
+    {
+        public override void EnterStep(TutorialSteps learningSteps)
+        {
+            StartCoroutine(WaitDisableOnjects());
+        }
+
+        private IEnumerator WaitDisableOnjects()
+        {
+            while (true)
+            {
+                var goActiveQuests = AccessController<QuestsController>.instance.windowActiveQuests.gameObject;
+
+                // activeSelf ignores the parents, so the step waits for this object itself to be
+                // turned off.
+                bool isActive = goActiveQuests.activeSelf;              
+
+                if (!isActive)
+                {
+                    ExitStep();
+                    yield break;
+                }
+
+                yield return new WaitForSeconds(0.2f);
+            }
+        }
+    }
+}

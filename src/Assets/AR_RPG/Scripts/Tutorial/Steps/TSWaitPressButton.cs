@@ -1,0 +1,35 @@
+namespace Assets.AR_RPG.Scripts.Tutorial.Steps
+{
+    using UnityEngine;
+    using UnityEngine.UI;
+
+    /// <summary>
+    /// Waits for one press of the button; singly removes the button's other handlers until then.
+    /// </summary>
+    public class TSWaitPressButton : TutorialStepBase
+    {
+        public bool singly;
+        public Button button;
+
+        public override void EnterStep(TutorialSteps learningSteps)
+        {
+            var oldClick = button.onClick;
+
+            if (singly)
+            {
+                // The old event is kept and put back on press, so removed handlers come back.
+                button.onClick = new Button.ButtonClickedEvent();
+            }
+
+            UnityEngine.Events.UnityAction actionButton = () =>
+            {
+                // Without singly, the tutorial listener stays on the kept event and would run on
+                // later presses too.
+                button.onClick = oldClick;
+                ExitStep();
+            };
+
+            button.onClick.AddListener(actionButton);
+        }
+    }
+}

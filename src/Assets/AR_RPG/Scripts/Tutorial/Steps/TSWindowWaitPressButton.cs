@@ -1,0 +1,38 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace Assets.AR_RPG.Scripts.Tutorial.Steps
+{
+    public class TSWindowWaitPressButton : TSShowInfoWindow
+    {
+        public bool singly;
+        public Button button;
+
+        public override void EnterStep(TutorialSteps learningSteps)
+        {
+            base.EnterStep(learningSteps);
+            if (singly)
+            {
+                // Replacing the click event drops every listener wired in the scene or by earlier
+                // code, so only this step reacts to the press.
+                button.onClick = new Button.ButtonClickedEvent();
+            }
+            UnityAction onPress = null;
+            // Declared first and assigned after so the lambda can remove itself; the handler fires
+            // once and later clicks no longer advance the step.
+            onPress = () =>
+            {
+                button.onClick.RemoveListener(onPress);
+
+                learningSteps.learningGameInterface.Hide();
+                ExitStep();
+            };
+
+            button.onClick.AddListener(onPress);
+            // Runs after the base call has shown the hint window, so the window stays up but the
+            // tap on the target button is the only way forward.
+            learningSteps.learningGameInterface.HideAllButtons();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using Assets.SYTANO.Scripts.Utils;
+using UnityEngine;
+
+namespace Assets.SYTANO.Scripts
+{
+    public class SceneLoader : MonoBehaviour
+    {
+        /// <summary>
+        /// Takes the scene name as a string, so a UI event can pass one of the Scenes names.
+        /// </summary>
+        public void OpenScene(string name)
+        {
+            LoadScene.Load(name);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace Assets.SYTANO.Scripts
+{
+    public class ScreenShot : MonoBehaviour
+    {
+        void Start()
+        {
+            // Runs once on Start with a relative file name. Each capture replaces the previous
+            // Screen.png.
+            ScreenCapture.CaptureScreenshot("Screen.png");
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Assets.Labyrinth.Scripts.Labyrinth.Objects;
+using General.BadgeLayout;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Asset that holds the list of labyrinth objects.
+/// </summary>
+public class LabyrinthObjectsCollection : ScriptableObject {
+
+	public LabyrinthObject[] labyrinthObjects;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class TestScript : MonoBehaviour {
+
+    void Start () {
+
+    }
+
+    void Update() {
+    }
+}
