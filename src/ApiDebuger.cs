@@ -1,6 +1,6 @@
 using System;
 using Assets.NetworkApi.Scripts.Api.Events;
-using Assets.NetworkApi.Scripts.WebSocket.WebSocketClient.WWWServerCommand;
+using static Assets.NetworkApi.Scripts.WebSocket.WebSocketClient.WWWServerCommand;
 
 
 /// <summary>

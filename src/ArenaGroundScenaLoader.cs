@@ -1,6 +1,6 @@
 using Assets.AR_RPG.Scripts.Utils.SceneLoaderScripts;
 using UnityEngine;
-using Assets.NetworkApi.Scripts.Api.Events.Event.EventBattleInfo;
+using static Assets.NetworkApi.Scripts.Api.Events.Event.EventBattleInfo;
 
 public class ArenaGroundScenaLoader : MonoBehaviour {
     public SelectSceneLoader defaultGround;

@@ -1,5 +1,4 @@
 using Assets.AR_RPG.Scripts.Localization;
-using Assets.AR_RPG.Scripts.UI.Widgets;
 using Assets.AR_RPG.Scripts.UI.Window;
 using Assets.AR_RPG.Scripts.Utils;
 using System;

@@ -1,5 +1,5 @@
 using Assets.AR_RPG.Scripts.UpdateObjectsFromApiScripts;
-using ServerTypes;
+using static ServerTypes;
 using UnityEngine;
 
 public class AuthTest : MonoBehaviour

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Assets.AR_RPG.Scripts.UserData;
-using ServerTypes;
+using static ServerTypes;
 using UnityEngine.UI;
 using Assets.AR_RPG.Scripts.Utils;
 using Assets.NetworkApi.Scripts.Api.Scripts;

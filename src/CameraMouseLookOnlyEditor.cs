@@ -3,7 +3,6 @@ using Assets.AR_RPG.Scripts;
 using Assets.AR_RPG.Scripts.Map3d;
 using Assets.AR_RPG.Scripts.Map3d.Utils;
 using Assets.AR_RPG.Scripts.Utils;
-using Assets.NetworkApi.Scripts.Api.Commands.Characters;
 using UnityEngine;
 
 /// <summary>

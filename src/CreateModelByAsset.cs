@@ -1,4 +1,4 @@
-using Assets.AR_RPG.Scripts.GameEnums;
+using static Assets.AR_RPG.Scripts.GameEnums;
 using Assets.AR_RPG.Scripts.Map3d.Objects.Character;
 using Assets.AR_RPG.Scripts.Utils.Asset;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Assets.AR_RPG.Scripts;
 using Assets.AR_RPG.Scripts.DataFromApi;
-using Assets.NetworkApi.Scripts.Api.Commands.Characters;
 using Assets.NetworkApi.Scripts.WebSocket;
 using UnityEngine;
 

@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.AR_RPG.Scripts;
 using Assets.AR_RPG.Scripts.DataFromApi;
-using Assets.NetworkApi.Scripts.Api.Commands.Characters;
 using Assets.NetworkApi.Scripts.WebSocket;
-using ServerTypes;
+using static ServerTypes;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Assets.NetworkApi.Scripts.Api.Commands.Characters;
 using UnityEngine;
 
 public class DebugStartAttack : MonoBehaviour

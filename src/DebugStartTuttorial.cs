@@ -1,4 +1,3 @@
-using Assets.AR_RPG.Scripts.State;
 using UnityEngine;
 
 /// <summary>

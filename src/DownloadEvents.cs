@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Assets.AR_RPG.Scripts.Utils;
-using Assets.AR_RPG.Scripts.Utils.ImageFromWeb;
+using static Assets.AR_RPG.Scripts.Utils.ImageFromWeb;
 using UnityEngine;
 
 /// <summary>

@@ -1,10 +1,9 @@
 using UnityEngine;
 using Assets.AR_RPG.Scripts;
-using ServerTypes;
+using static ServerTypes;
 using Assets.AR_RPG.Scripts.UpdateObjectsFromApiScripts;
 using Assets.AR_RPG.Scripts.DataFromApi;
 using Assets.NetworkApi.Scripts.Api;
-using Assets.AR_RPG.Scripts.UI.PlayerInfoPanelScripts;
 using Assets.AR_RPG.Scripts.Map3d.Windows;
 using Assets.NetworkApi.Scripts.Api.Commands;
 using Assets.AR_RPG.Scripts.Utils;

@@ -1,7 +1,8 @@
+using StatsUtils = Assets.AR_RPG.Scripts.Utils.StatsUtils;
 using System.Linq;
 using UnityEngine;
 using Assets.AR_RPG.Scripts.GameInformation;
-using Assets.AR_RPG.Scripts.GameInformation.ThingTypes;
+using static Assets.AR_RPG.Scripts.GameInformation.ThingTypes;
 using Assets.AR_RPG.Scripts.UI.UpdateEvents;
 using Assets.AR_RPG.Scripts.Utils;
 using Assets.AR_RPG.Scripts;

@@ -1,4 +1,4 @@
-using Assets.AR_RPG.Scripts.GameEnums;
+using static Assets.AR_RPG.Scripts.GameEnums;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using Assets.Labyrinth.Scripts.Labyrinth.Objects;
-using General.BadgeLayout;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using Assets.AR_RPG.Scripts.Map3d;
-using Assets.AR_RPG.Scripts.Map3d.Windows.EventWindows;
 using Assets.AR_RPG.Scripts.UI.ScrollItems;
 using UnityEngine;
 

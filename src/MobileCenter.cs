@@ -7,7 +7,7 @@ using Assets.AR_RPG.Scripts.Localization;
 using Assets.AR_RPG.Scripts.Network;
 using Assets.AR_RPG.Scripts.SavePrefs;
 using Assets.AR_RPG.Scripts.UserData;
-using Assets.NetworkApi.Scripts.Api.Commands.Game.AuthAttach;
+using static Assets.NetworkApi.Scripts.Api.Commands.Game.AuthAttach;
 using Assets.NetworkApi.Scripts.Api.Commands.User;
 using Assets.NetworkApi.Scripts.WebSocket;
 

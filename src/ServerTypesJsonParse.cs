@@ -1,8 +1,7 @@
 using System;
 using Assets.AR_RPG.Scripts;
 using Assets.AR_RPG.Scripts.DataFromApi;
-using Assets.AR_RPG.Scripts.DataFromApi.Things;
-using Assets.AR_RPG.Scripts.GameEnums;
+using static Assets.AR_RPG.Scripts.GameEnums;
 using Assets.AR_RPG.Scripts.Map3d;
 using Assets.AR_RPG.Scripts.Utils;
 using Assets.NetworkApi.Scripts.Api.Commands.Game;

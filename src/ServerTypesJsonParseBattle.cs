@@ -1,11 +1,7 @@
-using Assets.AR_RPG.Scripts.DataFromApi.Things;
-using Assets.AR_RPG.Scripts.DataFromApi.Things.Item;
-using Assets.AR_RPG.Scripts.GameEnums;
+using StatsUtils = Assets.AR_RPG.Scripts.Utils.StatsUtils;
+using static Assets.AR_RPG.Scripts.GameEnums;
 using Assets.AR_RPG.Scripts.Utils;
 using Assets.NetworkApi.Scripts.Api.Commands.Game;
-using Assets.NetworkApi.Scripts.Api.Commands.Game.BattleAction;
-using Assets.NetworkApi.Scripts.Api.Commands.Game.BattleResult;
-using Assets.NetworkApi.Scripts.Api.Parsers;
 using Assets.NetworkApi.Scripts.Api.Scripts;
 using LitJson;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using Assets.AR_RPG.Scripts.DataFromApi;
 using Assets.AR_RPG.Scripts.GameInformation;
-using Assets.AR_RPG.Scripts.GameInformation.ThingTypes;
+using static Assets.AR_RPG.Scripts.GameInformation.ThingTypes;
 using Assets.AR_RPG.Scripts.Localization;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using Assets.AR_RPG.Scripts.Utils;
 using ImageAndVideoPicker;
-using RPGNetwork.Scripts.User;
 using UnityEngine;
 using UnityEngine.UI;
 

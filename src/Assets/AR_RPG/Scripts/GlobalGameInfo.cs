@@ -7,7 +7,7 @@ using Assets.AR_RPG.Scripts.UpdateObjectsFromApiScripts;
 using Assets.AR_RPG.Scripts.Utils.Extensions;
 using UnityEngine;
 using Assets.NetworkApi.Scripts.Api.Scripts;
-using ServerTypes;
+using static ServerTypes;
 
 namespace Assets.AR_RPG.Scripts
 {

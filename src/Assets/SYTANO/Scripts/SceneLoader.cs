@@ -1,7 +1,7 @@
-using Assets.SYTANO.Scripts.Utils;
+using Assets.AR_RPG.Scripts.Utils;
 using UnityEngine;
 
-namespace Assets.SYTANO.Scripts
+namespace Assets.AR_RPG.Scripts
 {
     public class SceneLoader : MonoBehaviour
     {

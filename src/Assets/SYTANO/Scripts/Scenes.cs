@@ -1,4 +1,4 @@
-namespace Assets.SYTANO.Scripts
+namespace Assets.AR_RPG.Scripts
 {
     /// <summary>
     /// These must match the scene names exactly, including the spelling "Achiviements".

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Assets.SYTANO.Scripts
+namespace Assets.AR_RPG.Scripts
 {
     public class ScreenShot : MonoBehaviour
     {

@@ -1,7 +1,7 @@
 using Assets.AR_RPG.Scripts.DataFromApi;
 using Assets.AR_RPG.Scripts.GameControllerScripts;
 using Assets.AR_RPG.Scripts.UpdateObjectsFromApiScripts;
-using ServerTypes;
+using static ServerTypes;
 using UnityEngine;
 
 namespace Assets.AR_RPG.Scripts.Achiviements

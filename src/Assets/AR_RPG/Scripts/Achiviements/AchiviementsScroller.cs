@@ -1,5 +1,5 @@
 using Assets.AR_RPG.Scripts.UI.ScrollItems;
-using ServerTypes;
+using static ServerTypes;
 
 namespace Assets.AR_RPG.Scripts.Achiviements
 {

@@ -2,7 +2,7 @@ using System;
 using Assets.AR_RPG.Scripts.GameInformation;
 using Assets.AR_RPG.Scripts.Localization;
 using Assets.AR_RPG.Scripts.UI.Window;
-using ServerTypes;
+using static ServerTypes;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using Assets.AR_RPG.Scripts.Map3d;
 using Assets.AR_RPG.Scripts.Map3d.Utils;
 using Assets.AR_RPG.Scripts.Utils;
-using Assets.AR_RPG.Scripts.Map3d.ObjectsCollections;
 
 namespace Assets.AR_RPG.Scripts.ArScene
 {

@@ -1,9 +1,6 @@
 using System.Collections;
-using AR_RPG.Assets.AR_RPG.Scripts.Map3d;
 using Assets.AR_RPG.Scripts.Localization;
 using Assets.AR_RPG.Scripts.Map3d.Objects.Character;
-using Assets.AR_RPG.Scripts.Mob;
-using RPGFramework.Helpers;
 using UnityEngine;
 
 namespace Assets.AR_RPG.Scripts.Arena {

@@ -1,25 +1,20 @@
 using System;
 using System.Collections.Generic;
 using Assets.AR_RPG.Scripts.Arena.BattleLogScripts;
-using Assets.AR_RPG.Scripts.Arena.BattleLogScripts.BattleLogScroller;
-using Assets.AR_RPG.Scripts.Database.Effect.Types;
+using static Assets.AR_RPG.Scripts.Arena.BattleLogScripts.BattleLogScroller;
 using Assets.AR_RPG.Scripts.GameControllerScripts;
 using Assets.AR_RPG.Scripts.Localization;
 using Assets.AR_RPG.Scripts.Map3d.Objects;
 using Assets.AR_RPG.Scripts.Map3d.Objects.Character;
 using Assets.AR_RPG.Scripts.Map3d.Windows;
 using Assets.AR_RPG.Scripts.Network;
-using Assets.AR_RPG.Scripts.Resources.LoaderResourcesOTA;
 using Assets.AR_RPG.Scripts.SavePrefs;
 using Assets.AR_RPG.Scripts.UI;
-using Assets.AR_RPG.Scripts.UI.Windows;
 using Assets.AR_RPG.Scripts.Utils;
 using Assets.NetworkApi.Scripts.Api.Commands.Game;
-using Assets.NetworkApi.Scripts.Api.Enums;
 using Assets.NetworkApi.Scripts.Api.Events.Event;
-using Assets.NetworkApi.Scripts.Api.Events.Event.EventBattleEvent;
-using Assets.NetworkApi.Scripts.Api.Events.Event.EventBattleInfo;
-using Assets.NetworkApi.Scripts.Api.Events.Event.EventDataIds;
+using static Assets.NetworkApi.Scripts.Api.Events.Event.EventBattleEvent;
+using static Assets.NetworkApi.Scripts.Api.Events.Event.EventBattleInfo;
 using UnityEngine;
 
 namespace Assets.AR_RPG.Scripts.Arena {

@@ -1,5 +1,5 @@
 using Assets.AR_RPG.Scripts.Network;
-using Assets.NetworkApi.Scripts.Api.Events.Event.EventBattleInfo;
+using static Assets.NetworkApi.Scripts.Api.Events.Event.EventBattleInfo;
 using UnityEngine;
 using UnityEngine.UI;
 

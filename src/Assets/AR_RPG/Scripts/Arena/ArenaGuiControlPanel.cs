@@ -6,7 +6,7 @@ using Assets.AR_RPG.Scripts.Localization;
 using Assets.AR_RPG.Scripts.Map3d.Windows;
 using Assets.AR_RPG.Scripts.Network;
 using Assets.AR_RPG.Scripts.Utils.AnimationToTime;
-using Assets.NetworkApi.Scripts.Api.Commands.Game.UseSlot;
+using static Assets.NetworkApi.Scripts.Api.Commands.Game.UseSlot;
 using Assets.NetworkApi.Scripts.Api.Events.Event;
 using TMPro;
 using UnityEngine;

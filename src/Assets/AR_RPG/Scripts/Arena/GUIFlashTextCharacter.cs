@@ -1,5 +1,6 @@
 using Assets.AR_RPG.Scripts.Utils;
 using UnityEngine;
+using AnimationToTime = Assets.AR_RPG.Scripts.Utils.AnimationToTime;
 using UnityEngine.UI;
 
 namespace Assets.AR_RPG.Scripts.Arena

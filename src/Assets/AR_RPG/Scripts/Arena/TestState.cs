@@ -1,4 +1,3 @@
-using Assets.AR_RPG.Scripts.UI.ScrollItems.ReorderableList;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,13 +1,12 @@
 using System.Collections;
 using System.Linq;
 using Assets.AR_RPG.Scripts.Map3d.Windows;
-using Assets.AR_RPG.Scripts.Network.ArrenaOffers;
 using Assets.AR_RPG.Scripts.UI;
 using Assets.AR_RPG.Scripts.UI.Window;
 using Assets.AR_RPG.Scripts.Utils;
 using Assets.NetworkApi.Scripts.Api.Commands.Game;
 using Assets.NetworkApi.Scripts.Api.Commands.Group;
-using ServerTypes;
+using static ServerTypes;
 using UnityEngine;
 using UnityEngine.UI;
 

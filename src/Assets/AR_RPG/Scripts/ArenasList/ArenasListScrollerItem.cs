@@ -1,7 +1,6 @@
 using Assets.AR_RPG.Scripts.Localization;
 using Assets.AR_RPG.Scripts.Utils;
-using ServerTypes;
-using Stores.GeneratedData;
+using static ServerTypes;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;

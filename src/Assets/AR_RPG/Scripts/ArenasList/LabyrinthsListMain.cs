@@ -1,11 +1,8 @@
 using Assets.AR_RPG.Scripts.Network;
 using Assets.AR_RPG.Scripts.UI;
-using Assets.AR_RPG.Scripts.UI.ArenaList.Arena;
 using Assets.AR_RPG.Scripts.Utils;
-using Assets.AR_RPG.Scripts.Utils.Analytics;
 using Assets.NetworkApi.Scripts.Api.Commands.Game;
-using Http;
-using ServerTypes;
+using static ServerTypes;
 using UnityEngine;
 
 namespace Assets.AR_RPG.Scripts.ArenasList

@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 using Assets.AR_RPG.Scripts.DataFromApi;
 using Assets.AR_RPG.Scripts.UI.ScrollItems;
-using Assets.AR_RPG.Scripts.UI.ArenaList.Arena;
 using Assets.NetworkApi.Scripts.Api.Commands.Game;
-using ServerTypes;
+using static ServerTypes;
 using UnityEngine;
 
 namespace Assets.AR_RPG.Scripts.ArenasList

@@ -1,3 +1,4 @@
+using StatsUtils = Assets.AR_RPG.Scripts.Utils.StatsUtils;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -5,7 +6,6 @@ using System.Linq;
 using Assets.AR_RPG.Scripts.DataFromApi;
 using Assets.AR_RPG.Scripts.GameControllerScripts;
 using Assets.AR_RPG.Scripts.Leaderboard;
-using Assets.AR_RPG.Scripts.MainScene;
 using Assets.AR_RPG.Scripts.UI.UpdateEvents;
 using Assets.AR_RPG.Scripts.Utils;
 using Assets.AR_RPG.Scripts.Utils.SceneLoaderScripts;

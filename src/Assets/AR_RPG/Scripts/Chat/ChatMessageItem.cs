@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Text.RegularExpressions;
-using Assets.AR_RPG.Scripts.DataFromApi.TypeOfData;
 using Assets.AR_RPG.Scripts.Map3d;
 using Assets.AR_RPG.Scripts.Utils;
 using Assets.NetworkApi.Scripts.Api;

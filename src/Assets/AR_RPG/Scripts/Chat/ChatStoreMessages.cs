@@ -8,7 +8,6 @@ using Assets.AR_RPG.Scripts.Map3d.Windows;
 using Assets.AR_RPG.Scripts.Network;
 using Assets.AR_RPG.Scripts.Sfx;
 using Assets.AR_RPG.Scripts.Utils;
-using Assets.AR_RPG.Scripts.Utils.Popup;
 using Assets.NetworkApi.Scripts.Api;
 using Assets.NetworkApi.Scripts.Api.Commands.Chat;
 using Assets.NetworkApi.Scripts.Api.Events;

@@ -1,3 +1,4 @@
+using StatsUtils = Assets.AR_RPG.Scripts.Utils.StatsUtils;
 using Assets.AR_RPG.Scripts.Utils;
 using Assets.NetworkApi.Scripts.Api.Scripts;
 using LitJson;

@@ -9,7 +9,6 @@ using Assets.AR_RPG.Scripts.Utils.FrozenUtils;
 using Assets.NetworkApi.Scripts.Api.Events;
 using Assets.NetworkApi.Scripts.Api.Events.Event;
 using Assets.NetworkApi.Scripts.WebSocket;
-using Assets.NetworkApi.Scripts.Utils;
 using UnityEngine;
 
 namespace Assets.AR_RPG.Scripts.GameControllerScripts

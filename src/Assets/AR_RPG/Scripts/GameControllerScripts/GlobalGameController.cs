@@ -2,32 +2,24 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.AR_RPG.Scripts.GameInformation;
-using Assets.AR_RPG.Scripts.GameInformation.GameInformationScrollers.Heroes.HeroesInfoScroller;
-using Assets.AR_RPG.Scripts.Localization.Content.Screens;
-using Assets.AR_RPG.Scripts.MainMenuWindow.Heroes;
 using Assets.AR_RPG.Scripts.Map3d;
 using Assets.AR_RPG.Scripts.Network;
 using Assets.AR_RPG.Scripts.Notification;
 using Assets.NetworkApi.Scripts.Api.Commands.Game;
 using Assets.NetworkApi.Scripts.Api.Commands.User;
 using Assets.NetworkApi.Scripts.Api.Scripts;
-using ServerTypes;
+using static ServerTypes;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using Assets.AR_RPG.Scripts.PushNotification;
-using Assets.AR_RPG.Scripts.GameInformation.InformationGotters;
 using Assets.AR_RPG.Scripts.Quests;
-using Assets.AR_RPG.Scripts.InfoGetters;
 using Assets.AR_RPG.Scripts.Tutorial;
 using Assets.AR_RPG.Scripts.Map3d.Windows;
 using Assets.AR_RPG.Scripts.NewMap;
-using Assets.AR_RPG.Scripts.Map3d.Requests;
 using Assets.NetworkApi.Scripts.Api.Events;
 using Assets.NetworkApi.Scripts.Api.Events.Event;
 using Assets.AR_RPG.Scripts.GameControllerScripts.DailyAwardScripts;
-using Assets.AR_RPG.Scripts.InfoGetters.MapInfoGetter;
-using Assets.AR_RPG.Scripts.GameControllerScripts.CharacterPropertyControllerScripts;
 
 namespace Assets.AR_RPG.Scripts.GameControllerScripts
 {

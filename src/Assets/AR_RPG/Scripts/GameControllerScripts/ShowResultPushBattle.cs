@@ -1,17 +1,11 @@
 using Assets.AR_RPG.Scripts.DataFromApi;
-using Assets.AR_RPG.Scripts.UserData.UserItemsData;
 using Assets.AR_RPG.Scripts.UserData;
 
 using Assets.AR_RPG.Scripts.GameControllerScripts;
-using Assets.AR_RPG.Scripts.Map3d.Enemies;
-using Assets.AR_RPG.Scripts.Map3d.Spells;
 using Assets.AR_RPG.Scripts.Network;
 using Assets.AR_RPG.Scripts.PushNotification;
 using Assets.AR_RPG.Scripts.Utils;
-using Assets.NetworkApi.Scripts.Api.Commands.Game.GetBattleResult;
-using Assets.NetworkApi.Scripts.Api.Commands.Game.GetResource;
-using Assets.Scripts.MessagingRealTime.Messages;
-using RPGNetwork.Scripts.User;
+using static Assets.NetworkApi.Scripts.Api.Commands.Game.GetBattleResult;
 using UnityEngine;
 using UnityEngine.UI;
 

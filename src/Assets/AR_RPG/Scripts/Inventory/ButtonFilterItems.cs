@@ -1,4 +1,4 @@
-using Assets.AR_RPG.Scripts.GameInformation.ThingTypes;
+using static Assets.AR_RPG.Scripts.GameInformation.ThingTypes;
 using Assets.AR_RPG.Scripts.UI;
 
 namespace Assets.AR_RPG.Scripts.Inventory

@@ -1,6 +1,6 @@
 using Assets.AR_RPG.Scripts.GameInformation;
 using Assets.NetworkApi.Scripts.Api.Events.Event;
-using Assets.NetworkApi.Scripts.Api.Events.Event.EventBattleInfo;
+using static Assets.NetworkApi.Scripts.Api.Events.Event.EventBattleInfo;
 using Assets.NetworkApi.Scripts.Api.Scripts;
 using System.Collections.Generic;
 using System.Text;

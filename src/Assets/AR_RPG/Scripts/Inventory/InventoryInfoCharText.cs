@@ -3,7 +3,6 @@ using System.Text;
 using Assets.AR_RPG.Scripts.DataFromApi;
 using Assets.AR_RPG.Scripts.GameInformation;
 using Assets.AR_RPG.Scripts.Localization;
-using Assets.AR_RPG.Scripts.UI.Bars.ProcessBars.BarText.Holder;
 using TMPro;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Assets.AR_RPG.Scripts.GameInformation.ThingTypes;
+using static Assets.AR_RPG.Scripts.GameInformation.ThingTypes;
 using Assets.AR_RPG.Scripts.UI.ScrollItems;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,6 @@
 using System;
 using Assets.AR_RPG.Scripts.GameInformation;
-using Assets.AR_RPG.Scripts.GameInformation.ThingTypes;
+using static Assets.AR_RPG.Scripts.GameInformation.ThingTypes;
 using Assets.AR_RPG.Scripts.UI.ScrollItems;
 using Assets.AR_RPG.Scripts.Utils;
 using UnityEngine;

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Assets.AR_RPG.Scripts.DataFromApi;
 using Assets.AR_RPG.Scripts.GameInformation;
-using Assets.AR_RPG.Scripts.GameInformation.ThingTypes;
+using static Assets.AR_RPG.Scripts.GameInformation.ThingTypes;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,5 @@
 using Assets.AR_RPG.Scripts.DataFromApi;
-using Assets.AR_RPG.Scripts.GameInformation.ThingTypes;
+using static Assets.AR_RPG.Scripts.GameInformation.ThingTypes;
 using Assets.AR_RPG.Scripts.UI.ScrollItems;
 
 namespace Assets.AR_RPG.Scripts.Inventory

@@ -1,10 +1,10 @@
 using System;
 using System.Collections;
 using Assets.AR_RPG.Scripts.GameInformation;
-using Assets.AR_RPG.Scripts.GameInformation.ThingTypes;
+using static Assets.AR_RPG.Scripts.GameInformation.ThingTypes;
 using Assets.AR_RPG.Scripts.Localization;
 using Assets.AR_RPG.Scripts.Utils;
-using GameEnums;
+using static Assets.AR_RPG.Scripts.GameEnums;
 using UnityEngine;
 using Random = UnityEngine.Random;
 using Type = Assets.AR_RPG.Scripts.GameInformation.ThingTypes.Type;

@@ -1,8 +1,8 @@
 using System;
 using Assets.AR_RPG.Scripts.DataFromApi;
-using Assets.AR_RPG.Scripts.GameInformation.ThingTypes;
+using static Assets.AR_RPG.Scripts.GameInformation.ThingTypes;
 using Assets.AR_RPG.Scripts.UI.Window;
-using GameEnums;
+using static Assets.AR_RPG.Scripts.GameEnums;
 using System.Linq;
 using UnityEngine;
 using Type = Assets.AR_RPG.Scripts.GameInformation.ThingTypes.Type;

@@ -3,7 +3,7 @@ using UnityEngine;
 using Assets.AR_RPG.Scripts.Map3d;
 using Assets.AR_RPG.Scripts.Network;
 using Assets.AR_RPG.Scripts.Map3d.Windows;
-using ServerTypes;
+using static ServerTypes;
 
 namespace Assets.AR_RPG.Scripts.Leaderboard
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.AR_RPG.Scripts.Group;
-using Assets.AR_RPG.Scripts.UI.PlayerInfoPanelScripts;
 using UnityEngine.UI;
 using Assets.NetworkApi.Scripts.Api.Commands;
 using Assets.NetworkApi.Scripts.Api.Commands.Leaderboard;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using I2.Loc;
-using ServerTypes;
-using Assets.AR_RPG.Gameplay.Spells.Scripts;
+using static ServerTypes;
 
 namespace Assets.AR_RPG.Scripts.Localization {
 	/// <summary>

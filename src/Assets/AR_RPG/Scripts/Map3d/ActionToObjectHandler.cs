@@ -8,16 +8,12 @@ using UnityEngine;
 using Assets.NetworkApi.Scripts;
 using Assets.NetworkApi.Scripts.Api.Commands.Game;
 using Assets.NetworkApi.Scripts.Api.Scripts;
-using Assets.AR_RPG.Gameplay.Spells.Scripts;
 using Assets.AR_RPG.Scripts.NewMap;
-using Assets.AR_RPG.Scripts.PersonalHouses;
 using Assets.AR_RPG.Scripts.Sfx;
-using Assets.AR_RPG.Scripts.SynchronizationServerTime;
 using Assets.AR_RPG.Scripts.Utils;
-using ServerTypes;
+using static ServerTypes;
 using UnityEngine.UI;
 using Newtonsoft.Json;
-using Assets.AR_RPG.Scripts.WindowsCore;
 
 namespace Assets.AR_RPG.Scripts.Map3d
 {

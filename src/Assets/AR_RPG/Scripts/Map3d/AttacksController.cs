@@ -6,7 +6,7 @@ using Assets.AR_RPG.Scripts.Utils.FrozenUtils;
 using Assets.NetworkApi.Scripts.Api.Commands.Game;
 using Assets.NetworkApi.Scripts.Api.Events;
 using Assets.NetworkApi.Scripts.WebSocket;
-using ServerTypes;
+using static ServerTypes;
 using UnityEngine;
 using LitJson;
 using Assets.AR_RPG.Scripts.DataFromApi;

@@ -2,7 +2,7 @@ using Assets.AR_RPG.Scripts.DataFromApi;
 using Assets.AR_RPG.Scripts.Map3d.Objects.Markers;
 using Assets.AR_RPG.Scripts.Network;
 using Assets.AR_RPG.Scripts.Utils;
-using ServerTypes;
+using static ServerTypes;
 using UnityEngine;
 
 namespace Assets.AR_RPG.Scripts.Map3d {

@@ -1,5 +1,4 @@
 using Assets.AR_RPG.Scripts.ArScene;
-using Assets.AR_RPG.Scripts.Characters;
 using Assets.AR_RPG.Scripts.Map3d.Gps;
 using Assets.AR_RPG.Scripts.Map3d.Objects.Markers;
 using Assets.AR_RPG.Scripts.Map3d.Windows;

@@ -1,16 +1,12 @@
 using System;
 using UnityEngine;
-using Assets.AR_RPG.Scripts.Game;
 using Assets.AR_RPG.Scripts.Localization;
 using Assets.AR_RPG.Scripts.Map3d.Windows;
-using Assets.AR_RPG.Scripts.Network.RequestObjects;
-using Assets.AR_RPG.Scripts.Originals;
 using Assets.AR_RPG.Scripts.Sfx;
 using Assets.AR_RPG.Scripts.Tutorial;
 using Assets.AR_RPG.Scripts.Utils;
-using OneSignalPush.MiniJSON;
 using UnityEngine.UI;
-using Assets.NetworkApi.Scripts.Api.Commands.Game.ViewedAds;
+using static Assets.NetworkApi.Scripts.Api.Commands.Game.ViewedAds;
 using Assets.AR_RPG.Scripts.DataFromApi;
 using Assets.AR_RPG.Scripts.Network;
 

@@ -1,12 +1,10 @@
 using System;
 using Assets.AR_RPG.Scripts.DataFromApi;
-using Assets.AR_RPG.Scripts.Game;
 using Assets.AR_RPG.Scripts.Localization;
 using Assets.AR_RPG.Scripts.Map3d.Windows;
 using Assets.AR_RPG.Scripts.Network;
-using Assets.AR_RPG.Scripts.Network.RequestObjects;
 using Assets.AR_RPG.Scripts.Utils;
-using Assets.NetworkApi.Scripts.Api.Commands.Game.ViewedAds;
+using static Assets.NetworkApi.Scripts.Api.Commands.Game.ViewedAds;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -10,7 +10,6 @@ using Assets.NetworkApi.Scripts.Api.Commands.Game;
 using Assets.NetworkApi.Scripts.Api.Commands.Group;
 using Assets.NetworkApi.Scripts.Api.Commands.Inventory;
 using Assets.NetworkApi.Scripts.Api.Commands.Shop;
-using Assets.NetworkApi.Scripts.DataStructure.Character;
 using UnityEngine;
 using Assets.NetworkApi.Scripts.Api.Commands;
 using Assets.NetworkApi.Scripts.Api.Commands.Admin;

@@ -1,5 +1,5 @@
 using Assets.AR_RPG.Scripts.Map3d.Objects.Character;
-using Assets.AR_RPG.Scripts.Sfx.SoundCharacter;
+using static Assets.AR_RPG.Scripts.Sfx.SoundCharacter;
 using UnityEngine;
 
 namespace Assets.AR_RPG.Scripts.NewMap

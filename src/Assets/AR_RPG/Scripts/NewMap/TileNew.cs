@@ -1,4 +1,3 @@
-using ByteSheep.Events;
 using UnityEngine;
 
 namespace Assets.AR_RPG.Scripts.NewMap

@@ -1,6 +1,4 @@
 using Assets.AR_RPG.Scripts.Utils.AnimationToTime;
-using Assets.AR_RPG.Scripts.Utils.Font;
-using Assets.AR_RPG.Scripts.Utils.UnityLocalization;
 
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,4 @@
 using Assets.AR_RPG.Scripts.UI;
-using Assets.AR_RPG.Scripts.UI.CustomImages;
-using Assets.AR_RPG.Scripts.UI.Patchs;
-using Assets.AR_RPG.Scripts.UI.Windows;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;

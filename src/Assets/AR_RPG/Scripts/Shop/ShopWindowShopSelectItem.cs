@@ -2,7 +2,6 @@ using System;
 using Assets.AR_RPG.Scripts.GameControllerScripts;
 using Assets.AR_RPG.Scripts.GameInformation;
 using Assets.AR_RPG.Scripts.Inventory;
-using Assets.AR_RPG.Scripts.Inventory.Accessory;
 using Assets.AR_RPG.Scripts.Localization;
 using Assets.AR_RPG.Scripts.Trade;
 using Assets.AR_RPG.Scripts.UI.Window;

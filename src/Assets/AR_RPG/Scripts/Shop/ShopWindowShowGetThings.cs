@@ -1,5 +1,4 @@
 using Assets.AR_RPG.Scripts.Map3d.Windows.ThingScroller;
-using Assets.AR_RPG.Scripts.StaticData.Things;
 using Assets.AR_RPG.Scripts.UI.Window;
 using Assets.AR_RPG.Scripts.UserData;
 using Assets.NetworkApi.Scripts.Api.Commands.Game;

@@ -4,7 +4,6 @@ using Assets.AR_RPG.Scripts.GameControllerScripts;
 using Assets.AR_RPG.Scripts.Map3d.Windows;
 using Assets.AR_RPG.Scripts.Network;
 using Assets.AR_RPG.Scripts.Utils;
-using Assets.NetworkApi.Scripts.Api.Commands.Auth;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Analytics;

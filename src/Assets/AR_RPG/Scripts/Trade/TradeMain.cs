@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Assets.AR_RPG.Scripts.Inventory;
 using Assets.AR_RPG.Scripts.Notification;
 using Assets.AR_RPG.Scripts.Tutorial;
-using Assets.AR_RPG.Scripts.DataFromApi.CharInfo;
+using static Assets.AR_RPG.Scripts.DataFromApi.CharInfo;
 using Assets.AR_RPG.Scripts.GameInformation;
 using Assets.AR_RPG.Scripts.UI;
 using Assets.AR_RPG.Scripts.Utils;

@@ -1,13 +1,10 @@
 using System.Collections.Generic;
-using Assets.AR_RPG.Scripts.EnumsTypes;
-using Assets.AR_RPG.Scripts.DataFromApi.CharInfo;
+using static Assets.AR_RPG.Scripts.DataFromApi.CharInfo;
 using Assets.AR_RPG.Scripts.GameInformation;
 using UnityEngine;
-using AR_RPG.Scripts.Map3d;
 using Assets.AR_RPG.Scripts.DataFromApi;
 using Assets.AR_RPG.Scripts.Inventory;
 using Assets.AR_RPG.Scripts.UI.ScrollItems;
-using AR_RPG.Scripts.Utils;
 
 namespace Assets.AR_RPG.Scripts.Trade
 {

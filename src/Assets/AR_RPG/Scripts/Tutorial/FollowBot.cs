@@ -11,7 +11,7 @@ using Assets.AR_RPG.Scripts.Utils;
 using Assets.NetworkApi.Scripts.Api.Events.Event;
 using Assets.NetworkApi.Scripts.WebSocket;
 using LitJson;
-using ServerTypes;
+using static ServerTypes;
 using UnityEngine;
 
 namespace Assets.AR_RPG.Scripts.Tutorial

@@ -4,7 +4,6 @@ using Assets.NetworkApi.Scripts.Api.Commands.Admin;
 using Assets.NetworkApi.Scripts.Api.Commands.Game;
 using Assets.NetworkApi.Scripts.Api.Events;
 using Assets.NetworkApi.Scripts.Api.Events.Event;
-using Assets.NetworkApi.Scripts.Other;
 using Assets.NetworkApi.Scripts.WebSocket;
 using UnityEngine;
 

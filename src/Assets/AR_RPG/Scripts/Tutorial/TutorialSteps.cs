@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.AR_RPG.Scripts.Map;
 using Assets.AR_RPG.Scripts.SavePrefs;
 using Assets.AR_RPG.Scripts.Tutorial.Steps;
 using Assets.AR_RPG.Scripts.Utils;
-using MapboxToUnityCoordinateTransform;
 using UnityEngine;
 
 namespace Assets.AR_RPG.Scripts.Tutorial

@@ -1,5 +1,4 @@
 using System.Collections;
-using Assets.AR_RPG.Scripts.HandlerObject;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using Assets.AR_RPG.Scripts.GameplayActions;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,6 @@
 using System;
 using Assets.AR_RPG.Scripts.UpdateObjectsFromApiScripts;
-using ServerTypes;
+using static ServerTypes;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.AR_RPG.Scripts.DataFromApi;
 using Assets.AR_RPG.Scripts.Map3d;
-using Assets.AR_RPG.Scripts.Map3d.MapObjects.Base;
 using Assets.AR_RPG.Scripts.UI.UpdateEvents;
 using Assets.AR_RPG.Scripts.Utils;
 using Assets.NetworkApi.Scripts.Api.Events.Event;

@@ -1,11 +1,11 @@
 using Assets.AR_RPG.Scripts.Localization;
 using Assets.AR_RPG.Scripts.Map3d.Windows;
 using Assets.AR_RPG.Scripts.Utils;
-using Assets.NetworkApi.Scripts.Api.Commands.User.Create;
-using Assets.NetworkApi.Scripts.Api.Commands.User.Delete;
-using Assets.NetworkApi.Scripts.Api.Commands.User.GetCharacter;
-using Assets.NetworkApi.Scripts.Api.Commands.User.GetSelf;
-using Assets.NetworkApi.Scripts.Api.Commands.User.Select;
+using static Assets.NetworkApi.Scripts.Api.Commands.User.Create;
+using static Assets.NetworkApi.Scripts.Api.Commands.User.Delete;
+using static Assets.NetworkApi.Scripts.Api.Commands.User.GetCharacter;
+using static Assets.NetworkApi.Scripts.Api.Commands.User.GetSelf;
+using static Assets.NetworkApi.Scripts.Api.Commands.User.Select;
 using UnityEngine;
 using UnityEngine.UI;
 using Params = Assets.NetworkApi.Scripts.Api.Commands.User.Create.Params;

@@ -1,5 +1,5 @@
-using Assets.NetworkApi.Scripts.Api.Commands.Authorization.Login;
-using Assets.NetworkApi.Scripts.Api.Commands.Authorization.Registration;
+using static Assets.NetworkApi.Scripts.Api.Commands.Authorization.Login;
+using static Assets.NetworkApi.Scripts.Api.Commands.Authorization.Registration;
 using Assets.NetworkApi.Scripts.WebSocket;
 using UnityEngine;
 using UnityEngine.UI;

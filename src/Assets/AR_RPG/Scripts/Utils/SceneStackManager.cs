@@ -3,7 +3,6 @@ using UnityEngine.SceneManagement;
 using System;
 using System.Collections.Generic;
 using System.Collections; // required for Coroutines
-using Assets.AR_RPG.Scripts.Maze.Player;
 using Assets.AR_RPG.Scripts.Settings;
 
 namespace Assets.AR_RPG.Scripts.Utils

@@ -10,7 +10,7 @@ using Assets.AR_RPG.Scripts.Utils;
 using Assets.AR_RPG.Scripts.Utils.Extensions;
 using Assets.AR_RPG.Scripts.Utils.SceneLoaderScripts;
 using Assets.NetworkApi.Scripts.Api.Commands.Game;
-using Assets.NetworkApi.Scripts.Api.Commands.Workshop.CreateItem;
+using static Assets.NetworkApi.Scripts.Api.Commands.Workshop.CreateItem;
 using System;
 using System.Collections.Generic;
 using System.Linq;

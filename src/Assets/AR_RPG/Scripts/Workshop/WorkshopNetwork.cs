@@ -3,7 +3,7 @@ using Assets.AR_RPG.Scripts.Network;
 using Assets.AR_RPG.Scripts.Sfx;
 using Assets.AR_RPG.Scripts.UI.Window;
 using Assets.AR_RPG.Scripts.Utils;
-using Assets.NetworkApi.Scripts.Api.Commands.Workshop.CreateItem;
+using static Assets.NetworkApi.Scripts.Api.Commands.Workshop.CreateItem;
 using UnityEngine;
 
 namespace Assets.AR_RPG.Scripts.Workshop

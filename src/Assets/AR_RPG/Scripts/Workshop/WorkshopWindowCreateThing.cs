@@ -6,7 +6,7 @@ using Assets.AR_RPG.Scripts.Localization;
 using Assets.AR_RPG.Scripts.Network;
 using Assets.AR_RPG.Scripts.UI.Window;
 using Assets.AR_RPG.Scripts.Utils;
-using Assets.NetworkApi.Scripts.Api.Commands.Workshop.CreateItem;
+using static Assets.NetworkApi.Scripts.Api.Commands.Workshop.CreateItem;
 using System;
 using TMPro;
 using UnityEngine;

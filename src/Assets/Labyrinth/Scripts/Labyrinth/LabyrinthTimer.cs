@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using ServerTypes;
+using static ServerTypes;
 
 
 namespace Assets.Labyrinth.Scripts.Labyrinth

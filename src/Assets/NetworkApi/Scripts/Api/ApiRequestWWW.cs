@@ -1,8 +1,9 @@
 using System;
 using Assets.AR_RPG.Scripts.Utils;
 using Assets.NetworkApi.Scripts.Api.Scripts;
-using Assets.NetworkApi.Scripts.WebSocket.WebSocketClient;
-using WWWServerCommand;
+using static Assets.NetworkApi.Scripts.WebSocket.WebSocketClient;
+using static Assets.NetworkApi.Scripts.WebSocket.WebSocketClient.WWWServerCommand;
+using Assets.NetworkApi.Scripts.WebSocket;
 using System.Collections;
 using System.IO;
 using UnityEngine;

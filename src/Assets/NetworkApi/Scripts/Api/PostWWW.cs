@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.NetworkApi.Scripts.Api.Scripts;
-using Assets.NetworkApi.Scripts.WebSocket.WebSocketClient;
+using static Assets.NetworkApi.Scripts.WebSocket.WebSocketClient;
 using LitJson;
 using UnityEngine;
 

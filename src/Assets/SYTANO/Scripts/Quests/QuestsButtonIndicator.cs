@@ -1,8 +1,8 @@
-using Assets.SYTANO.Scripts.UpdateObjectsFromApiScripts;
-using Assets.SYTANO.Scripts.Utils;
+using Assets.AR_RPG.Scripts.UpdateObjectsFromApiScripts;
+using Assets.AR_RPG.Scripts.Utils;
 using UnityEngine;
 
-namespace Assets.SYTANO.Scripts.Quests
+namespace Assets.AR_RPG.Scripts.Quests
 {
     /// <summary>
     /// Shows rootMark until the quest book is activated. It is rechecked on enable and whenever

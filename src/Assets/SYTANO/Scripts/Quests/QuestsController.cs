@@ -1,11 +1,11 @@
-using Assets.SYTANO.Scripts.Map3d.Windows.DayTasks;
-using Assets.SYTANO.Scripts.Network;
-using Assets.SYTANO.Scripts.Utils;
+using Assets.AR_RPG.Scripts.Map3d.Windows.DayTasks;
+using Assets.AR_RPG.Scripts.Network;
+using Assets.AR_RPG.Scripts.Utils;
 using Assets.NetworkApi.Scripts.Api.Commands.Inventory;
 using System.Collections.Generic;
-using ServerTypes;
+using static ServerTypes;
 
-namespace Assets.SYTANO.Scripts.Quests
+namespace Assets.AR_RPG.Scripts.Quests
 {
     /// <summary>
     /// Kонтроллер списка квестов
@@ -19,8 +19,8 @@ namespace Assets.SYTANO.Scripts.Quests
 
         public NetworkCommands networkCommands;
 
-        public global::Assets.SYTANO.Scripts.Map3d.Windows.DayTasks.WindowActiveQuests windowActiveQuests;
-        public global::Assets.SYTANO.Scripts.Map3d.Windows.WindowGetDoneQuest windowGetDoneQuest;
+        public global::Assets.AR_RPG.Scripts.Map3d.Windows.DayTasks.WindowActiveQuests windowActiveQuests;
+        public global::Assets.AR_RPG.Scripts.Map3d.Windows.WindowGetDoneQuest windowGetDoneQuest;
 
         /// <summary>
         /// Only EditorAddElement uses this field. The lambdas below have a parameter named reply

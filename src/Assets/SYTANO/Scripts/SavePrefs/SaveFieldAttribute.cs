@@ -1,6 +1,6 @@
 using System;
 
-namespace Assets.SYTANO.Scripts.SavePrefs
+namespace Assets.AR_RPG.Scripts.SavePrefs
 {
     /// <summary>
     /// Атрибут для полей имеющих атрибут Save[static]

@@ -1,8 +1,7 @@
-using Assets.SYTANO.Scripts.Network;
-using Assets.SYTANO.Scripts.UI.Battle;
+using Assets.AR_RPG.Scripts.Network;
 using Assets.NetworkApi.Scripts;
 
-namespace Assets.SYTANO.Scripts.SavePrefs
+namespace Assets.AR_RPG.Scripts.SavePrefs
 {
     /// <summary>
     /// C# runs the field initializers before the static constructor. Load(false) therefore runs

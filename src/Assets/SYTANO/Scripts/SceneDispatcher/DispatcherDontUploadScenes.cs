@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 
-namespace Assets.SYTANO.Scripts.SceneDispatcher
+namespace Assets.AR_RPG.Scripts.SceneDispatcher
 {
     /// <summary>
     /// Класс диспетчер для участи объектов по сценам которые нельзя выгружать.

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Assets.SYTANO.Scripts.SceneDispatcher
+namespace Assets.AR_RPG.Scripts.SceneDispatcher
 {
     /// <summary>
     /// Контроллер для сцен которые нельзя выгружать.

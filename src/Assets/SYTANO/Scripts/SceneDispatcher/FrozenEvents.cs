@@ -1,7 +1,7 @@
 using Assets.NetworkApi.Scripts.WebSocket;
 using UnityEngine;
 
-namespace Assets.SYTANO.Scripts.SceneDispatcher
+namespace Assets.AR_RPG.Scripts.SceneDispatcher
 {
     /// <summary>
     /// Класс для заморозки events 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Assets.SYTANO.Scripts.SceneDispatcher
+namespace Assets.AR_RPG.Scripts.SceneDispatcher
 {
     /// <summary>
     /// Abstract class for action with UI objects at enable scene and disable scene.

@@ -1,8 +1,8 @@
-using Assets.SYTANO.Scripts.Map3d;
-using Assets.SYTANO.Scripts.NewMap;
-using Assets.SYTANO.Scripts.Utils;
+using Assets.AR_RPG.Scripts.Map3d;
+using Assets.AR_RPG.Scripts.NewMap;
+using Assets.AR_RPG.Scripts.Utils;
 
-namespace Assets.SYTANO.Scripts.SceneDispatcher
+namespace Assets.AR_RPG.Scripts.SceneDispatcher
 {
     /// <summary>
     /// Class for upload and download Map3dScene.

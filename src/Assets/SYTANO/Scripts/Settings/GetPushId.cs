@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Assets.SYTANO.Scripts.Settings
+namespace Assets.AR_RPG.Scripts.Settings
 {
     public class GetPushId : MonoBehaviour
     {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using ServerTypes;
+using static ServerTypes;
 using LitJson;
 using UnityEngine;
 using Assets.NetworkApi.Scripts.Api.Scripts;

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ServerTypes;
+using static ServerTypes;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using Assets.AR_RPG.Scripts.Arena.Rewards;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,9 +1,6 @@
 using Assets.AR_RPG.Scripts.Arena.BattleLogScripts;
-using Assets.AR_RPG.Scripts.Arena.DumbMode;
-using Assets.AR_RPG.Scripts.Arena.Rewards;
-using Assets.NetworkApi.Scripts.Api.Serialzation;
 using Newtonsoft.Json;
-using ServerTypes;
+using static ServerTypes;
 using UnityEngine;
 
 namespace Assets.AR_RPG.Scripts.Arena.TutorialEventsSender

@@ -2,7 +2,6 @@ using Assets.NetworkApi.Scripts.Api.Events;
 using Assets.NetworkApi.Scripts.Api.Events.Event;
 using Assets.NetworkApi.Scripts.Api.Scripts;
 using Assets.NetworkApi.Scripts.WebSocket;
-using Assets.NetworkApi.Scripts.Utils;
 using UnityEngine;
 using Assets.AR_RPG.Scripts.Utils;
 

@@ -6,7 +6,7 @@ using Assets.NetworkApi.Scripts.Api.Events.Event;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using ServerTypes;
+using static ServerTypes;
 
 namespace Assets.AR_RPG.Scripts.GameControllerScripts.DailyAwardScripts
 {

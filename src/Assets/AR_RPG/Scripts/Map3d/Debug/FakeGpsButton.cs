@@ -2,7 +2,7 @@ using Assets.AR_RPG.Scripts.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace Assets.AR_RPG.Scripts.Map3d.Debug
+namespace Assets.AR_RPG.Scripts.Map3d.DebugTools
 {
     /// <summary>
     /// Debug toggle for PositionGPSController's fake GPS flag. It needs that controller's instance

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Assets.AR_RPG.Scripts.Map3d.Windows;
 using UnityEngine;
 
-namespace Assets.AR_RPG.Scripts.Map3d.Debug
+namespace Assets.AR_RPG.Scripts.Map3d.DebugTools
 {
     /// <summary>
     /// Debug helper that grows the modal window's text by appending text to result every timeSet

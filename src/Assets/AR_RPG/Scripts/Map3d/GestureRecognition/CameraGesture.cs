@@ -7,7 +7,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.GestureRecognition
         public Transform cameraMain;
         public GestureRecognitionController gestureRecognitionController;
 
-        public Utils.AnimationToTime.AnimationToTime zoomAnimation;
+        public Scripts.Utils.AnimationToTime.AnimationToTime zoomAnimation;
         public float zoomValue = 0.5f;
 
         /// <summary>

@@ -1,9 +1,8 @@
 using Assets.AR_RPG.Scripts.DataFromApi;
-using Assets.AR_RPG.Scripts.GameplaySpells;
 using Assets.AR_RPG.Scripts.NewMap;
 using Assets.AR_RPG.Scripts.Utils;
 using Assets.NetworkApi.Scripts.Api.Events;
-using ServerTypes;
+using static ServerTypes;
 using UnityEngine;
 
 namespace Assets.AR_RPG.Scripts.Map3d.GestureRecognition

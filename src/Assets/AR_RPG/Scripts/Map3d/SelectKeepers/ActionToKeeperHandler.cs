@@ -1,7 +1,6 @@
 using UnityEngine;
 using Assets.AR_RPG.Scripts.Map3d.Windows;
-using Assets.AR_RPG.Scripts.Network.RequestObjects;
-using Assets.NetworkApi.Scripts.Api.Commands.Game.CapturePlace;
+using static Assets.NetworkApi.Scripts.Api.Commands.Game.CapturePlace;
 using Assets.AR_RPG.Scripts.Sfx;
 using Assets.NetworkApi.Scripts.Api.Events.Event;
 using Assets.AR_RPG.Scripts.Localization;

@@ -2,7 +2,6 @@ using UnityEngine;
 using Assets.AR_RPG.Scripts.UI.Window;
 using Assets.AR_RPG.Scripts.Map3d.Windows.CreatePowerPlace;
 using Assets.AR_RPG.Scripts.Localization;
-using Assets.NetworkApi.Scripts.Sender;
 
 namespace Assets.AR_RPG.Scripts.Map3d.Windows
 {

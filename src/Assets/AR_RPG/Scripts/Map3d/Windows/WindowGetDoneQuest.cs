@@ -4,7 +4,6 @@ using Assets.AR_RPG.Scripts.UI.Window;
 using Assets.NetworkApi.Scripts.Api.Commands.Game;
 using Assets.NetworkApi.Scripts.Api.Commands.Inventory;
 using Assets.NetworkApi.Scripts.Api.Events.Event;
-using RuntimeObjects;
 using System;
 using System.Linq;
 using Assets.AR_RPG.Scripts.Map3d.Windows.ThingScroller;

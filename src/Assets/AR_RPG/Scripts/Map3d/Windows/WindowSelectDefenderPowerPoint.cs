@@ -1,8 +1,6 @@
 using Assets.AR_RPG.Scripts.DataFromApi;
-using Assets.AR_RPG.Scripts.Game.Environment.Objects.Orders;
 using Assets.AR_RPG.Scripts.Map3d.Windows.DefenderScroller;
 using Assets.AR_RPG.Scripts.UI.Window;
-using Assets.NetworkApi.Scripts.Social;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Assets.AR_RPG.Scripts.UI.Base;
 using Assets.AR_RPG.Scripts.UI.Window;
 using UnityEngine;
 

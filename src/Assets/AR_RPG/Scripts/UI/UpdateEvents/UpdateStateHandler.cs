@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Assets.AR_RPG.Scripts.DataFromApi;
-using Assets.NetworkApi.Scripts.Api.Events.Event.EventUpdateStat;
+using static Assets.NetworkApi.Scripts.Api.Events.Event.EventUpdateStat;
 
 namespace Assets.AR_RPG.Scripts.UI.UpdateEvents
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Assets.AR_RPG.Scripts.Logic.Event;
-using Assets.AR_RPG.Scripts.Logic.Event.ApiEvent;
 
 namespace Assets.AR_RPG.Scripts.Utils.Extensions
 {

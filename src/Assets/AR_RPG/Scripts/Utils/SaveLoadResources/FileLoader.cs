@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.AR_RPG.Scripts.Map3d.MapSchemeSynh;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

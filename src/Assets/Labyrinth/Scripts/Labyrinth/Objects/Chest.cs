@@ -1,6 +1,6 @@
 using Assets.AR_RPG.Scripts.DataFromApi;
 using Assets.AR_RPG.Scripts.Utils.AnimationToTime;
-using ServerTypes;
+using static ServerTypes;
 using UnityEngine;
 
 namespace Assets.Labyrinth.Scripts.Labyrinth.Objects

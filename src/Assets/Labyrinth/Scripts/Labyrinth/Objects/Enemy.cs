@@ -1,5 +1,5 @@
 using Assets.AR_RPG.Scripts.DataFromApi;
-using ServerTypes;
+using static ServerTypes;
 
 namespace Assets.Labyrinth.Scripts.Labyrinth.Objects
 {

@@ -1,12 +1,11 @@
 using Assets.AR_RPG.Scripts.DataFromApi;
-using Assets.AR_RPG.Scripts.GameEnums;
+using static Assets.AR_RPG.Scripts.GameEnums;
 using Assets.AR_RPG.Scripts.Utils.Asset;
 using Assets.AR_RPG.Scripts.Map3d.Objects;
 using Assets.AR_RPG.Scripts.Map3d.Objects.Character;
 using UnityEngine;
 using UnityEngine.AI;
-using ServerTypes;
-using Assets.Labyrinth.Scripts.Windows.CurrentTimer;
+using static ServerTypes;
 using Assets.AR_RPG.Scripts;
 
 namespace Assets.Labyrinth.Scripts.Labyrinth.Objects

@@ -1,10 +1,10 @@
-using Assets.SYTANO.Scripts.Utils;
+using Assets.AR_RPG.Scripts.Utils;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-namespace Assets.SYTANO.Scripts.Settings.Language
+namespace Assets.AR_RPG.Scripts.Settings.Language
 {
     /// <summary>
     /// Скрипт для кнопок языка

@@ -1,7 +1,7 @@
 using I2.Loc;
 using UnityEngine;
 
-namespace Assets.SYTANO.Scripts.Settings.Language
+namespace Assets.AR_RPG.Scripts.Settings.Language
 {
     /// <summary>
     /// Скрипт для управления кнопками выбора языка

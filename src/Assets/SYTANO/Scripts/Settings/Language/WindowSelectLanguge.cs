@@ -1,7 +1,7 @@
-using Assets.SYTANO.Scripts.UI.Window;
-using Assets.SYTANO.Scripts.Utils;
+using Assets.AR_RPG.Scripts.UI.Window;
+using Assets.AR_RPG.Scripts.Utils;
 
-namespace Assets.SYTANO.Scripts.Settings.Language
+namespace Assets.AR_RPG.Scripts.Settings.Language
 {
     /// <summary>
     /// Класс контороллер вкладки select language

@@ -1,6 +1,6 @@
 using Assets.AR_RPG.Scripts.DataFromApi;
 using Assets.AR_RPG.Scripts.GameInformation;
-using Assets.AR_RPG.Scripts.GameInformation.ThingTypes;
+using static Assets.AR_RPG.Scripts.GameInformation.ThingTypes;
 using Assets.AR_RPG.Scripts.Map3d.Objects.Character;
 using Assets.AR_RPG.Scripts.Map3d.Utils;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using System;
-using Assets.AR_RPG.Scripts.Game.Map3d.Configs;
 using Assets.AR_RPG.Scripts.Localization;
 using Assets.AR_RPG.Scripts.NewMap;
 using UnityEngine;

@@ -7,7 +7,6 @@ using Assets.AR_RPG.Scripts.Map3d.Utils;
 using Assets.AR_RPG.Scripts.UI.ScrollItems;
 using Assets.AR_RPG.Scripts.UI.Window;
 using Assets.AR_RPG.Scripts.Utils;
-using Assets.AR_RPG.Scripts.Utils.BackButton;
 using UnityEngine;
 using UnityEngine.UI;
 

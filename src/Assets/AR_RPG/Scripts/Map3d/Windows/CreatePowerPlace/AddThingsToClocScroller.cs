@@ -1,10 +1,8 @@
 using Assets.AR_RPG.Scripts.Utils;
 using Assets.AR_RPG.Scripts.Map3d.Objects.Markers;
 using Assets.AR_RPG.Scripts.UI.ScrollItems;
-using Assets.AR_RPG.Scripts.Map3d.Loader;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.AR_RPG.Scripts.Map3d.Objects.Loader;
 using Assets.AR_RPG.Scripts.DataFromApi;
 using Assets.AR_RPG.Scripts.Map3d.Windows.ActionToObject;
 

@@ -6,7 +6,7 @@ using Assets.AR_RPG.Scripts.Map3d.Utils;
 using Assets.AR_RPG.Scripts.Network;
 using Assets.AR_RPG.Scripts.Sfx;
 using Assets.NetworkApi.Scripts.Api.Commands.Game;
-using ServerTypes;
+using static ServerTypes;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,7 @@
 using Assets.AR_RPG.Scripts.Localization;
 using Assets.AR_RPG.Scripts.UI.ScrollItems;
 using Assets.AR_RPG.Scripts.Utils;
-using ServerTypes;
+using static ServerTypes;
 using System;
 using TMPro;
 using UnityEngine;

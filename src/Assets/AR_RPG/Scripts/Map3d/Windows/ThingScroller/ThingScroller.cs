@@ -4,9 +4,8 @@ using UnityEngine.UI;
 using UnityEngine;
 using Assets.AR_RPG.Scripts.Utils;
 using Assets.AR_RPG.Scripts.Localization;
-using ServerTypes;
+using static ServerTypes;
 using Assets.NetworkApi.Scripts.Api.Commands.Game;
-using Assets.AR_RPG.Scripts.Game.Environment.Objects.Orders;
 using Assets.AR_RPG.Scripts.GameInformation;
 
 namespace Assets.AR_RPG.Scripts.Map3d.Windows.ThingScroller

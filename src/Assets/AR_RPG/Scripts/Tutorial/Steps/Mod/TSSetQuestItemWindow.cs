@@ -3,7 +3,7 @@ using Assets.AR_RPG.Scripts.Quests;
 using Assets.AR_RPG.Scripts.UpdateObjectsFromApiScripts;
 using Assets.AR_RPG.Scripts.Utils;
 using Assets.NetworkApi.Scripts.Api.Commands.Inventory;
-using ServerTypes;
+using static ServerTypes;
 
 namespace Assets.AR_RPG.Scripts.Tutorial.Steps.Mod
 {

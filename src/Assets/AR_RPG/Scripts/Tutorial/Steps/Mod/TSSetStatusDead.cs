@@ -4,7 +4,7 @@ namespace Assets.AR_RPG.Scripts.Tutorial.Steps.Mod
     using Assets.AR_RPG.Scripts.Utils;
     using Assets.AR_RPG.Scripts.Utils.StatsUtils;
     using Assets.NetworkApi.Scripts.Api.Events.Event;
-    using Assets.NetworkApi.Scripts.Api.Events.Event.EventUpdateTimedEffect;
+    using static Assets.NetworkApi.Scripts.Api.Events.Event.EventUpdateTimedEffect;
 
     /// <summary>
     /// Tutorial step that kills or revives the current character locally by sending a fake stat

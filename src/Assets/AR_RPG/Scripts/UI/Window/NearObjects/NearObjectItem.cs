@@ -4,7 +4,7 @@ using Assets.AR_RPG.Scripts.Map3d;
 using Assets.AR_RPG.Scripts.Map3d.Utils;
 using Assets.AR_RPG.Scripts.UI.ScrollItems;
 using Assets.AR_RPG.Scripts.Utils;
-using ServerTypes;
+using static ServerTypes;
 using System;
 using System.Linq;
 using System.Text;

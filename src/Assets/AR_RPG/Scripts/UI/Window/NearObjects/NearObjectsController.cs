@@ -3,7 +3,6 @@ using UnityEngine;
 using Assets.AR_RPG.Scripts;
 using Assets.AR_RPG.Scripts.UI.Window;
 using Assets.AR_RPG.Scripts.Map3d.Objects.Markers;
-using Assets.AR_RPG.Scripts.Map3d.Modules.Loader;
 using Assets.AR_RPG.Scripts.DataFromApi;
 using Assets.AR_RPG.Scripts.Map3d;
 using Assets.AR_RPG.Scripts.Utils;

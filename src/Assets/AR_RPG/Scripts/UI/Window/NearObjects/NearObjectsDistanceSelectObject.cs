@@ -2,7 +2,7 @@ using Assets.AR_RPG.Scripts;
 using Assets.AR_RPG.Scripts.Map3d;
 using Assets.AR_RPG.Scripts.Map3d.Utils;
 using Assets.AR_RPG.Scripts.Utils;
-using ServerTypes;
+using static ServerTypes;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Assets.AR_RPG.Scripts.DataFromApi;
-using Assets.AR_RPG.Scripts.Map3d.Modules.Loader;
 using Assets.AR_RPG.Scripts.Utils;
 
 namespace Assets.AR_RPG.Scripts.UI.Window.NearObjects

@@ -1,5 +1,5 @@
 using Assets.NetworkApi.Scripts.Api.Scripts;
-using ServerTypes;
+using static ServerTypes;
 
 namespace Assets.NetworkApi.Scripts.Api.Commands.Game
 {

@@ -1,4 +1,3 @@
-using Assets.AR_RPG.Scripts.Battle;
 using Assets.NetworkApi.Scripts.Api.Scripts;
 
 namespace Assets.NetworkApi.Scripts.Api.Commands.Game

@@ -1,7 +1,6 @@
 using Assets.AR_RPG.Scripts;
-using Assets.AR_RPG.ScriptsUI;
 using Assets.NetworkApi.Scripts.Api.Scripts;
-using ServerTypes;
+using static ServerTypes;
 
 namespace Assets.NetworkApi.Scripts.Api.Commands.Game
 {

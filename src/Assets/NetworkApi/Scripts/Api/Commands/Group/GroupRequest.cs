@@ -1,6 +1,5 @@
 using Assets.AR_RPG.Scripts;
 using Assets.AR_RPG.Scripts.Group;
-using Assets.AR_RPG.ScriptsUI;
 using Assets.NetworkApi.Scripts.Api.Scripts;
 
 namespace Assets.NetworkApi.Scripts.Api.Commands.Group

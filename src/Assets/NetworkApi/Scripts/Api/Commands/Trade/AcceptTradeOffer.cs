@@ -1,5 +1,4 @@
 using Assets.AR_RPG.Scripts;
-using Assets.AR_RPG.ScriptsUI;
 using Assets.NetworkApi.Scripts.Api.Scripts;
 
 namespace Assets.NetworkApi.Scripts.Api.Commands.Trade

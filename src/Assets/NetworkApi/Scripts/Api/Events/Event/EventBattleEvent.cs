@@ -1,5 +1,4 @@
 using System;
-using Assets.AR_RPG.Scripts.Battle;
 using Assets.NetworkApi.Scripts.Api.Scripts;
 
 namespace Assets.NetworkApi.Scripts.Api.Events.Event

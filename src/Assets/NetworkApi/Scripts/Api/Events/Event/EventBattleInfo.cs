@@ -1,5 +1,6 @@
+using StatsUtils = Assets.AR_RPG.Scripts.Utils.StatsUtils;
 using System;
-using Assets.AR_RPG.Scripts.GameEnums;
+using static Assets.AR_RPG.Scripts.GameEnums;
 using Assets.AR_RPG.Scripts.Utils;
 using Assets.NetworkApi.Scripts.Api.Commands.Admin;
 using Assets.NetworkApi.Scripts.Api.Commands.Game;
