@@ -70,7 +70,7 @@ public class AutoAuthorization : MonoBehaviour
         };
         var command = new Login(paramsRequest);
 
-        yield return NetworkController.SendBackToReplyByEnumerator(command, (reply =>
+        yield return NetworkController.SendBackToReplyByEnumerator<Login.Reply>(command, (reply =>
         {
             if (reply.error != 0)
             {
@@ -97,7 +97,7 @@ public class AutoAuthorization : MonoBehaviour
 
         var command2 = new GetSelf(paramsRequest2);
 
-        yield return NetworkController.SendBackToReplyByEnumerator(command2, (reply =>
+        yield return NetworkController.SendBackToReplyByEnumerator<GetSelf.Reply>(command2, (reply =>
         {
             if (reply.error != 0)
             {

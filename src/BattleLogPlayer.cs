@@ -9,8 +9,6 @@ using Assets.NetworkApi.Scripts.Api.Events.Event;
 using LitJson;
 using UnityEngine;
 
-using Event = Assets.NetworkApi.Scripts.Api.Events.Event.Event;
-
 /// <summary>
 /// Replays a saved battle log from a text asset: it sends the battle state, then sends each event
 /// after the same gap it had in the log.

@@ -88,7 +88,7 @@ public class LabyrinthController : AccessController<LabyrinthController>
     /// </summary>
     void OnEventLabyrinthUpdate(LabyrinthData labyrinthData)
     {
-        if (GlobalGameInfo.labyrinthData.type == SourceLinkType.objective)
+        if (GlobalGameInfo.labyrinthData.type == ServerTypes.LabyrinthUpdateType.created)
         {
             StartLoadLabyrinth(GlobalGameInfo.labyrinthData);
         }

@@ -57,9 +57,9 @@ namespace Assets.AR_RPG.Scripts.Arena {
       yield return null;
       if (battleMessage.type == ServerTypes.TypeAttack.phys_attack)
         yield return EPhysAttack(new ServerTypes.FighterDeathMessage[] { battleMessage }, isPlayerAttack, false, subText);
-      else if (battleMessage.type == ServerTypes.TypeAttack.magic_hit)
+      else if (battleMessage.type == ServerTypes.TypeAttack.magic_attack)
         yield return EPhysAttack(new ServerTypes.FighterDeathMessage[] { battleMessage }, isPlayerAttack, true, subText);
-      // OnEnd runs even when the type is neither phys_attack nor magic_hit and nothing was played.
+      // OnEnd runs even when the type is neither phys_attack nor magic_attack and nothing was played.
       if (OnEnd != null)
         OnEnd();
     }

@@ -414,8 +414,8 @@ namespace Assets.AR_RPG.Scripts.Arena {
                     if (action.changeAction != null) {
                         if (action.effectValue.effectType == EffectType.poisoning) {
                             var flagCreate = false;
-                            // Change actions other than create and remove are treated as remove.
-                            if (action.changeAction.Value == ServerTypes.ChangeAction.create) {
+                            // Change actions other than add and remove are treated as remove.
+                            if (action.changeAction.Value == ServerTypes.ChangeAction.add) {
                                 flagCreate = true;
                             } else if (action.changeAction.Value == ServerTypes.ChangeAction.remove) {
                                 flagCreate = false;

@@ -84,7 +84,7 @@ namespace Assets.AR_RPG.Scripts.Chat
 
             var command = new GetChatMessages(paramsRequest);
 
-            yield return NetworkController.SendBackToReplyByEnumerator(command, reply =>
+            yield return NetworkController.SendBackToReplyByEnumerator<GetChatMessages.Reply>(command, reply =>
             {
                 if (reply.code == 0)
                 {
@@ -119,7 +119,7 @@ namespace Assets.AR_RPG.Scripts.Chat
                 characterId = characterId
             });
 
-            NetworkController.SendBackToReply(command, reply =>
+            NetworkController.SendBackToReply<SendChatMessage.Reply>(command, reply =>
             {
                 if (reply.code == 0)
                 {

@@ -30,31 +30,31 @@ namespace Assets.AR_RPG.Scripts.GameInformation
         {
             // Every getter here dereferences a static table, which is still null if its load
             // failed or has not run.
-            return dictImages.GetValueOrReturnNull(itemId);
+            return dictImages.GetValueOrReturnNull<ImagesInfo>(itemId);
         }
 
         public static AdsPlacement GetAdsPlacement(string itemId)
         {
-            return dictAdsPlacements.GetValueOrReturnNull(itemId);
+            return dictAdsPlacements.GetValueOrReturnNull<AdsPlacement>(itemId);
         }
         public static InAppProduct GetInAppProduct(string itemId)
         {
-            return dictInAppProducts.GetValueOrReturnNull(itemId);
+            return dictInAppProducts.GetValueOrReturnNull<InAppProduct>(itemId);
         }
 
         public static ThingDetails GetThingInfo(string itemId)
         {
-            return dictThingsDetails.GetValueOrReturnNull(itemId);
+            return dictThingsDetails.GetValueOrReturnNull<ThingDetails>(itemId);
         }
 
         public static AchievementInfo GetAchievementsInfoById(string itemId)
         {
-            return dictAchievementDetails.GetValueOrReturnNull(itemId);
+            return dictAchievementDetails.GetValueOrReturnNull<AchievementInfo>(itemId);
         }
 
         public static ShopSet GetShopSetInfo(string itemId)
         {
-            return dictShopItems.GetValueOrReturnNull(itemId);
+            return dictShopItems.GetValueOrReturnNull<ShopSet>(itemId);
         }
     }
 }

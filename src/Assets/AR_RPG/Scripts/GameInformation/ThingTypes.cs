@@ -17,7 +17,8 @@ namespace Assets.AR_RPG.Scripts.GameInformation
             Resource,
             Artifact,
             Weapon,
-            None
+            None,
+            All
         }
     }
 }

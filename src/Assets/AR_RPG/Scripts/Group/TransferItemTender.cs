@@ -44,7 +44,7 @@ namespace Assets.AR_RPG.Scripts.Group
             // Without a selected item, a notice is shown and OnSelectOk is not called.
             if (windowTenderItemOutThing.thingInfo == null)
             {
-                modalQuestionWindow.Show("No select things.");
+                modalQuestionWindow.Show("No select things.", false);
                 modalQuestionWindow.OnPressCenter = () =>
                 {
                     modalQuestionWindow.Hide();

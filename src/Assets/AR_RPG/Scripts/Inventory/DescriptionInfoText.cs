@@ -31,7 +31,7 @@ namespace Assets.AR_RPG.Scripts.Inventory
                         // Each skill gets its own block: a passive heading if it applies, then one
                         // line per stat.
                         StringBuilder skillInfoBuilder = new StringBuilder();
-                        if (skill.skill == SkillType.Passive)
+                        if (skill.skill == SkillType.passive)
                         {
                             skillInfoBuilder.AppendLine(Localization.Localization.GetCommon("passive_skill"));
                         }

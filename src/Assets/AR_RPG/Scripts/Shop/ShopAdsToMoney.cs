@@ -40,7 +40,7 @@ namespace Assets.AR_RPG.Scripts.Shop
                 // The result callback is set again before each show, replacing any other listener
                 // on adImpl.
                 adImpl.OnShowResult = OnShowResult;
-                adImpl.ShowRewardedAd();
+                adImpl.ShowRewardedAd(false);
             }
         }
 

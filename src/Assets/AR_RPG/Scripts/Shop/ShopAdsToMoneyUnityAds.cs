@@ -19,7 +19,7 @@ namespace Assets.AR_RPG.Scripts.Shop
             if (unityAds.isReady)
             {
                 unityAds.OnShowResult = OnShowResult;
-                unityAds.ShowRewardedAd();
+                unityAds.ShowRewardedAd(false);
             }
             else
             {

@@ -1,4 +1,5 @@
 using System;
+using Assets.AR_RPG.Scripts.GameInformation;
 using Assets.AR_RPG.Scripts.Inventory;
 using Assets.AR_RPG.Scripts.Map3d;
 using Assets.AR_RPG.Scripts.Localization;

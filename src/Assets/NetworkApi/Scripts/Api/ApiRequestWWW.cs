@@ -196,7 +196,7 @@ namespace Assets.NetworkApi.Scripts.Api
 
             // The command's protocol picks the transport. The same completion handler is used for
             // both.
-            if (command.TypeProtocol == ProtocolType.webSocket)
+            if (command.TypeProtocol == CommandApi.Protocol.WebSocket)
                 SendToWebSocket(command, OnEndSendData);
             else
                 SendToNet(command, OnEndSendData);
@@ -222,7 +222,7 @@ namespace Assets.NetworkApi.Scripts.Api
         /// </summary>
         public void Send(CommandApi command, Action<ErrorContext, string> OnEndSendData = null)
         {
-            if (command.TypeProtocol == ProtocolType.webSocket)
+            if (command.TypeProtocol == CommandApi.Protocol.WebSocket)
                 SendToWebSocket(command, OnEndSendData);
             else
                 SendToNet(command, OnEndSendData);

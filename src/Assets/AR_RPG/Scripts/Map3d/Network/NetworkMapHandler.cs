@@ -20,7 +20,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.Network
             waitIndicator.Show();
             var cleanOut = new CleanOut(new CleanOut.Params() {objectId = objectId});
 
-            NetworkController.SendBackToReply(cleanOut, reply =>
+            NetworkController.SendBackToReply<CleanOut.Reply>(cleanOut, reply =>
             {
                 waitIndicator.Hide();
                 if (OnReply != null)

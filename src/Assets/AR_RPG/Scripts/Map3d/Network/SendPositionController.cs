@@ -45,7 +45,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.Network
                 test = false
             };
             commandSendCoord = new SendCoord(param);
-            NetworkController.SendBackToReply(commandSendCoord, (reply) =>
+            NetworkController.SendBackToReply<SendCoord.Reply>(commandSendCoord, (reply) =>
             {
             });
         }

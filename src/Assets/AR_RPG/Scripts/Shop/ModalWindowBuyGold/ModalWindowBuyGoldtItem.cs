@@ -52,7 +52,7 @@ namespace Assets.AR_RPG.Scripts.Shop.ModalWindowBuyGold
                 nameText.text = string.Empty;
                 descriptionText.text = string.Format(Localization.Localization.GetShopSetName("buy_gold"), itemInfo.cost);
 
-                moneyLabel.Show();
+                moneyLabel.Show(0);
                 moneyLabel.textCountMoney.text = itemInfo.realMoney;
                 buttonsIncDec.gameObject.SetActive(false);
                 goldLabel.Hide();
@@ -62,7 +62,7 @@ namespace Assets.AR_RPG.Scripts.Shop.ModalWindowBuyGold
                 nameText.text = string.Empty;
                 descriptionText.text = string.Format(Localization.Localization.GetShopSetName("show_ads_by_gold"), itemInfo.cost);
 
-                moneyLabel.Show();
+                moneyLabel.Show(0);
                 moneyLabel.textCountMoney.text = itemInfo.realMoney;
                 buttonsIncDec.gameObject.SetActive(false);
                 goldLabel.Hide();

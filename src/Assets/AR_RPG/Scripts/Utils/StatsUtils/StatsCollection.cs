@@ -10,7 +10,7 @@ namespace Assets.AR_RPG.Scripts.Utils.StatsUtils
     /// Stores stats as raw strings by name and parses them on each read; a later value for a name
     /// replaces the earlier one.
     /// </summary>
-    public class StatsCollection
+    public partial class StatsCollection
     {
         private Dictionary<string, string> dictStats;
 

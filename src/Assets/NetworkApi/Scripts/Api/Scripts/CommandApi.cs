@@ -177,13 +177,13 @@ namespace Assets.NetworkApi.Scripts.Api.Scripts
             if (!string.IsNullOrEmpty(json))
             {
 
+                // An error object wins: the reply gets the code and message and the data part
+                // is not read.
+                if (ErrorParserJsonRps(json, ref replyFromJson))
+                    return true;
+
                 if (TypeProtocol == Protocol.WebSocket)
                 {
-                    // An error object wins: the reply gets the code and message and the data part
-                    // is not read.
-                    if (ErrorParserJsonRps(json, ref replyFromJson))
-                        return true;
-
                     JsonData jsd = JsonMapper.ToObject(json);
                     // Websocket replies wrap the payload in "data"; without that key the whole
                     // string is parsed.

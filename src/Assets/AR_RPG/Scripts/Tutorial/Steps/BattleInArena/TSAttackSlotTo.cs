@@ -1,5 +1,6 @@
 using Assets.AR_RPG.Scripts.GameControllerScripts;
 using Assets.AR_RPG.Scripts.GameInformation;
+using Assets.AR_RPG.Scripts.Utils;
 using Assets.AR_RPG.Scripts.Tutorial.Steps;
 using Assets.NetworkApi.Scripts.Api.Events.Event;
 using UnityEngine;

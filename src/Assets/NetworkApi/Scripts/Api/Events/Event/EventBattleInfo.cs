@@ -390,6 +390,7 @@ namespace Assets.NetworkApi.Scripts.Api.Events.Event {
             prepare,
             battle,
             battle_complete,
+            waiting,
         }
     }
 }
