@@ -77,6 +77,7 @@ namespace GameServer
             app.UseWebSockets();
             app.MapPost("/api/v1/{name}", HandleHttps);
             app.Map("/ws", HandleSocket);
+            ResourceFiles.Map(app);
             app.Start();
             Url = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First().TrimEnd('/');
         }

@@ -42,6 +42,11 @@ namespace UnityEngine
             get { return shared.Length > 0 ? shared[0] : null; }
             set { shared = shared.Length == 0 ? new Material[1] : (Material[])shared.Clone(); shared[0] = value; instanced = false; }
         }
+        public Material[] sharedMaterials
+        {
+            get { return (Material[])shared.Clone(); }
+            set { shared = value == null ? new Material[0] : (Material[])value.Clone(); instanced = false; }
+        }
         // As in Unity, the first use of material(s) gives this renderer its own copies.
         public Material material
         {

@@ -3,7 +3,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.Windows
     using NetworkApi.Scripts.Api.Commands.Game;
     using System.Collections.Generic;
     using Thing = Assets.NetworkApi.Scripts.Api.Commands.Game.ItemThing;
-    using UI.Window;
+    using Assets.AR_RPG.Scripts.UI.Window;
     using UnityEngine.UI;
     using UnityEngine;
     using System.Linq;

@@ -33,7 +33,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.Objects.Markers
             get { return Type.OtherPlayer; }
         }
 
-        public Character model;
+        public Character.CharacterModel model;
 
         public virtual bool IsCanCarture
         {

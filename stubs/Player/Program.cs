@@ -1,0 +1,83 @@
+// The host's part, Unity's player: starts the game at its first scene, runs the player loop in real
+// time, prints what the screen shows when it changes and takes typed commands as the touch screen.
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Globalization;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Player
+{
+    public static class Program
+    {
+        static readonly ConcurrentQueue<string> commands = new ConcurrentQueue<string>();
+
+        public static int Main(string[] args)
+        {
+            Debug.echo = Environment.GetEnvironmentVariable("GAME_LOG") == "1";
+            Boot.Register();
+            SceneManager.LoadScene(0);
+
+            var input = new Thread(() =>
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null) commands.Enqueue(line);
+                commands.Enqueue("quit");
+            }) { IsBackground = true };
+            input.Start();
+
+            var clock = Stopwatch.StartNew();
+            double last = 0, waitUntil = 0, nextShow = 0;
+            string pendingClick = null;
+            double clickGiveUp = 0;
+            string shown = null;
+            while (true)
+            {
+                double now = clock.Elapsed.TotalSeconds;
+                PlayerLoop.Frame((float)Math.Min(0.1, Math.Max(0.001, now - last)));
+                last = now;
+
+                if (now >= nextShow)
+                {
+                    nextShow = now + 0.25;
+                    var screen = ScreenPrinter.Describe();
+                    if (screen != shown) { shown = screen; Console.WriteLine(screen); }
+                }
+
+                if (pendingClick != null)
+                {
+                    if (Touchscreen.Click(pendingClick)) pendingClick = null;
+                    else if (now > clickGiveUp) { Console.WriteLine("! nothing to click named " + pendingClick); pendingClick = null; }
+                }
+                else if (now >= waitUntil)
+                {
+                    string line;
+                    if (commands.TryDequeue(out line))
+                    {
+                        line = line.Trim();
+                        Console.WriteLine("> " + line);
+                        var parts = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+                        string verb = parts.Length > 0 ? parts[0] : "";
+                        if (verb == "quit") { Application.Quit(); return 0; }
+                        if (verb == "show") Console.WriteLine(ScreenPrinter.Describe());
+                        else if (verb == "wait" && parts.Length > 1)
+                            waitUntil = now + double.Parse(parts[1], CultureInfo.InvariantCulture);
+                        else if (verb == "click" && parts.Length > 1)
+                        {
+                            pendingClick = line.Substring(6).Trim();
+                            clickGiveUp = now + 10;
+                        }
+                        else if (verb == "type" && parts.Length > 1)
+                        {
+                            if (!Touchscreen.Type(parts[1], parts.Length > 2 ? parts[2] : "")) Console.WriteLine("! no input field named " + parts[1]);
+                        }
+                        else if (verb.Length > 0) Console.WriteLine("! commands: click NAME, type NAME TEXT, wait SECONDS, show, quit");
+                    }
+                }
+                Thread.Sleep(15);
+            }
+        }
+    }
+}
