@@ -1,6 +1,5 @@
 // The game server's stand-in: the account area — sign-in over HTTPS (auth.local_device, auth.login, auth.reg)
-// and the account's own info (game.get_self_info).
-using System.Linq;
+// the account's own info (game.get_self_info) and its push token (game.set_push_id).
 using System.Text.Json.Nodes;
 
 namespace GameServer
@@ -10,6 +9,13 @@ namespace GameServer
         public static void Register(StandInServer server)
         {
             var state = server.State;
+
+            // SetPushId.Params {pushId}: the device's push token, kept on the account.
+            server.Commands["game.set_push_id"] = (session, data) =>
+            {
+                session.RequireAccount().PushId = data.GetString("pushId");
+                return null;
+            };
 
             // LocalDevice.Params {deviceId, md5hash} -> Reply {token, accountId}. One account per device id;
             // the hash is not checked.
@@ -45,14 +51,10 @@ namespace GameServer
             server.Commands["game.get_self_info"] = (session, data) =>
             {
                 Account account = session.RequireAccount();
-                var slots = new JsonArray();
-                foreach (var c in account.Characters.OrderBy(c => c.Slot))
-                    slots.Add(new JsonObject
-                    {
-                        ["index"] = c.Slot,
-                        ["character"] = new JsonObject { ["objectId"] = c.ObjectId, ["characterId"] = c.CharacterId, ["my"] = true },
-                    });
-                return new JsonObject { ["slots"] = slots, ["maxCount"] = account.MaxSlots, ["activeCharacterId"] = account.ActiveCharacterId };
+                return new JsonObject
+                {
+                    ["slots"] = CharacterCommands.Slots(account), ["maxCount"] = account.MaxSlots, ["activeCharacterId"] = account.ActiveCharacterId,
+                };
             };
         }
 

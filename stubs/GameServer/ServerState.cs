@@ -62,6 +62,9 @@ namespace GameServer
         public int MaxSlots = 3;
         /// <summary>-1 while no character is chosen, as the client's own default.</summary>
         public long ActiveCharacterId = -1;
+        /// <summary>AccountInfoEvent.tutorialState by name: none (not started), activated or completed.</summary>
+        public string TutorialState = "none";
+        public string PushId;
         public readonly List<Character> Characters = new List<Character>();
     }
 
@@ -71,6 +74,11 @@ namespace GameServer
         /// <summary>The character's id as a map object (CharInfo.objectId).</summary>
         public long ObjectId;
         public int Slot;
+        /// <summary>The stats as the client reads them (CharInfo.stats: name, level, fraction, sex, avatar_url,
+        /// health, gold, ...), all values as text, in the order they are sent.</summary>
+        public readonly Dictionary<string, string> Stats = new Dictionary<string, string>(StringComparer.Ordinal);
+        public double Lat;
+        public double Lon;
     }
 
     /// <summary>Where a command comes from: one websocket connection, or one HTTPS request.</summary>
@@ -146,6 +154,7 @@ namespace GameServer
         public const int NotAuthorized = 4;
         public const int WrongLogin = 20;
         public const int LoginTaken = 21;
+        public const int NameMissing = 22;
     }
 
     /// <summary>One command as the server received it, for tests to assert on.</summary>

@@ -64,6 +64,7 @@ namespace GameServer
         {
             this.log = log;
             AccountCommands.Register(this);
+            CharacterCommands.Register(this);
 
             var builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions
             {

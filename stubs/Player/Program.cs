@@ -16,7 +16,7 @@ namespace Player
 
         public static int Main(string[] args)
         {
-            Debug.echo = Environment.GetEnvironmentVariable("GAME_LOG") == "1";
+            UnityEngine.Debug.echo = Environment.GetEnvironmentVariable("GAME_LOG") == "1";
             Boot.Register();
             SceneManager.LoadScene(0);
 

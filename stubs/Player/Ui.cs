@@ -93,9 +93,9 @@ namespace Player
             var right = Button(window.windowRoot, name + "Right", "", window, "OnPressButton", 1);
             var center = Button(window.windowRoot, name + "Ok", "", window, "OnPressButton", 2);
             Button(window.windowRoot, name + "Close", "x", window, "OnPressButton", 3);
-            window.buttonLeftButton = left.transform; window.textLeftButton = left.GetComponentInChildren<Text>();
-            window.buttonRightButton = right.transform; window.textRightButton = right.GetComponentInChildren<Text>();
-            window.buttonCenterButton = center.transform; window.textCenterButton = center.GetComponentInChildren<Text>();
+            window.buttonLeftButton = left.transform; window.textLeftButton = left.GetComponentInChildren<Text>(true);
+            window.buttonRightButton = right.transform; window.textRightButton = right.GetComponentInChildren<Text>(true);
+            window.buttonCenterButton = center.transform; window.textCenterButton = center.GetComponentInChildren<Text>(true);
             return window;
         }
     }

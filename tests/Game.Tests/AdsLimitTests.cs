@@ -11,6 +11,7 @@ namespace Game.Tests
         [Fact]
         public void DailyLimitCountsAdsAndTheCountSurvivesASaveAndLoad()
         {
+            if (Isolated.Run(this)) return;
             var dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Path.GetRandomFileName());
             Application.SetPersistentDataPath(dir);
             var time = new AdsTimeSaveValue.AdTime { saveName = "shopKeysToAdTime", maxCountAdsInDay = 2 };

@@ -1,10 +1,12 @@
 using System;
 using System.IO;
-using Assets.AR_RPG.Scripts.Network;
-using Assets.NetworkApi.Scripts.Api;
+using System.Linq;
+using System.Reflection;
+using Assets.AR_RPG.Scripts.GameControllerScripts;
 using Assets.NetworkApi.Scripts.WebSocket;
 using GameServer;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -12,48 +14,39 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// A fresh player for each test: the engine's loop reset, its own data folder, and the game
-    /// server stand-in (one for the whole run) answering at GAME_SERVER_URL.
+    /// A fresh start of the player for each test (run through Isolated): its own data folder, the
+    /// Player's scenes and prefabs registered, and its own game server stand-in answering at
+    /// GAME_SERVER_URL.
     /// </summary>
     public class GameHarness : IDisposable
     {
-        static readonly Lazy<StandInServer> sharedServer = new Lazy<StandInServer>(() => StandInServer.Start());
-
-        public StandInServer Server { get { return sharedServer.Value; } }
+        public StandInServer Server { get; private set; }
 
         public GameHarness()
         {
-            Debug.echo = false;
+            if (!Isolated.InChild) return;
+            UnityEngine.Debug.echo = Environment.GetEnvironmentVariable("GAME_LOG") == "1";
+            if (Environment.GetEnvironmentVariable("GAME_TEST_RELAUNCH") == null)
+            {
+                Server = StandInServer.Start();
+                Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
+                Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests-" + Path.GetRandomFileName()));
+            }
+            Application.SetPersistentDataPath(Environment.GetEnvironmentVariable("GAME_DATA_PATH"));
             PlayerLoop.Reset();
-            Application.SetPersistentDataPath(Path.Combine(Path.GetTempPath(), "game-tests-" + Path.GetRandomFileName()));
-            Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
-            GlobalApiValues.token = null;
-            Server.ClearReceived();
+            Player.Boot.Register();
         }
 
-        /// <summary>The network part of the GlobalGameController prefab, as the Player builds it.</summary>
-        public NetworkController BuildNetwork()
+        /// <summary>Starts the game at its first scene, as the player does.</summary>
+        public void Start()
         {
-            GameObject requestPrefab;
-            using (PlayerLoop.AssetScope())
-            {
-                requestPrefab = new GameObject("ApiRequest");
-                requestPrefab.AddComponent<ApiRequestWWW>();
-            }
-            var root = new GameObject("NetworkController");
-            root.SetActive(false);
-            var pool = new GameObject("ApiRequestsPool");
-            pool.transform.SetParent(root.transform);
-            var requests = pool.AddComponent<ApiRequestsPool>();
-            requests.apiRequestPref = requestPrefab.transform;
-            var controller = root.AddComponent<NetworkController>();
-            controller.apiRequestsPool = requests;
-            controller.disconnectWindow = new GameObject("DisconnectWindow");
-            controller.disconnectWindow.transform.SetParent(root.transform);
-            controller.disconnectWindow.SetActive(false);
-            root.SetActive(true);
-            controller.Init();
-            return controller;
+            SceneManager.LoadScene(0);
+        }
+
+        /// <summary>The network part of the game, as the GlobalGameController prefab holds it.</summary>
+        public Assets.AR_RPG.Scripts.Network.NetworkController BuildNetwork()
+        {
+            return GlobalGameController.instance.networkController;
         }
 
         public bool RunUntil(Func<bool> condition, float seconds = 10f)
@@ -61,14 +54,33 @@ namespace Game.Tests
             return PlayerLoop.RunUntil(condition, seconds, 1f / 60f);
         }
 
-        public void Dispose()
+        public string Screen { get { return Player.ScreenPrinter.Describe(); } }
+
+        public bool Click(string name)
+        {
+            return RunUntil(() => Player.Touchscreen.Click(name), 10f);
+        }
+
+        public bool SceneIs(string name, float seconds = 20f)
+        {
+            return RunUntil(() => SceneManager.GetActiveScene().name == name, seconds);
+        }
+
+        static void Disconnect()
         {
             if (WebSocketClient.IsConnected())
             {
                 WebSocketClient.ForceDisconnect();
                 PlayerLoop.RunUntil(() => !WebSocketClient.IsConnected(), 5f);
             }
+        }
+
+        public void Dispose()
+        {
+            if (!Isolated.InChild) return;
+            Disconnect();
             PlayerLoop.Reset();
+            if (Server != null) Server.Dispose();
         }
     }
 }

@@ -29,6 +29,7 @@ namespace Game.Tests
         [Fact]
         public void HttpsCommandReachesTheServerAndItsTypedReplyComesBack()
         {
+            if (Isolated.Run(this)) return;
             BuildNetwork();
             var reply = Send<LocalDevice.Reply>(new LocalDevice(new LocalDevice.Params { deviceId = "device-1", md5hash = "x" }));
 
@@ -41,6 +42,7 @@ namespace Game.Tests
         [Fact]
         public void SocketCommandWithNoSocketOpenOpensOneAndIsAnswered()
         {
+            if (Isolated.Run(this)) return;
             BuildNetwork();
             LoginByDevice();
             Assert.False(WebSocketClient.IsConnected());
@@ -55,6 +57,7 @@ namespace Game.Tests
         [Fact]
         public void ServerErrorComesBackAsTheReplysCodeAndMessage()
         {
+            if (Isolated.Run(this)) return;
             BuildNetwork();
             Send<Registration.Reply>(new Registration(new Registration.Params { login = "neo", password = "right" }));
 
@@ -68,6 +71,7 @@ namespace Game.Tests
         [Fact]
         public void ServerEventReachesTheListenerAddedWithAddEventListener()
         {
+            if (Isolated.Run(this)) return;
             BuildNetwork();
             LoginByDevice();
             var self = Send<GetSelf.Reply>(new GetSelf(new GetSelf.Params()));
@@ -84,6 +88,7 @@ namespace Game.Tests
         [Fact]
         public void DroppedSocketShowsTheDisconnectWindowThenReconnectsAndANewReplyHidesIt()
         {
+            if (Isolated.Run(this)) return;
             var controller = BuildNetwork();
             LoginByDevice();
             Send<GetSelf.Reply>(new GetSelf(new GetSelf.Params()));

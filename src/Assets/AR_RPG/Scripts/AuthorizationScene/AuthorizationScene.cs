@@ -18,6 +18,7 @@ namespace Assets.AR_RPG.Scripts.AuthorizationScene
 
         private void OnEndLoadResources()
         {
+            authorizationController.StartInit();
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Assets.AR_RPG.Scripts.Network
     /// Sends every command through the pool of ApiRequestWWW. A request made while every
     /// connector is busy waits in a queue, so none is lost. A network error or a closed socket
     /// raises OnErrorNetwork and shows the disconnect window; the socket reconnects after
-    /// reconnectDelay seconds.
+    /// reconnectDelay seconds unless reconnection is off.
     /// </summary>
     public class NetworkController : MonoBehaviour
     {
@@ -116,9 +116,13 @@ namespace Assets.AR_RPG.Scripts.Network
             Invoke("Reconnect", reconnectDelay);
         }
 
+        /// <summary>
+        /// Not while the login has turned reconnection off (WebSocketClient.isReconect).
+        /// </summary>
         void Reconnect()
         {
-            WebSocketClient.Reconnect();
+            if (WebSocketClient.isReconect)
+                WebSocketClient.Reconnect();
         }
     }
 }

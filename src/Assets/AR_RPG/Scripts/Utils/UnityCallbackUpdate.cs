@@ -12,7 +12,7 @@ namespace Assets.AR_RPG.Scripts.Utils
     {
         static UnityCallbackUpdate instance;
         static readonly object synx = new object();
-        static readonly List<Action<UnityCallbackUpdate>> listeners = new List<Action<UnityCallbackUpdate>>();
+        static List<Action<UnityCallbackUpdate>> listeners = new List<Action<UnityCallbackUpdate>>();
 
         public static void AddListener(Action<UnityCallbackUpdate> listener)
         {
