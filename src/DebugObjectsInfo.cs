@@ -29,7 +29,7 @@ public class DebugObjectsInfo : MonoBehaviour
 
     void OnEnable()
     {
-
+        StartCoroutine(UpdateInEditor());
 
     }
 

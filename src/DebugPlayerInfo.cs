@@ -57,7 +57,7 @@ public class DebugPlayerInfo : MonoBehaviour
 
     void OnEnable()
     {
-
+        StartCoroutine(UpdateInEditor());
 
     }
 
@@ -111,10 +111,10 @@ public class DebugPlayerInfo : MonoBehaviour
                 else
                 {
                     labyrinthData = new LabyrinthDataDebug();
-                    // A missing opened value reads as false.
-                    labyrinthData.closed = labyrinthData_.opened ?? false;
-                    labyrinthData.gateOpened = labyrinthData_.opened ?? false;
-                    labyrinthData.haveGateKey = labyrinthData_.opened ?? false;
+                    // A missing value reads as false.
+                    labyrinthData.closed = labyrinthData_.closed ?? false;
+                    labyrinthData.gateOpened = labyrinthData_.gateOpened ?? false;
+                    labyrinthData.haveGateKey = labyrinthData_.haveGateKey ?? false;
 
                 }
             }

@@ -19,6 +19,14 @@ namespace GameServer
         {
             var state = server.State;
 
+            // A session that comes back to its character gets the character's info when its websocket opens,
+            // as one that has just chosen it does (SendSelected).
+            server.Connected += session =>
+            {
+                Character active = session.Account.Characters.FirstOrDefault(c => c.CharacterId == session.Account.ActiveCharacterId);
+                if (active != null) session.SendEvent("event.char_info", CharInfo(active, true));
+            };
+
             // Create.Params {name, fraction, avatarUrl, sex, slot} -> Reply {characterId}. The new character
             // becomes the active one (the client reads it next through game.get_character_info).
             server.Commands["game.create_character"] = (session, data) =>
@@ -58,6 +66,7 @@ namespace GameServer
                 character.Stats["health"] = "100";
                 character.Stats["gold"] = "100";
                 character.Stats["is_dead"] = "false";
+                character.Stats["group_id"] = "-1";
                 account.Characters.Add(character);
                 account.ActiveCharacterId = character.CharacterId;
 
@@ -126,7 +135,7 @@ namespace GameServer
             return character;
         }
 
-        /// <summary>CharInfo: ids, position, stats as [{"stat","value"}], an empty inventory, effects, offers,
+        /// <summary>CharInfo: ids, position, stats as [{"stat","value"}], the inventory, effects, offers,
         /// achievements and quest book; my is true for the asking account's own characters.</summary>
         public static JsonObject CharInfo(Character character, bool my)
         {
@@ -139,11 +148,11 @@ namespace GameServer
                 ["characterId"] = character.CharacterId,
                 ["position"] = new JsonObject { ["lat"] = character.Lat, ["lon"] = character.Lon },
                 ["stats"] = stats,
-                ["timedEffects"] = new JsonArray(),
-                ["inventory"] = new JsonObject { ["items"] = new JsonArray() },
-                ["tradeOffers"] = new JsonArray(),
-                ["achievements"] = new JsonArray(),
-                ["questBook"] = new JsonObject { ["activated"] = false, ["renewVia"] = 0, ["quests"] = new JsonArray() },
+                ["timedEffects"] = AdminCommands.TimedEffects(character),
+                ["inventory"] = new JsonObject { ["items"] = InventoryCommands.Items(character) },
+                ["tradeOffers"] = TradeCommands.Offers(character),
+                ["achievements"] = MetaCommands.Achievements(character),
+                ["questBook"] = PlaceCommands.QuestBookInfo(character),
                 ["placesCaptured"] = 0,
                 ["my"] = my,
             };
@@ -169,7 +178,7 @@ namespace GameServer
                 ["accountId"] = account.Id,
                 ["activeCharacterId"] = account.ActiveCharacterId,
                 ["maxCount"] = account.MaxSlots,
-                ["authList"] = new JsonArray(),
+                ["authList"] = AuthCommands.AuthList(account),
                 ["tutorialState"] = account.TutorialState,
                 ["cooldowns"] = new JsonArray(),
                 ["slots"] = slots,

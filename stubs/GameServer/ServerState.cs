@@ -16,6 +16,17 @@ namespace GameServer
         public readonly Dictionary<long, Account> Accounts = new Dictionary<long, Account>();
         /// <summary>Every token an auth command issued, each valid until the server stops.</summary>
         public readonly Dictionary<string, Account> Tokens = new Dictionary<string, Account>(StringComparer.Ordinal);
+        /// <summary>The map's places, stashes and other players (MapCommands).</summary>
+        public readonly MapWorld Map = new MapWorld();
+        /// <summary>Finished battles by id, as game.get_battle_result answers them (ServerTypes.BattleSnap).</summary>
+        public readonly Dictionary<long, System.Text.Json.Nodes.JsonObject> BattleResults = new Dictionary<long, System.Text.Json.Nodes.JsonObject>();
+        /// <summary>The chat, the groups and the two other players (ChatCommands, GroupCommands, TradeCommands);
+        /// made on first use by Social.Of.</summary>
+        public Social Social;
+        /// <summary>The arena's battles, running and over (BattleCommands).</summary>
+        public readonly List<Battle> Battles = new List<Battle>();
+        /// <summary>The open arena offers (ArenaOfferCommands).</summary>
+        public readonly List<ArenaOffer> ArenaOffers = new List<ArenaOffer>();
         long lastId;
 
         /// <summary>One counter for every id the server hands out (accounts, characters, map objects).</summary>
@@ -66,6 +77,10 @@ namespace GameServer
         public string TutorialState = "none";
         public string PushId;
         public readonly List<Character> Characters = new List<Character>();
+        /// <summary>The sign-ins attached to the account (AccountInfoEvent.authList; AuthCommands).</summary>
+        public readonly List<AuthLink> Auths = new List<AuthLink>();
+        /// <summary>The client's language, as game.set_language last set it.</summary>
+        public string Language;
     }
 
     public sealed class Character
@@ -79,6 +94,30 @@ namespace GameServer
         public readonly Dictionary<string, string> Stats = new Dictionary<string, string>(StringComparer.Ordinal);
         public double Lat;
         public double Lon;
+        /// <summary>The character's timed effects (CharInfo.timedEffects; AdminCommands).</summary>
+        public readonly List<TimedEffect> TimedEffects = new List<TimedEffect>();
+        /// <summary>The character's open trade offers (CharInfo.tradeOffers), with the things put up in them.</summary>
+        public readonly List<TradeOffer> TradeOffers = new List<TradeOffer>();
+        /// <summary>Progress in the catalogue's achievements by id (CharInfo.achievements); none yet is 0/0.</summary>
+        public readonly Dictionary<string, AchievementProgress> Achievements = new Dictionary<string, AchievementProgress>(StringComparer.Ordinal);
+        /// <summary>The character's things (CharInfo.inventory.items), in the order they were got.</summary>
+        public readonly List<InventoryItem> Inventory = new List<InventoryItem>();
+        /// <summary>The character's day tasks (CharInfo.questBook; PlaceCommands), made on first use.</summary>
+        public QuestBook Quests;
+    }
+
+    /// <summary>One stack of a character's things as the client reads it (DataFromApi.InventoryItem).</summary>
+    public sealed class InventoryItem
+    {
+        public long ObjectId;
+        public string ItemId;
+        public int Count;
+        /// <summary>The paper doll slot it is equipped in, -1 when it is in the bag.</summary>
+        public int Slot = -1;
+        /// <summary>Seconds it lives, for things with a duration; null for the rest.</summary>
+        public long? Duration;
+        /// <summary>Uses left, -1 when the thing is not used up.</summary>
+        public int UseCount = -1;
     }
 
     /// <summary>Where a command comes from: one websocket connection, or one HTTPS request.</summary>

@@ -65,6 +65,12 @@ namespace GameServer
             this.log = log;
             AccountCommands.Register(this);
             CharacterCommands.Register(this);
+            AuthCommands.Register(this);
+            ChatCommands.Register(this); GroupCommands.Register(this); TradeCommands.Register(this);
+            MetaCommands.Register(this);
+            InventoryCommands.Register(this); ShopCommands.Register(this); WorkshopCommands.Register(this);
+            BattleCommands.Register(this); ArenaOfferCommands.Register(this);
+            PlaceCommands.Register(this);
 
             var builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions
             {
@@ -79,6 +85,7 @@ namespace GameServer
             app.MapPost("/api/v1/{name}", HandleHttps);
             app.Map("/ws", HandleSocket);
             ResourceFiles.Map(app);
+            MapCommands.Register(this, app);
             app.Start();
             Url = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First().TrimEnd('/');
         }

@@ -10,6 +10,11 @@ namespace Player
         public static readonly string[] buildScenes =
         {
             "StartScene", "Authorization", "CharacterCreator", "LoadScene", "Map3dScene",
+            "Inventory", "Shop", "Workshop",
+            "Achiviements", "Leaderboard",
+            "Chat", "Group", "Trade",
+            "Arena", "ArenaGround", "ArenaColiseum", "ArenasList",
+            "ConnectToGame",
         };
 
         /// <summary>Registers the scene list, the scenes and the Resources prefabs.</summary>
@@ -17,11 +22,16 @@ namespace Player
         {
             SceneManager.SetBuildList(buildScenes);
             RegisterLanguages();
+            RegisterSettings();
             RegisterStart();
             RegisterAuthorization();
             RegisterGlobalGameController();
             RegisterCharacterCreator();
             RegisterMap();
+            RegisterInventory(); RegisterShop(); RegisterWorkshop();
+            RegisterMeta();
+            RegisterSocial();
+            RegisterArena();
         }
     }
 }

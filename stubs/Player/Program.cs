@@ -38,6 +38,7 @@ namespace Player
                 double now = clock.Elapsed.TotalSeconds;
                 PlayerLoop.Frame((float)Math.Min(0.1, Math.Max(0.001, now - last)));
                 last = now;
+                if (Application.isQuitting) { Console.WriteLine(ScreenPrinter.Describe()); Console.WriteLine("(the game quit)"); return 0; }
 
                 if (now >= nextShow)
                 {
@@ -73,7 +74,8 @@ namespace Player
                         {
                             if (!Touchscreen.Type(parts[1], parts.Length > 2 ? parts[2] : "")) Console.WriteLine("! no input field named " + parts[1]);
                         }
-                        else if (verb.Length > 0) Console.WriteLine("! commands: click NAME, type NAME TEXT, wait SECONDS, show, quit");
+                        else if (verb == "push" && parts.Length > 1) Boot.DeliverPush(line.Substring(5).Trim());
+                        else if (verb.Length > 0) Console.WriteLine("! commands: click NAME, type NAME TEXT, wait SECONDS, push TEXT, push battle ID, show, quit");
                     }
                 }
                 Thread.Sleep(15);

@@ -1,8 +1,10 @@
 // The host's part: what the screen shows, as text. Each active root object with something to see,
-// then its visible texts, buttons, input fields and toggles in hierarchy order.
+// then its visible texts, buttons, input fields and toggles in hierarchy order; a map marker as {name: info}.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
+using Assets.AR_RPG.Scripts.Map3d.Objects.Markers;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -29,6 +31,14 @@ namespace Player
         static void Walk(Transform t, List<string> lines)
         {
             if (!t.gameObject.activeInHierarchy) return;
+            var marker = t.GetComponent<GameMarkerBase>();
+            if (marker != null)
+            {
+                // A marker on the map, with what the game tells of it (GetInfo, as the AR bubble shows it).
+                string name = Shown(t.name), info = Regex.Replace(marker.GetInfo() ?? "", "<[^>]*>", "").Trim().Replace("\n", " / ");
+                lines.Add("{" + name + (info.Length > 0 && info != name ? ": " + info : "") + "}");
+                return;
+            }
             var button = t.GetComponent<Button>();
             var input = t.GetComponent<InputField>();
             var tmpInput = t.GetComponent<TMP_InputField>();
@@ -55,6 +65,9 @@ namespace Player
             if (!string.IsNullOrEmpty(shown)) lines.Add(t.name + ": " + shown.Replace("\n", " / "));
             foreach (Transform child in t) Walk(child, lines);
         }
+
+        /// <summary>An object's name as the screen reads it: a copy made from a prefab loses "(Clone)".</summary>
+        public static string Shown(string name) { return name.Replace("(Clone)", ""); }
 
         static string Suffix(string label) { return label.Length > 0 ? " " + label : ""; }
 

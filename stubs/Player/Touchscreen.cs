@@ -1,5 +1,6 @@
 // The host's part: the touch screen's stand-in. A click is a tap on the first active object of
-// that name that takes taps; typing replaces an input field's text as the keyboard would.
+// that name that takes taps (a control, or a 3D object on the screen such as a map marker); typing
+// replaces an input field's text as the keyboard would.
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -19,7 +20,25 @@ namespace Player
         public static bool Click(string name)
         {
             var target = Find(name, g => g.GetComponent<IPointerClickHandler>() != null || g.GetComponent<IPointerDownHandler>() != null);
-            return target != null && EventSystem.Click(target);
+            if (target == null) return Tap(name);
+            return EventSystem.Click(target);
+        }
+
+        /// <summary>A 3D object on the screen (one with a collider, as a map marker) is tapped where a camera
+        /// shows it: the finger is down during the next frame and lifted at its end.</summary>
+        static bool Tap(string name)
+        {
+            var target = Object.FindObjectsOfType<Collider>().Select(c => c.gameObject).FirstOrDefault(g => ScreenPrinter.Shown(g.name) == name);
+            if (target == null) return false;
+            foreach (var camera in Object.FindObjectsOfType<Camera>())
+            {
+                var point = camera.WorldToScreenPoint(target.transform.position);
+                if (point.z <= 0f || point.x < 0f || point.y < 0f || point.x > Screen.width || point.y > Screen.height) continue;
+                Input.SetTouches(new Touch { position = point, phase = TouchPhase.Began });
+                PlayerLoop.AtEndOfFrame(() => Input.SetTouches());
+                return true;
+            }
+            return false;
         }
 
         public static bool Type(string name, string text)

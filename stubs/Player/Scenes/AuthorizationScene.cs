@@ -62,6 +62,7 @@ namespace Player
             form.pass = Ui.Input(byPassword.transform, "Password");
             Ui.Button(byPassword.transform, "SignIn", "Sign in", form, "Login");
             Ui.Button(byPassword.transform, "Register", "Register", form, "Registry");
+            BuildAuthorizationDebug(root.transform, form, byPassword.transform.Find("SignIn").GetComponent<UnityEngine.UI.Button>(), login.windowIosDontEnterGC);
             Ui.Activate();
         }
     }

@@ -47,6 +47,9 @@ namespace Player
             var limit = Ui.Add<WindowLimitOnArea>(root.transform, "WindowLimitOnArea");
             welcome.windowLimitOnArea = limit;
             limit.modalWindow = Ui.ModalQuestion<ModalQuestionWindow>(limit.transform, "LimitWindow");
+            // The GPS: switched on at the start, then watched (GPSDisableWindow when it is off or lost).
+            root.AddComponent<FirstStartGps>();
+            root.AddComponent<SecondStartGps>();
             Ui.Activate();
         }
 

@@ -172,15 +172,21 @@ namespace UnityEngine.SceneManagement
         {
             var op = new AsyncOperation();
             if (!scene.isLoaded) return null;
-            foreach (var root in scene.GetRootGameObjects()) root.DestroyNow();
-            scenes[scene.handle].loaded = false;
-            if (active == scene)
+            // As in Unity, the scene goes at the end of the frame: what runs until then keeps its objects
+            // (a coroutine started on them in this frame still gets its end-of-frame step).
+            PlayerLoop.AtEndOfFrame(() =>
             {
-                var next = scenes.FirstOrDefault(p => p.Key != 1 && p.Value.loaded);
-                active = new Scene(next.Value == null ? 0 : next.Key);
-            }
-            sceneUnloaded?.Invoke(scene);
-            op.Complete();
+                if (!scene.isLoaded) { op.Complete(); return; }
+                foreach (var root in scene.GetRootGameObjects()) root.DestroyNow();
+                scenes[scene.handle].loaded = false;
+                if (active == scene)
+                {
+                    var next = scenes.FirstOrDefault(p => p.Key != 1 && p.Value.loaded);
+                    active = new Scene(next.Value == null ? 0 : next.Key);
+                }
+                sceneUnloaded?.Invoke(scene);
+                op.Complete();
+            });
             return op;
         }
         public static bool UnloadScene(string sceneName) { return UnloadSceneAsync(sceneName) != null; }

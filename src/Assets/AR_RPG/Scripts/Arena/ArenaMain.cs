@@ -154,6 +154,8 @@ namespace Assets.AR_RPG.Scripts.Arena
             battleLogController.playerIndexId = playerIndexId;
             battleLogController.playerCharacterId = player.characterId;
 
+            battleAnimator.countEnemyWeapons = enemy.slots.Count(x => x.slotType == EventBattleInfo.ItemType.weapon && x.item != null);
+            battleAnimator.countPlayerWeapons = player.slots.Count(x => x.slotType == EventBattleInfo.ItemType.weapon && x.item != null);
             enemyModel.SwitchWeaponsOneOrTwo(battleAnimator.countEnemyWeapons == 2);
             playerModel.SwitchWeaponsOneOrTwo(battleAnimator.countPlayerWeapons == 2);
 

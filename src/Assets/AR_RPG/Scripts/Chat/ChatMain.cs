@@ -137,7 +137,7 @@ namespace Assets.AR_RPG.Scripts.Chat
                 history.Add(message.timestamp, item);
 
                 //Указания на UnityCanvas нужной позиции объекта
-                var index = history.IndexOfKey(message.timestamp);
+                var index = history.IndexOfValue(item);
                 //Вся UI реактивность: СМЕНА ПОЗИЦИИ В UNITY
                 item.transform.SetSiblingIndex(index);
                 fixScroller.OnAddMessange(item);

@@ -6,6 +6,7 @@ using Assets.AR_RPG.Scripts.Network;
 using Assets.AR_RPG.Scripts.PushNotification;
 using Assets.AR_RPG.Scripts.Utils;
 using static Assets.NetworkApi.Scripts.Api.Commands.Game.GetBattleResult;
+using Assets.NetworkApi.Scripts.Api.Events.Event;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -39,9 +40,31 @@ namespace Assets.AR_RPG.Scripts.GameControllerScripts
 
                 if (reply.code == 0) // OK
                 {
+                    ShowResult(reply);
                 }
 
             });
+        }
+
+        /// <summary>
+        /// Shows the battle in the arena's result window: the player's own entry of the result
+        /// (fighters and result share their order) and the winner by character id.
+        /// </summary>
+        private void ShowResult(Reply reply)
+        {
+            int playerIndex = System.Array.FindIndex(reply.fighters, x => x.characterId == GlobalGameInfo.activeCharacterId);
+            int winerIndex = System.Array.FindIndex(reply.fighters, x => x.characterId == reply.winnerId);
+            var result = reply.result[playerIndex];
+            var battleResultData = new EventBattleInfo.BattleResultData()
+            {
+                gained = result.gain.items,
+                droppedItems = result.loss.items,
+                brokenItems = new EventBattleInfo.ItemData[0],
+                exp = result.gain.exp
+            };
+            var windowResultBattle = AccessController<BattleController>.instance.windowResultBattle;
+            windowResultBattle.ShowWindow(battleResultData, playerIndex, winerIndex);
+            windowResultBattle.OnClose = OnCloseWindowResult;
         }
 
         private void OnCloseWindowResult()

@@ -132,11 +132,13 @@ namespace Assets.AR_RPG.Scripts.Map3d
         }
 
         /// <summary>
-        /// Other players go back to the pool as their character model, not as the marker itself. A
-        /// marker of any other type is not returned to a pool.
+        /// The marker is reset for its next occupant first. Other players go back to the pool as their
+        /// character model, not as the marker itself. A marker of any other type is not returned to a
+        /// pool.
         /// </summary>
         void ReturnObjectToPool(GameMarkerBase gameMarkerBase)
         {
+            gameMarkerBase.ResetByPool();
             switch (gameMarkerBase.typeObject)
             {
                 case GameMarkerBase.Type.OtherPlayer:

@@ -17,6 +17,7 @@ namespace Assets.AR_RPG.Scripts.NewMap
     {
         public int maxLoadingThreads = 10;
         public string workUrl;
+        public MapTilesFileChache mapTilesFileChache;
         /// <summary>
         /// A non-empty saved map URL overrides workUrl; the template may hold {zoom}, {x} and {y}
         /// placeholders, matched without regard to case.
@@ -225,9 +226,10 @@ namespace Assets.AR_RPG.Scripts.NewMap
                                 {
                                     if (string.IsNullOrEmpty(localValue.www.error))
                                     {
-                                        // Only successful downloads reach the memory cache; a
-                                        // failed one reports null bytes.
+                                        // Only successful downloads reach the memory and file
+                                        // caches; a failed one reports null bytes.
                                         MapTilesMemoryCache.instance.SaveTile(localValue.tileInfo, localValue.www.bytes);
+                                        mapTilesFileChache.SaveTile(localValue.tileInfo, localValue.www.bytes);
                                         localValue.loader.EndLoadTexture(localValue.tileInfo, localValue.www.error, localValue.www.bytes);
 
                                     }

@@ -36,6 +36,9 @@ namespace Assets.AR_RPG.Scripts.Notification
         void ForceShowNotification(int current)
         {
             showHideAnimation.ChangeValue(1f);
+            if (!isShow)
+                buttonPress.onClick.AddListener(OnPressButton);
+            isShow = true;
 
             countNotifications.text = current.ToString();
         }

@@ -75,9 +75,9 @@ namespace Assets.AR_RPG.Scripts.Trade
         //====================================================================================
         public void ShowWindowCreateNewMyOffer(InventoryItem[] inventoryItems)
         {
-            // Earlier selections are cleared so a new offer starts empty. OnButtonPress is not
-            // reset here, so a press after an accept or withdraw window goes through the normal
-            // create path only if that handler already ran.
+            // Earlier selections are cleared so a new offer starts empty, and so is the handler an
+            // accept or withdraw window closed unpressed left behind.
+            windowTender.OnButtonPress = null;
             windowTender.ClearInfo();
             windowTender.SetTextButton(textButtonNewMyOfferL);
             windowTender.SetWindowText(textHeaderNewMyOfferL);

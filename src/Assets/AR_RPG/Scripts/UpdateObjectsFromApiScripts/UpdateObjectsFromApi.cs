@@ -579,10 +579,16 @@ namespace Assets.AR_RPG.Scripts.UpdateObjectsFromApiScripts
         }
 
         public void OnCharInfoEvent(CharInfo eventReply) {
+            if (GlobalGameInfo.dictCharactersInfo.ContainsKey(eventReply.objectId)) {
+                GlobalGameInfo.dictCharactersInfo.Remove(eventReply.objectId);
+            }
+            GlobalGameInfo.dictCharactersInfo.Add(eventReply.objectId, eventReply);
+
             // The labyrinth is only seeded from character info when nothing is cached yet. It is
             // then routed through the update handler as a created update, so that handler's
             // listeners fire.
             if (GlobalGameInfo.activeCharacterId != -1 && eventReply.characterId == GlobalGameInfo.activeCharacterId) {
+                GlobalGameInfo.UpdateActiveCharacter();
                 OnUpdateCurrentPlayerCharInfo?.Invoke(eventReply);
                 if (eventReply.labyrinth != null && GlobalGameInfo.labyrinthData == null) {
                     EventLabyrinthUpdate.Reply reply = new EventLabyrinthUpdate.Reply();
@@ -592,10 +598,6 @@ namespace Assets.AR_RPG.Scripts.UpdateObjectsFromApiScripts
                     OnEventLabyrinthUpdate(reply);
                 }
             }
-            if (GlobalGameInfo.dictCharactersInfo.ContainsKey(eventReply.objectId)) {
-                GlobalGameInfo.dictCharactersInfo.Remove(eventReply.objectId);
-            }
-            GlobalGameInfo.dictCharactersInfo.Add(eventReply.objectId, eventReply);
 
             OnUpdateCharInfo?.Invoke(eventReply.objectId, eventReply);
         }

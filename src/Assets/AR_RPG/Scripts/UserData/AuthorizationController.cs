@@ -85,6 +85,13 @@ namespace Assets.AR_RPG.Scripts.UserData
 
 		private void OnAutrizationFail()
 		{
+			if (Application.platform == RuntimePlatform.IPhonePlayer && !SavePrefs.SavedSettings.isPlayerRefusedAuthorizationGameCenter)
+			{
+				SavePrefs.SavedSettings.isPlayerRefusedAuthorizationGameCenter = true;
+				windowIosDontEnterGC.OnClose = () => { windowIosDontEnterGC.isShow = false; OnAutrizationFail(); };
+				windowIosDontEnterGC.isShow = true;
+				return;
+			}
 			GlobalApiValues.token = deviceIdServerToken;
 			if (SavePrefs.SavedSettings.isAutorizationTo == 0 || SavePrefs.SavedSettings.isAutorizationTo == 1)
 			{

@@ -43,7 +43,11 @@ namespace Assets.AR_RPG.Scripts.UserData
 			Debug.Log("StartAuthenticated");
 			if (!Social.localUser.authenticated)
 			{
-				if (IsPlayServicesAvailable() && IsActualGPVersion())
+				if (Application.platform == RuntimePlatform.IPhonePlayer)
+				{
+					Social.localUser.Authenticate(ProcessAuthentication);
+				}
+				else if (IsPlayServicesAvailable() && IsActualGPVersion())
 				{
 					UnityAnalytics.SendStringEvent("start_native_authorization_gpg");
 
@@ -140,7 +144,20 @@ namespace Assets.AR_RPG.Scripts.UserData
 		/// </summary>
 		public void GetUserInfo()
 		{
-			if (!string.IsNullOrEmpty(GooglePlayGames.PlayGamesPlatform.Instance.GetServerAuthCode()))
+			if (Application.platform == RuntimePlatform.IPhonePlayer)
+			{
+				UserInfo.gameCenterId = Social.localUser.id;
+				UserInfo.gameCenterName = Social.localUser.userName;
+				UnityEngine.SocialPlatforms.GameCenter.GameCenterSignature.Generate((publicKeyUrl, signature, salt, timestamp) =>
+				{
+					if (OnAuthorizationIosCenterOk != null) OnAuthorizationIosCenterOk(new Api.Commands.Authorization.GameCenter.Params
+					{
+						playerId = Social.localUser.id, bundleId = Application.identifier, publicKeyUrl = publicKeyUrl,
+						signature = signature, salt = salt, timestamp = timestamp
+					});
+				}, error => OnCallFailAutorizationEvent());
+			}
+			else if (!string.IsNullOrEmpty(GooglePlayGames.PlayGamesPlatform.Instance.GetServerAuthCode()))
 			{
 				UserInfo.gameCenterId = GooglePlayGames.PlayGamesPlatform.Instance.localUser.id;
 				UserInfo.gameCenterName = GooglePlayGames.PlayGamesPlatform.Instance.localUser.userName;
@@ -161,7 +178,7 @@ namespace Assets.AR_RPG.Scripts.UserData
 			modal.OnPressClose = () =>
 			{
 				modal.Hide();
-				StartAuthenticatedWithDelay();
+				OnCallFailAutorizationEvent();
 			};
 			modal.textCenterButton.text = Localization.Localization.GetCommon("install");
 			modal.OnPressCenter = () =>

@@ -23,6 +23,7 @@ namespace Assets.AR_RPG.Scripts.UserData
             WebSocketClient.isReconect = true;
             web.Registry(login.text, pass.text, (reply) =>
             {
+                if (reply.code != 0) { web.modalWindow.ShowReplyErrorWindow(reply); return; }
                 GlobalApiValues.token = reply.token;
                 authorizationController.SuccessfulLoginToServer();
             });
@@ -35,6 +36,7 @@ namespace Assets.AR_RPG.Scripts.UserData
             WebSocketClient.isReconect = true;
             web.Login(login.text, pass.text, (reply) =>
             {
+                if (reply.code != 0) { web.modalWindow.ShowReplyErrorWindow(reply); return; }
                 GlobalApiValues.token = reply.token;
                 authorizationController.SuccessfulLoginToServer();
             });

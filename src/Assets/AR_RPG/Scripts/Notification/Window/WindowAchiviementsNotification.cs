@@ -43,12 +43,10 @@ namespace Assets.AR_RPG.Scripts.Notification.Window
             achiviementsImageStars.SetInfo(value.level);
         }
 
-        /// <summary>
-        /// The name is looked up but never put into textName.
-        /// </summary>
         void SetTextHeader(Assets.NetworkApi.Scripts.Api.Events.Event.EventAchievementUnlocked.EventReply value)
         {
             string description = Localization.Localization.GetAchievementName(value.achievementId);
+            textName.text = description;
         }
 
         /// <summary>

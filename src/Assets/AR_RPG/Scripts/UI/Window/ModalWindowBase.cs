@@ -48,6 +48,10 @@ namespace Assets.AR_RPG.Scripts.UI.Window
 
         public virtual void Hide()
         {
+            // A window that is not shown has nothing to hide, and its close events must not fire
+            // again (OnClose handlers that call Hide would loop).
+            if (!IsShow())
+                return;
             blockingInputLayer.gameObject.SetActive(true);
             HideAnimation();
         }

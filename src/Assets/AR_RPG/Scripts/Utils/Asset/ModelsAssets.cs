@@ -31,11 +31,11 @@ namespace Assets.AR_RPG.Scripts.Utils.Asset {
                 Transform model = Instantiate(shareModelPref);
                 model.parent = models.transform;
                 CharacterModel characterModel = model.GetComponent<CharacterModel>();
-                characterModel.gameObject.name = characterModel.GetName();
                 // These are inactive templates; the result keeps the order of modelsAssets.
                 characterModel.gameObject.SetActive(false);
                 characterModel.sex = v.sex;
                 characterModel.fraction = v.fraction;
+                characterModel.gameObject.name = characterModel.GetName();
                 characterModel.normalModelPrefab = v.normalModelPrefab;
                 characterModel.soundCharacter.soundClips = v.soundClips;
                 characterModel.colorRadiusAttackEffect = v.colorRadiusAttackEffect;

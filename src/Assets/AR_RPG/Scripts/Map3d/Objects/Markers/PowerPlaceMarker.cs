@@ -236,7 +236,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.Objects.Markers
 
 				if (!string.IsNullOrEmpty(placeInfo.name))
 				{
-					strBuilder.Append(("\n" + Localization.Localization.GetCommon("Имя") + " - " + placeInfo.name));
+					strBuilder.Append(("\n" + Localization.Localization.GetCommon("name") + " - " + placeInfo.name));
 				}
 				AddDistanceStrings(strBuilder);
 				return strBuilder.ToString();
