@@ -49,7 +49,17 @@ public class LabyrinthGround : MonoBehaviour {
 					}
 				}
 			} else if (reply.type == ServerTypes.LabyrinthUpdateType.monster) {
-				
+				if (reply.monsters != null) {
+					foreach (var replyMonster in reply.monsters) {
+						if (replyMonster != null) {
+							// Monsters are matched by id; ids not present on this map are ignored.
+							var enemyController = listEnemy.FirstOrDefault (x => x.dataMonster.id == replyMonster.id);
+							if (enemyController != null) {
+								enemyController.SetInfo (replyMonster);
+							}
+						}
+					}
+				}
 			}
 		}
 	}

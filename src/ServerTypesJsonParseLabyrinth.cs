@@ -141,7 +141,6 @@ public static partial class ServerTypes
         monster,
         closed,
         state,
-        setting,
         /// <summary>
         /// Last member, so none is not the default; an unset value reads as created.
         /// </summary>

@@ -11,10 +11,10 @@ namespace Scripts
     public class CharacterMove : MonoBehaviour
     {
         /// <summary>
-        /// The CameraRotate object; only its yaw is used, so "up" on the stick walks away from the
-        /// camera.
+        /// The camera rig; only its yaw (m_LookAngle) is used, so "up" on the stick walks away from
+        /// the camera.
         /// </summary>
-        public Transform cameraRotate;
+        public CameraRotate cameraRotate;
         public float speed = 2.0f;
 
         private const string Walk = "walk";
@@ -34,16 +34,14 @@ namespace Scripts
             float h = CrossPlatformInputManager.GetAxis("horizontalMove");
             float v = CrossPlatformInputManager.GetAxis("verticalMove");
 
-            Vector3 forward = Vector3.forward;
-            Vector3 right = Vector3.right;
+            Vector3 move = new Vector3(h, 0f, v);
             if (cameraRotate != null)
             {
-                forward = Vector3.Scale(cameraRotate.forward, new Vector3(1, 0, 1)).normalized;
-                right = Vector3.Scale(cameraRotate.right, new Vector3(1, 0, 1)).normalized;
+                move = Quaternion.Euler(0f, cameraRotate.m_LookAngle, 0f) * move;
             }
 
             // A diagonal is no faster than a straight line.
-            Vector3 move = Vector3.ClampMagnitude(v * forward + h * right, 1.0f);
+            move = Vector3.ClampMagnitude(move, 1.0f);
 
             bool isMove = move.sqrMagnitude > 0.0001f;
             if (isMove)

@@ -303,7 +303,7 @@ namespace GameServer
         }
 
         /// <summary>PlaceInfo.Keeper of a character.</summary>
-        static JsonObject Keeper(Character character)
+        public static JsonObject Keeper(Character character)
         {
             return new JsonObject
             {

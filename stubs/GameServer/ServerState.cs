@@ -27,6 +27,10 @@ namespace GameServer
         public readonly List<Battle> Battles = new List<Battle>();
         /// <summary>The open arena offers (ArenaOfferCommands).</summary>
         public readonly List<ArenaOffer> ArenaOffers = new List<ArenaOffer>();
+        /// <summary>The characters' runs through the labyrinth, one a character at most (LabyrinthCommands).</summary>
+        public readonly List<LabyrinthRun> Labyrinths = new List<LabyrinthRun>();
+        /// <summary>The tutorial state new accounts start in (TutorialCommands.NewAccountState; a test may set "none").</summary>
+        public string NewAccountTutorialState = TutorialCommands.NewAccountState();
         long lastId;
 
         /// <summary>One counter for every id the server hands out (accounts, characters, map objects).</summary>
@@ -34,7 +38,7 @@ namespace GameServer
 
         public Account AddAccount(string login = null, string password = null, string deviceId = null)
         {
-            var account = new Account { Id = NewId(), Login = login, Password = password, DeviceId = deviceId };
+            var account = new Account { Id = NewId(), Login = login, Password = password, DeviceId = deviceId, TutorialState = NewAccountTutorialState };
             Accounts.Add(account.Id, account);
             return account;
         }

@@ -70,7 +70,9 @@ namespace GameServer
             MetaCommands.Register(this);
             InventoryCommands.Register(this); ShopCommands.Register(this); WorkshopCommands.Register(this);
             BattleCommands.Register(this); ArenaOfferCommands.Register(this);
+            LabyrinthCommands.Register(this);
             PlaceCommands.Register(this);
+            TutorialCommands.Register(this);
 
             var builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions
             {
@@ -120,6 +122,9 @@ namespace GameServer
             foreach (var s in Sessions)
                 if (accountId == null || s.Account.Id == accountId) s.Close();
         }
+
+        /// <summary>Raises Connected again for a connection, as when it connected (game.repeat_connect_events).</summary>
+        public void RepeatConnected(Session session) { Connected?.Invoke(session); }
 
         public void Stop() { Dispose(); }
 

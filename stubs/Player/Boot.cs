@@ -14,7 +14,9 @@ namespace Player
             "Achiviements", "Leaderboard",
             "Chat", "Group", "Trade",
             "Arena", "ArenaGround", "ArenaColiseum", "ArenasList",
+            "LabyrinthsList", "Labyrinth", "LabyrinthMap1",
             "ConnectToGame",
+            "SelectKeepers",
         };
 
         /// <summary>Registers the scene list, the scenes and the Resources prefabs.</summary>
@@ -32,6 +34,9 @@ namespace Player
             RegisterMeta();
             RegisterSocial();
             RegisterArena();
+            RegisterTutorial();
+            RegisterLabyrinth();
+            RegisterSelectKeepers();
         }
     }
 }

@@ -31,6 +31,7 @@ namespace Player
             var clock = Stopwatch.StartNew();
             double last = 0, waitUntil = 0, nextShow = 0;
             string pendingClick = null;
+            double moveUntil = -1;
             double clickGiveUp = 0;
             string shown = null;
             while (true)
@@ -47,6 +48,8 @@ namespace Player
                     if (screen != shown) { shown = screen; Console.WriteLine(screen); }
                 }
 
+                if (moveUntil >= 0 && now >= moveUntil) { Boot.Move(0f, 0f); moveUntil = -1; }
+
                 if (pendingClick != null)
                 {
                     if (Touchscreen.Click(pendingClick)) pendingClick = null;
@@ -54,6 +57,7 @@ namespace Player
                 }
                 else if (now >= waitUntil)
                 {
+                    Touchscreen.Release();
                     string line;
                     if (commands.TryDequeue(out line))
                     {
@@ -74,8 +78,27 @@ namespace Player
                         {
                             if (!Touchscreen.Type(parts[1], parts.Length > 2 ? parts[2] : "")) Console.WriteLine("! no input field named " + parts[1]);
                         }
+                        else if (verb == "hold" && parts.Length > 2)
+                        {
+                            if (Touchscreen.Press(parts[1])) waitUntil = now + double.Parse(parts[2], CultureInfo.InvariantCulture);
+                            else Console.WriteLine("! nothing to hold named " + parts[1]);
+                        }
                         else if (verb == "push" && parts.Length > 1) Boot.DeliverPush(line.Substring(5).Trim());
-                        else if (verb.Length > 0) Console.WriteLine("! commands: click NAME, type NAME TEXT, wait SECONDS, push TEXT, push battle ID, show, quit");
+                        else if (verb == "move")
+                        {
+                            var m = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                            float x, y;
+                            double seconds;
+                            if (m.Length == 4 && float.TryParse(m[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+                                && float.TryParse(m[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y)
+                                && double.TryParse(m[3], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                            {
+                                Boot.Move(x, y);
+                                waitUntil = moveUntil = now + seconds;
+                            }
+                            else Console.WriteLine("! move X Y SECONDS: holds the move stick at X (east) Y (north), -1 to 1");
+                        }
+                        else if (verb.Length > 0) Console.WriteLine("! commands: click NAME, hold NAME SECONDS, type NAME TEXT, wait SECONDS, move X Y SECONDS, push TEXT, push battle ID, show, quit");
                     }
                 }
                 Thread.Sleep(15);

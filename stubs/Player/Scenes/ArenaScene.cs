@@ -155,6 +155,7 @@ namespace Player
             fade.anumations = new ITime[0];
             main.fadeImageAnimation = fade;
 
+            BuildArenaTutorial(root);
             question.transform.SetAsLastSibling();
             Ui.Activate();
         }

@@ -304,8 +304,11 @@ namespace Player
             window.lostRootScroller = Ui.Node(window.rootItems, "Lost").transform;
             Ui.Text(window.lostRootScroller, "LostTitle", "Lost");
             window.lostThingsScroller = Scroller<ThingList, ThingListItem>(window.lostRootScroller, "LostThings", thing);
-            // Sharing goes through a plug-in the Player does not have: the button shows and does nothing.
-            window.buttonShare = Ui.Button(w, "ShareVictory", "Share", null, null).transform;
+            // A win is shared from the map: a screenshot and a text to the device's share sheet.
+            var share = window.gameObject.AddComponent<ShareTextImage>();
+            share.textMainScene = new LString { term = "Common/share_main_scene" };
+            share.textPowerPlace = new LString { term = "Common/share_power_place" };
+            window.buttonShare = Ui.Button(w, "ShareVictory", "Share", share, "ShareFromMainScene").transform;
             Ui.Button(w, "BattleResultOk", "OK", window, "OnPressClose");
             return window;
         }

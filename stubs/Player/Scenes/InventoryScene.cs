@@ -65,6 +65,7 @@ namespace Player
 
             main.modalWindow = ButtonTexts(Ui.ModalQuestion<ModalQuestionWindow>(root.transform, "InventoryMessage"));
             BackToMap(root.transform);
+            BuildInventoryTutorial(root);
             Ui.Activate();
         }
 

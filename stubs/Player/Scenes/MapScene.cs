@@ -83,6 +83,9 @@ namespace Player
             BuildEconomyHud(map);
             BuildAccountHud(map.root.transform);
             BuildArenaButton(map);
+            BuildLabyrinthButton(map);
+            BuildMapActions(map); BuildMapActionsAr(map);
+            BuildMapTutorial(map);
 
             Ui.Activate();
         }

@@ -100,6 +100,7 @@ namespace Player
             var t = window.transform;
             Ui.Text(t, "SettingsTitle", "Settings");
             var message = ButtonTexts(Ui.ModalQuestion<ModalQuestionWindow>(t, "SettingsMessage"));
+            message.textCenterButton.text = "OK";
             var wait = BuildWaitIndicator(t, "SettingsWait", "Please wait…");
 
             var settings = window.AddComponent<SettingsMain>();

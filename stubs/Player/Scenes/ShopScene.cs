@@ -37,6 +37,7 @@ namespace Player
             BuildShop(root, "", ShopItemType.Weapon, new[] { "Weapons", "Artifacts", "Other" },
                 new[] { ShopItemType.Weapon, ShopItemType.Artifact, ShopItemType.Other }, false);
             BackToMap(root.transform);
+            BuildShopTutorial(root);
             Ui.Activate();
         }
 

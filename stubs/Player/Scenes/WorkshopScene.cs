@@ -59,6 +59,7 @@ namespace Player
             main.shopSceneLoader.sceneName = ShopScene;
 
             BackToMap(root.transform);
+            BuildWorkshopTutorial(root);
             message.transform.SetAsLastSibling();
             Ui.Activate();
         }

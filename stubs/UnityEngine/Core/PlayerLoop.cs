@@ -65,6 +65,7 @@ namespace UnityEngine
             SceneManagement.SceneManager.ProcessPending();
             RunStarts();
             foreach (var mb in Behaviours()) if (Live(mb)) CallMessage(mb, "FixedUpdate", null);
+            TriggerContacts.Step();
             RunStarts();
             foreach (var mb in Behaviours()) if (Live(mb)) CallMessage(mb, "Update", null);
             RunInvocations();

@@ -83,6 +83,8 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
+        /// <summary>A trigger reports what enters and leaves it (TriggerContacts) instead of stopping it.</summary>
+        public bool isTrigger { get; set; }
 
         // The box, in the collider's own space, that a ray is tested against.
         internal virtual Bounds LocalBox { get { return new Bounds(Vector3.zero, Vector3.one); } }

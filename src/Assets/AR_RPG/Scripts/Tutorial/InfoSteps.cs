@@ -117,6 +117,7 @@ namespace Assets.AR_RPG.Scripts.Tutorial
             // Running past the last step ends the lesson.
             if (steps.Length > index)
             {
+                steps[index].Init(this);
                 steps[index].EnterStep(this);
             }
             else

@@ -105,6 +105,7 @@ namespace Assets.AR_RPG.Scripts.Tutorial
 
         public void SetCustomCamereAndCanvas(Camera cam, Canvas canvas)
         {
+            viewHole.SetInfo(cam, canvas);
         }
 
         /// <summary>

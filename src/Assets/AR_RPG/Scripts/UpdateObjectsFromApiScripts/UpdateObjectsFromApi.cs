@@ -88,10 +88,10 @@ namespace Assets.AR_RPG.Scripts.UpdateObjectsFromApiScripts
 
         private void OnEventLabyrinthUpdate(EventLabyrinthUpdate.Reply labyrinthUpdate) {
             // Without cached data, any update type replaces the cache whole. With cached data,
-            // only setting does that. The other types patch single fields of the existing object.
+            // only created does that. The other types patch single fields of the existing object.
             if (GlobalGameInfo.labyrinthData != null) {
                 ServerTypes.LabyrinthData newData = labyrinthUpdate.data;
-                if (newData.type == ServerTypes.LabyrinthUpdateType.setting) {
+                if (newData.type == ServerTypes.LabyrinthUpdateType.created) {
                     GlobalGameInfo.labyrinthData = labyrinthUpdate.data;
                 } else if (newData.type ==  ServerTypes.LabyrinthUpdateType.chest) {
                     ServerTypes.ChestData chestData = GlobalGameInfo.labyrinthData.chests.FirstOrDefault(x => x.id == labyrinthUpdate.data.chestId);

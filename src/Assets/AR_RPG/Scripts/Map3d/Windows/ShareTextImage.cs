@@ -46,11 +46,11 @@ namespace Assets.AR_RPG.Scripts.Map3d.Windows
         }
 
         /// <summary>
-        /// Stand-in for the device's share sheet: it only logs what would be shared.
+        /// Hands the text and the screenshot to the device's share sheet (the native share plug-in).
         /// </summary>
         private void ShareToDevice(string text, string imagePath)
         {
-            Debug.Log("Share: \"" + text + "\", image " + imagePath);
+            new NativeShare().AddFile(imagePath).SetText(text).Share();
         }
     }
 }

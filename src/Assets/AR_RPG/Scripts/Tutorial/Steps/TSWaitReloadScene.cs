@@ -12,6 +12,8 @@ namespace Assets.AR_RPG.Scripts.Tutorial.Steps
         {
             TutorialStartStep.currentMainStep++;
             TutorialStartStep.currentSubStep = 0;
+            SavedSettings.tutorialStepNumber = TutorialStartStep.currentMainStep;
+            SavedSettings.Save(false);
 
             learningSteps.Stop();
         }

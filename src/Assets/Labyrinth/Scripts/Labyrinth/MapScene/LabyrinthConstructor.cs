@@ -49,9 +49,33 @@ namespace Assets.Labyrinth.Scripts.Labyrinth.MapScene
             }
         }
 
+        /// <summary>
+        /// One object per cell with an id of 0 or more: the cell (x, y) lies at (x, 0, y) under
+        /// rootMap, shifted by offsetObjects and turned by its rotateAngle about the vertical.
+        /// </summary>
         public void CreateMap(LabyrinthMapData mapData)
         {
+            for (var y = 0; y < mapData.hight; y++)
+            {
+                for (var x = 0; x < mapData.width; x++)
+                {
+                    var cell = mapData.GetCell(x, y);
+                    if (cell.idPattern < 0)
+                    {
+                        continue;
+                    }
 
+                    var labyrinthObject = CreateLabyrinthObjectByType((LabyrinthObject.Type)cell.idPattern);
+                    if (labyrinthObject != null)
+                    {
+                        var objectTransform = labyrinthObject.transform;
+                        objectTransform.SetParent(rootMap, false);
+                        objectTransform.localPosition = new Vector3(x + offsetObjects.x, 0f, y + offsetObjects.y);
+                        objectTransform.localRotation = Quaternion.Euler(0f, cell.rotateAngle, 0f);
+                        objectsInScene.Add(objectTransform);
+                    }
+                }
+            }
         }
 
         /// <summary>

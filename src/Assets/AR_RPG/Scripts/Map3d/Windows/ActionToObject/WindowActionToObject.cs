@@ -90,6 +90,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.Windows.ActionToObject
 
         void OnEndPressEvent()
         {
+            infoGameMarkerBase?.OnEndPress();
         }
 
         public void OnPressButtonClose()

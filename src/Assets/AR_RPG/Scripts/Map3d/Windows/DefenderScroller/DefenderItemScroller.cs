@@ -51,6 +51,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.Windows.DefenderScroller
         public void SelectItem(DefenderItemScrollerItem item)
         {
             item.SelectItem();
+            selectKeeper = item.keeper;
         }
     }
 }

@@ -25,10 +25,11 @@ namespace Assets.AR_RPG.Scripts.Tutorial.Steps.Mod
             // Matches when the stored prefix contains the incoming method name.
             if (this.nameMethod.Contains(nameMethod))
             {
+                AccessController<LocalHookServer>.instance.SendReply(id, new ShopBuyItem.Reply());
                 AccessController<LocalHookServer>.instance.HookCommandToServerListener = null;
                 ExitStep();
-                // False on a match and true otherwise, so the caller can tell a matched command
-                // from any other.
+                // False on a match, whose reply is sent above, and true otherwise, so any other
+                // command gets the empty local result.
                 return false;
             }
             return true;

@@ -19,11 +19,11 @@ namespace Assets.AR_RPG.Scripts.Tutorial.Steps.Mod
         {
             while (true)
             {
-                var goActiveQuests = AccessController<QuestsController>.instance.windowActiveQuests.gameObject;
+                var windowActiveQuests = AccessController<QuestsController>.instance.windowActiveQuests;
 
-                // activeSelf ignores the parents, so the step waits for this object itself to be
-                // turned off.
-                bool isActive = goActiveQuests.activeSelf;              
+                // The window closes by turning off its root (ModalWindowBase.IsShow), not its own
+                // object.
+                bool isActive = windowActiveQuests.IsShow();
 
                 if (!isActive)
                 {
