@@ -31,6 +31,8 @@ namespace Player
             var clock = Stopwatch.StartNew();
             double last = 0, waitUntil = 0, nextShow = 0;
             string pendingClick = null;
+            string pendingHold = null;
+            double holdSeconds = 0;
             double moveUntil = -1;
             double clickGiveUp = 0;
             string shown = null;
@@ -54,6 +56,11 @@ namespace Player
                 {
                     if (Touchscreen.Click(pendingClick)) pendingClick = null;
                     else if (now > clickGiveUp) { Console.WriteLine("! nothing to click named " + pendingClick); pendingClick = null; }
+                }
+                else if (pendingHold != null)
+                {
+                    if (Touchscreen.Press(pendingHold)) { waitUntil = now + holdSeconds; pendingHold = null; }
+                    else if (now > clickGiveUp) { Console.WriteLine("! nothing to hold named " + pendingHold); pendingHold = null; }
                 }
                 else if (now >= waitUntil)
                 {
@@ -80,8 +87,9 @@ namespace Player
                         }
                         else if (verb == "hold" && parts.Length > 2)
                         {
-                            if (Touchscreen.Press(parts[1])) waitUntil = now + double.Parse(parts[2], CultureInfo.InvariantCulture);
-                            else Console.WriteLine("! nothing to hold named " + parts[1]);
+                            pendingHold = parts[1];
+                            holdSeconds = double.Parse(parts[2], CultureInfo.InvariantCulture);
+                            clickGiveUp = now + 10;
                         }
                         else if (verb == "push" && parts.Length > 1) Boot.DeliverPush(line.Substring(5).Trim());
                         else if (verb == "move")

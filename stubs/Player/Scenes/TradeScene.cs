@@ -33,6 +33,7 @@ namespace Player
             main.tradeNetwork.modalWindow = ButtonTexts(Ui.ModalQuestion<ModalQuestionWindow>(t, "TradeMessage"));
             main.firstOpenWindow = Ui.Add<InfoSteps>(t, "OfferHints");
             main.firstOpenCreateOfferts = Ui.Add<InfoSteps>(t, "NewOfferHints");
+            BuildTradeLessons(main);
 
             // The tabs: the market or my offers, and the thing types.
             main.switchFilterMarket = Ui.Add<TradeSwitcherFilterList>(t, "MarketTabs");

@@ -1,15 +1,18 @@
 // The host's part: the tutorial's lessons on the inventory (main step 6: the artifact tab, the new amulet), the
 // shop (8: things only, a purchase the tutorial answers itself) and the workshop (10: an artifact's recipe, whose
-// parts the tutorial puts in the bag), each with its overlay and TutorialStartStep, ending back on the map. Hung on
+// parts the tutorial puts in the bag), each with its overlay and TutorialStartStep, ending back on the map; and the
+// market's one-off lessons (InfoSteps, shown once each after the tutorial: another's offer, a new offer). Hung on
 // each scene by one line of its builder.
 using Assets.AR_RPG.Scripts.Inventory;
 using Assets.AR_RPG.Scripts.Shop;
+using Assets.AR_RPG.Scripts.Trade;
 using Assets.AR_RPG.Scripts.Tutorial;
 using Assets.AR_RPG.Scripts.Tutorial.Steps;
 using Assets.AR_RPG.Scripts.Tutorial.Steps.Mod;
 using Assets.AR_RPG.Scripts.Workshop;
 using UnityEngine;
 using UnityEngine.UI;
+using Mentor = Assets.AR_RPG.Scripts.Tutorial.ModaInfoTextLearningWindow.MentorPosition;
 
 namespace Player
 {
@@ -65,6 +68,20 @@ namespace Player
             SayAndWaitFor(lesson, "back_to_map", FindButton(scene.transform, "Back"));
             Step<TSWaitReloadScene>(lesson);
             TutorialStart(root, 10, 0, lesson);
+        }
+
+        /// <summary>The market's hints: on another's offer, and on a new offer once its window has opened (the
+        /// window waits for the bag's reply).</summary>
+        static void BuildTradeLessons(TradeMain main)
+        {
+            var ui = BuildTutorialInterface(main.transform);
+            main.firstOpenWindow.learningGameInterface = ui;
+            main.firstOpenWindow.saveNameLearning = "trade_offer";
+            Say(main.firstOpenWindow, "trade_offer", "ok", Mentor.Right);
+            main.firstOpenCreateOfferts.learningGameInterface = ui;
+            main.firstOpenCreateOfferts.saveNameLearning = "trade_new_offer";
+            Wait(main.firstOpenCreateOfferts, 0.5f);
+            Say(main.firstOpenCreateOfferts, "trade_new_offer", "ok", Mentor.Right);
         }
     }
 }

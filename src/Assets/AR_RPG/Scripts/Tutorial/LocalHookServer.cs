@@ -99,12 +99,14 @@ namespace Assets.AR_RPG.Scripts.Tutorial
                 // throws.
                 long parseID = int.Parse(id);
 
-                // With no listener every request is answered locally with an empty result.
+                // With no listener every request is answered locally with an empty result: its data is
+                // an empty object, which the reply's parsing reads as a reply with no fields.
                 if (HookCommandToServerListener == null || HookCommandToServerListener.OnHookCommandToServer(parseID, name, json))
                 {
                     var result = new WebResult()
                     {
-                        id = parseID.ToString()
+                        id = parseID.ToString(),
+                        data = new object()
                     };
 
                     WebSocketClient.OnReturnMessage(null, JsonMapper.ToJson(result));
