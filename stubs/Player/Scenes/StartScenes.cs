@@ -82,6 +82,8 @@ namespace Player
             var loader = root.AddComponent<BaseLoader>();
             loader.modalProgressWindow = Ui.ModalQuestion<ModalProgressWindow>(root.transform, "Progress");
             loader.modalProgressWindow.root.gameObject.SetActive(true);
+            loader.modalProgressWindow.HideAllButtons();
+            loader.modalProgressWindow.windowRoot.Find("ProgressClose").gameObject.SetActive(false);
             loader.modalProgressWindow.progressLine = Ui.ProgressLine(loader.modalProgressWindow.windowRoot, "ProgressLine");
             return root.transform;
         }
