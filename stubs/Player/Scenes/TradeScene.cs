@@ -33,7 +33,6 @@ namespace Player
             main.tradeNetwork.modalWindow = ButtonTexts(Ui.ModalQuestion<ModalQuestionWindow>(t, "TradeMessage"));
             main.firstOpenWindow = Ui.Add<InfoSteps>(t, "OfferHints");
             main.firstOpenCreateOfferts = Ui.Add<InfoSteps>(t, "NewOfferHints");
-            BuildTradeLessons(main);
 
             // The tabs: the market or my offers, and the thing types.
             main.switchFilterMarket = Ui.Add<TradeSwitcherFilterList>(t, "MarketTabs");
@@ -84,6 +83,7 @@ namespace Player
             windows.windowSelectThing = SelectThingWindow(windows.transform, "PickThing");
 
             BackToMap(t);
+            BuildTradeLessons(main);
             Ui.Activate();
         }
 

@@ -146,6 +146,13 @@ namespace Player
             return step;
         }
 
+        static Transform FindNamed(Transform root, string name)
+        {
+            foreach (var t in root.GetComponentsInChildren<Transform>(true))
+                if (t.name == name) return t;
+            return null;
+        }
+
         static Button FindButton(Transform root, string name)
         {
             foreach (var button in root.GetComponentsInChildren<Button>(true))

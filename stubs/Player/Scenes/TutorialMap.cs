@@ -58,6 +58,8 @@ namespace Player
             var greeting = TutorialStepList(steps, "Greeting", ui);
             Say<TSShowInfoWindowLogin>(greeting, "welcome");
             Say(greeting, "map");
+            var gold = FindNamed(map.root.transform, "GoldAmount");
+            if (gold != null) Say<TSSelectGuiRect>(greeting, "gold").rectTransform = (RectTransform)gold;
             var cache = Step<TSCreateStash>(greeting);
             cache.idstash = TutorialCacheId;
             cache.playerMarker = map.player;
