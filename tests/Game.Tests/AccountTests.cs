@@ -19,13 +19,7 @@ namespace Game.Tests
         /// <summary>From the first start to a new character on the map, as a new player.</summary>
         void OpenTheMapAsANewPlayer()
         {
-            AgreementAlreadyAccepted();
-            Start();
-            Assert.True(SceneIs("CharacterCreator", 30f), Screen);
-            Assert.True(Click("NewCharacter"));
-            Player.Touchscreen.Type("Nickname", "Neo");
-            Assert.True(Click("Create"));
-            Assert.True(SceneIs(Scenes.Map3d, 30f));
+            NewPlayerOnTheMap();
         }
 
         void OpenTheAdminConsole()

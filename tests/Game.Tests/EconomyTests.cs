@@ -14,19 +14,6 @@ namespace Game.Tests
     /// <summary>Inventory, workshop, shop, in-app purchase and rewarded ads, each opened from the map's buttons.</summary>
     public class EconomyTests : GameHarness
     {
-        /// <summary>A new device past the agreement: the creator, a character, the map.</summary>
-        void NewPlayerOnTheMap()
-        {
-            SavedSettings.isAgreementAccepted = true;
-            SavedSettings.Save(false);
-            Start();
-            Assert.True(SceneIs("CharacterCreator", 30f));
-            Assert.True(Click("NewCharacter"));
-            Player.Touchscreen.Type("Nickname", "Neo");
-            Assert.True(Click("Create"));
-            Assert.True(SceneIs(Scenes.Map3d, 30f));
-        }
-
         Character Me()
         {
             lock (Server.State) return Server.State.FindByToken(GlobalApiValues.token).Characters.Single();

@@ -37,6 +37,21 @@ namespace Game.Tests
             Player.Boot.Register();
         }
 
+        /// <summary>A new device past the agreement, as a new user goes: the creator, a character of
+        /// that name (and fraction, else the first offered), the map.</summary>
+        public void NewPlayerOnTheMap(string name = "Neo", string fraction = null)
+        {
+            Assets.AR_RPG.Scripts.SavePrefs.SavedSettings.isAgreementAccepted = true;
+            Assets.AR_RPG.Scripts.SavePrefs.SavedSettings.Save(false);
+            Start();
+            Assert.True(SceneIs("CharacterCreator", 30f), Screen);
+            Assert.True(Click("NewCharacter"));
+            if (fraction != null) Assert.True(Click(fraction));
+            Player.Touchscreen.Type("Nickname", name);
+            Assert.True(Click("Create"));
+            Assert.True(SceneIs(Assets.AR_RPG.Scripts.Scenes.Map3d, 30f));
+        }
+
         /// <summary>Starts the game at its first scene, as the player does.</summary>
         public void Start()
         {

@@ -21,14 +21,7 @@ namespace Game.Tests
         /// <summary>From the first start to a new character (a hunter) on the map.</summary>
         void OpenTheMapAsANewPlayer()
         {
-            SavedSettings.isAgreementAccepted = true;
-            SavedSettings.Save(false);
-            Start();
-            Assert.True(SceneIs("CharacterCreator", 30f));
-            Assert.True(Click("NewCharacter"));
-            Player.Touchscreen.Type("Nickname", "Neo");
-            Assert.True(Click("Create"));
-            Assert.True(SceneIs(Scenes.Map3d, 30f));
+            NewPlayerOnTheMap();
             lock (Server.State) player = Server.State.Accounts.Values.SelectMany(a => a.Characters).Single(c => c.Stats["name"] == "Neo");
         }
 

@@ -20,14 +20,7 @@ namespace Game.Tests
         /// <summary>From the first start to a new character (a hunter) on the map with the server's three objects.</summary>
         void OpenTheMap()
         {
-            SavedSettings.isAgreementAccepted = true;
-            SavedSettings.Save(false);
-            Start();
-            Assert.True(SceneIs("CharacterCreator", 30f));
-            Assert.True(Click("NewCharacter"));
-            Player.Touchscreen.Type("Nickname", "Neo");
-            Assert.True(Click("Create"));
-            Assert.True(SceneIs(Scenes.Map3d, 30f));
+            NewPlayerOnTheMap();
             Assert.True(RunUntil(() => Markers != null && Markers.GetDictObjects().Count == 3));
         }
 

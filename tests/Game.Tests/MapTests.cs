@@ -26,14 +26,7 @@ namespace Game.Tests
         /// <summary>From the first start to a new character standing on the map, as a new user goes.</summary>
         void OpenTheMapAsANewPlayer()
         {
-            SavedSettings.isAgreementAccepted = true;
-            SavedSettings.Save(false);
-            Start();
-            Assert.True(SceneIs("CharacterCreator", 30f));
-            Assert.True(Click("NewCharacter"));
-            Player.Touchscreen.Type("Nickname", "Neo");
-            Assert.True(Click("Create"));
-            Assert.True(SceneIs(Scenes.Map3d, 30f));
+            NewPlayerOnTheMap();
         }
 
         static MapMarkers Markers { get { return UnityEngine.Object.FindObjectOfType<MapMarkers>(); } }

@@ -17,15 +17,7 @@ namespace Game.Tests
         /// <summary>A new device past the agreement: a witch on the map.</summary>
         void NewWitchOnTheMap()
         {
-            SavedSettings.isAgreementAccepted = true;
-            SavedSettings.Save(false);
-            Start();
-            Assert.True(SceneIs("CharacterCreator", 30f));
-            Assert.True(Click("NewCharacter"));
-            Assert.True(Click("Witch"));
-            Player.Touchscreen.Type("Nickname", "Neo");
-            Assert.True(Click("Create"));
-            Assert.True(SceneIs(Scenes.Map3d, 30f));
+            NewPlayerOnTheMap("Neo", "Witch");
         }
 
         Character Me()

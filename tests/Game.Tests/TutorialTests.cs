@@ -22,15 +22,8 @@ namespace Game.Tests
         void OpenTheMap(string tutorialState = "none", int step = 2)
         {
             lock (Server.State) Server.State.NewAccountTutorialState = tutorialState;
-            SavedSettings.isAgreementAccepted = true;
             SavedSettings.tutorialStepNumber = step;
-            SavedSettings.Save(false);
-            Start();
-            Assert.True(SceneIs("CharacterCreator", 30f));
-            Assert.True(Click("NewCharacter"));
-            Player.Touchscreen.Type("Nickname", "Neo");
-            Assert.True(Click("Create"));
-            Assert.True(SceneIs(Scenes.Map3d, 30f));
+            NewPlayerOnTheMap();
         }
 
         /// <summary>Waits until the screen shows the text; fails with what it shows instead.</summary>
