@@ -109,7 +109,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheResultWindowListsTheThingsAndExpTheServerSentAndClosingItReturnsToTheMap()
+        public void TheResultWindowListsTheThingsAndExpTheServerSentAndClosingItReturnsToTheMapWhereHeldAchievementsShow()
         {
             if (Isolated.Run(this)) return;
             var player = OpenTheMapAsANewPlayer();
@@ -129,14 +129,22 @@ namespace Game.Tests
             }
             MyTurn();
             int deaths = SavedSettings.deadCounter;
+            // An achievement won during the battle waits for the map.
+            Server.SendEvent("event.achievement_unlocked", new JsonObject
+            {
+                ["objectId"] = player.ObjectId, ["achievementId"] = "crafter", ["level"] = 1,
+                ["award"] = new JsonObject { ["items"] = new JsonArray(), ["gold"] = 5, ["exp"] = 5 },
+            });
 
             Assert.True(Click("Slot3"));
 
             Until(() => Screen.Contains("Victory: Victory!") && Screen.Contains("Name: Iron")
                 && Screen.Contains("Count: 2") && Screen.Contains("Exp: 25"));
+            Assert.DoesNotContain("AchievementName", Screen);
             Assert.Equal(deaths, SavedSettings.deadCounter);
             Assert.True(Click("BattleResultOk"));
             Assert.True(SceneIs(Scenes.Map3d));
+            Until(() => Screen.Contains("AchievementName: Crafter"));
             // The map stays: the closed window loads nothing more, and the arena and its ground are gone.
             var loads = 0;
             SceneManager.sceneLoaded += (scene, mode) => loads++;

@@ -107,7 +107,7 @@ namespace Player
             status.statusString = "map";
             upload.sendStatusPlayer = status;
             upload.unfrozenEvents = map.root.AddComponent<UnfrozenEvents>();
-            upload.unfrozenEvents.events = new[] { "event.update_stat", "event.update_timed_effect", "event.place_update" };
+            upload.unfrozenEvents.events = new[] { "event.update_stat", "event.update_timed_effect", "event.place_update", "event.achievement_unlocked" };
             Ui.Add<EventSystem>(root, "EventSystem");
 
             // ---- the character models and the markers' pools ----
