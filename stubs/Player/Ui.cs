@@ -78,6 +78,18 @@ namespace Player
             return line;
         }
 
+        /// <summary>A list pulled down to refresh, with the marker its pull animates.</summary>
+        public static Assets.AR_RPG.Scripts.UI.ScrollRectPullUpdate PullScroll(Transform parent, string name)
+        {
+            var pull = Add<Assets.AR_RPG.Scripts.UI.ScrollRectPullUpdate>(parent, name);
+            pull.offsetTrigerUpdate = 100f;
+            pull.markerRect = (RectTransform)Node(pull.transform, "PullMarker").transform;
+            pull.animationMarker = pull.markerRect.gameObject.AddComponent<Assets.AR_RPG.Scripts.Utils.AnimationToTime.AnimationToTime>();
+            pull.animationMarker.animator = pull.markerRect.gameObject.AddComponent<Animator>();
+            pull.animationMarker.animationName = "Pull";
+            return pull;
+        }
+
         /// <summary>The message box the game shows questions and errors in (root, three buttons, close).</summary>
         public static T ModalQuestion<T>(Transform parent, string name) where T : ModalQuestionWindow
         {

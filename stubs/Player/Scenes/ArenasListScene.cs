@@ -41,13 +41,7 @@ namespace Player
             main.networkCommands.waitIndicator = BuildWaitIndicator(t, "ArenasWait", "Please wait…");
 
             // The list of offers, pulled down to refresh.
-            var pull = Ui.Add<ScrollRectPullUpdate>(t, "Offers");
-            pull.offsetTrigerUpdate = 100f;
-            pull.markerRect = (RectTransform)Ui.Node(pull.transform, "PullMarker").transform;
-            var marker = pull.markerRect.gameObject.AddComponent<AnimationToTime>();
-            marker.animator = pull.markerRect.gameObject.AddComponent<Animator>();
-            marker.animationName = "Pull";
-            pull.animationMarker = marker;
+            var pull = Ui.PullScroll(t, "Offers");
             main.scrollRectPullUpdate = pull;
             main.scroller = Ui.Add<ArenasListScroller>(pull.transform, "OfferList");
             main.scroller.rootItems = Ui.Node(main.scroller.transform, "Items").transform;

@@ -78,13 +78,7 @@ namespace Player
             main.networkCommands.waitIndicator = BuildWaitIndicator(t, "LabyrinthsWait", "Please wait…");
 
             // The list, pulled down to refresh; each labyrinth's picture by its template id.
-            var pull = Ui.Add<ScrollRectPullUpdate>(t, "LabyrinthScroll");
-            pull.offsetTrigerUpdate = 100f;
-            pull.markerRect = (RectTransform)Ui.Node(pull.transform, "PullMarker").transform;
-            var marker = pull.markerRect.gameObject.AddComponent<AnimationToTime>();
-            marker.animator = pull.markerRect.gameObject.AddComponent<Animator>();
-            marker.animationName = "Pull";
-            pull.animationMarker = marker;
+            var pull = Ui.PullScroll(t, "LabyrinthScroll");
             main.scrollRectPullUpdate = pull;
             main.scroller = Ui.Add<LabyrinthsListScroller>(pull.transform, "LabyrinthList");
             main.scroller.rootItems = Ui.Node(main.scroller.transform, "Items").transform;

@@ -49,14 +49,9 @@ namespace Player
             scroller.switchTypeFilter = ThingTabs(t, "OfferTypes", "");
 
             // Pulling the list down reloads it.
-            var pull = Ui.Add<ScrollRectPullUpdate>(t, "OffersPull");
+            var pull = Ui.PullScroll(t, "OffersPull");
             main.scrollRectPullUpdate = pull;
             pull.content = (RectTransform)scroller.rootItems;
-            pull.offsetTrigerUpdate = 100f;
-            pull.markerRect = (RectTransform)Ui.Node(pull.transform, "PullMarker").transform;
-            pull.animationMarker = pull.markerRect.gameObject.AddComponent<AnimationToTime>();
-            pull.animationMarker.animator = pull.markerRect.gameObject.AddComponent<Animator>();
-            pull.animationMarker.animationName = "Pull";
 
             Ui.Button(t, "NewOffer", "New offer", main, "OnPressAddTender");
 
