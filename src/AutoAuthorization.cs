@@ -78,6 +78,8 @@ public class AutoAuthorization : MonoBehaviour
                 return;
             }
             GlobalApiValues.token = reply.token;
+            // The websocket carries the token it connected with: dropped, it connects again with this one.
+            Assets.NetworkApi.Scripts.WebSocket.WebSocketClient.ForceDisconnectWithoutReconnection();
         }));
 
         // Stops here if the login failed, since no token was stored.

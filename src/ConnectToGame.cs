@@ -324,6 +324,9 @@ public class ConnectToGame : MonoBehaviour
         {
             sessionId.text = reply.token;
             GlobalApiValues.token = reply.token;
+            // The websocket carries the token it connected with: dropped, it connects again with a new one.
+            if (!string.IsNullOrEmpty(reply.token))
+                Assets.NetworkApi.Scripts.WebSocket.WebSocketClient.ForceDisconnectWithoutReconnection();
             ShowToGui(command, reply);
             // Invoke looks the method up by name, so renaming OnPressCharacter makes this fail
             // without a compile error.

@@ -320,6 +320,14 @@ namespace GameServer
         {
             battle.State = "battle_complete";
             battle.Winner = winner;
+            for (int i = 0; i < battle.Players.Length; i++)
+            {
+                Character character = battle.Players[i].Character;
+                if (i == winner) MetaCommands.Count(character, "battle_wins");
+                if (battle.BattleType != "arena") continue;
+                MetaCommands.Count(character, "arena_battles");
+                if (i == winner) MetaCommands.Count(character, "arena_battle_wins");
+            }
             var players = new JsonArray();
             for (int i = 0; i < battle.Players.Length; i++)
             {

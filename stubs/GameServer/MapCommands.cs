@@ -1,8 +1,9 @@
 // The game server's stand-in: the map area — the player's position (game.send_coord), the screen the client
 // shows (game.set_screen), an attack on a player (game.attack: a battle, BattleCommands), the map
 // objects near the player (a power place, a stash and another player, placed around a position that has none
-// in sight, each sent once per connection as event.place_info / event.stash_info / event.char_info,
-// and event.lost_object when the player goes out of their sight), the events a test sends when such an object
+// in sight, and the players of the other connections, each sent once per connection as event.place_info /
+// event.stash_info / event.char_info, event.object_position when such a player moves in sight, and
+// event.lost_object when it goes out of sight), the events a test sends when such an object
 // moves or goes (event.object_position, event.delete_object), and the map tiles at /tiles/{zoom}/{x}/{y}.png
 // (blank placeholders, each request recorded).
 using System;
@@ -73,6 +74,7 @@ namespace GameServer
                 Account account = session.RequireAccount();
                 double lat = Number(data, "lat"), lon = Number(data, "lon");
                 Character character = Active(account);
+                bool moved = character != null && (character.Lat != lat || character.Lon != lon);
                 if (character != null)
                 {
                     character.Lat = lat;
@@ -81,7 +83,17 @@ namespace GameServer
                 if (!map.Places.Any(p => InSight(lat, lon, p.Lat, p.Lon)) && !map.Stashes.Any(s => InSight(lat, lon, s.Lat, s.Lon))
                     && !map.Others.Any(c => InSight(lat, lon, c.Lat, c.Lon)))
                     PlaceAround(state, lat, lon);
-                SendSight(session, state, lat, lon);
+                SendSight(session, state, lat, lon, Players(server, account).Select(p => p.Value));
+                if (character != null)
+                    foreach (var player in Players(server, account))
+                    {
+                        // The other player's connection: the character comes into its sight, moves in it or leaves it.
+                        HashSet<long> sent = map.Sent[player.Key];
+                        if (Sight(sent, player.Key, character.ObjectId, InSight(player.Value.Lat, player.Value.Lon, lat, lon)))
+                            player.Key.SendEvent("event.char_info", CharacterCommands.CharInfo(character, false));
+                        else if (moved && sent.Contains(character.ObjectId))
+                            player.Key.SendEvent("event.object_position", new JsonObject { ["objectId"] = character.ObjectId, ["position"] = Position(lat, lon) });
+                    }
                 return new JsonObject { ["characterId"] = character != null ? character.CharacterId : -1 };
             };
 
@@ -149,7 +161,7 @@ namespace GameServer
 
         /// <summary>Sends the connection the objects in sight it has not had, and lost_object for those it had
         /// that are now out of sight (they come again when back in sight).</summary>
-        static void SendSight(Session session, ServerState state, double lat, double lon)
+        static void SendSight(Session session, ServerState state, double lat, double lon, IEnumerable<Character> players)
         {
             var map = state.Map;
             HashSet<long> sent;
@@ -160,6 +172,19 @@ namespace GameServer
                 if (Sight(sent, session, stash.ObjectId, InSight(lat, lon, stash.Lat, stash.Lon))) session.SendEvent("event.stash_info", StashInfo(stash));
             foreach (var other in map.Others)
                 if (Sight(sent, session, other.ObjectId, InSight(lat, lon, other.Lat, other.Lon))) session.SendEvent("event.char_info", CharacterCommands.CharInfo(other, false));
+            foreach (var player in players)
+                if (Sight(sent, session, player.ObjectId, InSight(lat, lon, player.Lat, player.Lon))) session.SendEvent("event.char_info", CharacterCommands.CharInfo(player, false));
+        }
+
+        /// <summary>The other accounts' open websocket connections that have sent a position, each with its
+        /// active character.</summary>
+        static IEnumerable<KeyValuePair<Session, Character>> Players(StandInServer server, Account account)
+        {
+            foreach (var s in server.Sessions)
+            {
+                Character character = s.Account != null && s.Account != account && server.State.Map.Sent.ContainsKey(s) ? Active(s.Account) : null;
+                if (character != null) yield return new KeyValuePair<Session, Character>(s, character);
+            }
         }
 
         /// <summary>True when the object is to be sent now; sends lost_object when it went out of sight.</summary>

@@ -21,7 +21,8 @@ namespace GameServer
     public static class MetaCommands
     {
         /// <summary>The leaderboard's orders (LeaderboardController.SortType names); each is a stat of the
-        /// character, and the row field it fills.</summary>
+        /// character (counted where a battle ends, a place is captured and a stash cleaned out), and the row
+        /// field it fills.</summary>
         static readonly Dictionary<string, string> orders = new Dictionary<string, string>(StringComparer.Ordinal)
         {
             ["level"] = null,
@@ -221,6 +222,12 @@ namespace GameServer
         {
             string value;
             return c.Stats.TryGetValue(stat, out value) ? value : "";
+        }
+
+        /// <summary>Adds one to a count the leaderboard orders by (battle_wins, places_captured, ...).</summary>
+        public static void Count(Character c, string stat)
+        {
+            c.Stats[stat] = (Stat(c, stat) + 1).ToString();
         }
 
         /// <summary>A numeric stat of the character, 0 when it has none.</summary>

@@ -80,6 +80,7 @@ namespace GameServer
                 InventoryCommands.ChangeGold(session, character, StashGold);
 
                 stash.RefreshVia = StashRefillSeconds;
+                MetaCommands.Count(character, "stashes_clean_out");
                 server.SendEvent("event.stash_info", MapCommands.StashInfo(stash));
                 Advance(session, character, q => q.QuestType == "clean_out_stash" && (q.StashSubType == null || q.StashSubType == stash.SubType));
                 return new JsonObject { ["gold"] = StashGold, ["items"] = items };
@@ -111,6 +112,7 @@ namespace GameServer
 
                 var keeperInfo = Keeper(character);
                 place.Keepers.Add(keeperInfo);
+                MetaCommands.Count(character, "places_captured");
                 server.SendEvent("event.place_update", new JsonObject
                 {
                     ["objectId"] = place.ObjectId,

@@ -156,7 +156,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LogoutReturnsToTheCreator()
+        public void LogoutReturnsToTheCreatorAndTheProfileThenShowsTheNextCharacter()
         {
             if (Isolated.Run(this)) return;
             OpenTheMapAsANewPlayer();
@@ -169,6 +169,15 @@ namespace Game.Tests
             Assert.True(SceneIs("CharacterCreator", 30f));
             Assert.Single(Server.ReceivedNamed("game.logout"));
             Assert.True(RunUntil(() => Screen.Contains("Slot1 Neo")));
+
+            Assert.True(Click("Slot2"));
+            Assert.True(Click("NewCharacter"), Screen);
+            Assert.True(Click("Witch"));
+            Player.Touchscreen.Type("Nickname", "Trinity");
+            Assert.True(Click("Create"));
+            Assert.True(SceneIs(Scenes.Map3d, 30f));
+            Assert.True(Click("Profile"));
+            Assert.True(RunUntil(() => Screen.Contains("ProfileName: Trinity") && Screen.Contains("ProfileFraction: Witch")), Screen);
         }
 
         [Fact]
@@ -202,6 +211,24 @@ namespace Game.Tests
             Assert.True(RunUntil(() => connected), Screen);
             Assert.Equal("TestPlayer2", AccountOfTheToken().Login);
             Assert.Equal("TestPlayer2", Server.ReceivedNamed("auth.login").Single().Data.GetString("login"));
+        }
+
+        [Fact]
+        public void AConsoleQuickLoginsSelfInfoShowsThatTestAccount()
+        {
+            if (Isolated.Run(this)) return;
+            OpenTheAdminConsole();
+            Assert.True(Click("DebugButtons"));
+            Assert.True(Click("DebugButtons"));
+            Assert.True(Click("DebugButtons"));
+
+            Assert.True(RunUntil(() => Screen.Contains("<QuickLogin1: PetaPupkin>")));
+            Assert.True(Click("QuickLogin1"));
+
+            Assert.True(RunUntil(() => AccountOfTheToken()?.Login == "PetaPupkin"), Screen);
+            long peta = AccountOfTheToken().Id;
+            Assert.True(RunUntil(() => Server.ReceivedNamed("game.get_self_info").Any(r => r.AccountId == peta)), Screen);
+            Assert.True(RunUntil(() => Screen.Contains("CharacterIdField: -1")), Screen);
         }
 
         [Fact]

@@ -66,6 +66,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnAcceptedOfferShowsItsOwnerTheAccepterInTheCountdown()
+        {
+            if (Isolated.Run(this)) return;
+            var player = OpenTheMapAsANewPlayer();
+            // As game.arena_accept_offer starts it: the accepter attacks, the offer's owner is players[0].
+            lock (Server.State) BattleCommands.Start(Server, BattleCommands.Rival(Server.State), player, "arena");
+
+            Until(() => Screen.Contains("You are attacked!") && Screen.Contains("Enemy: Vlad") && Screen.Contains("EnemyFraction: vampire"));
+            Assert.True(SceneIs("Arena", 10f));
+        }
+
+        [Fact]
         public void AUsedSlotSendsItAndItsDamageLowersTheEnemysHpAndAHeldSlotDescribesItsThing()
         {
             if (Isolated.Run(this)) return;

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.WebSockets;
+using System.Text;
+using System.Threading;
 using Assets.AR_RPG.Scripts;
 using Assets.AR_RPG.Scripts.ArScene;
 using Assets.AR_RPG.Scripts.GameControllerScripts;
@@ -239,6 +242,47 @@ namespace Game.Tests
             var battle = BattleController.instance.initBattleInfo;
             Assert.Equal(GlobalGameInfo.activeCharacterId, battle.players[0].characterId);
             Assert.Equal(other.objectId, battle.players[1].objectId);
+        }
+
+        /// <summary>Another device's websocket, signed in with the token.</summary>
+        static ClientWebSocket AnotherDevice(string serverUrl, string token)
+        {
+            var device = new ClientWebSocket();
+            device.ConnectAsync(new Uri(serverUrl.Replace("http:", "ws:") + "/ws?token=" + token), CancellationToken.None).Wait();
+            return device;
+        }
+
+        /// <summary>A command from another device, in the game's websocket envelope.</summary>
+        static void Send(ClientWebSocket device, string name, string data)
+        {
+            string text = "{\"type\":\"method\",\"id\":\"" + name + "\",\"name\":\"" + name + "\",\"data\":" + data + "}";
+            device.SendAsync(Encoding.UTF8.GetBytes(text), WebSocketMessageType.Text, true, CancellationToken.None).Wait();
+        }
+
+        [Fact]
+        public void PlayersAtOnePlaceSeeEachOtherAndTheOnesAttackShowsTheOtherItsNameThenTheArena()
+        {
+            if (Isolated.Run(this)) return;
+            OpenTheMapAsANewPlayer();
+            Assert.True(MarkersShown(3));
+            string token;
+            long neo;
+            lock (Server.State)
+            {
+                token = Server.State.IssueToken(Server.State.AddAccount());
+                neo = Server.State.FindByToken(GlobalApiValues.token).Characters.Single().ObjectId;
+            }
+
+            using (var bram = AnotherDevice(Server.Url, token))
+            {
+                Send(bram, "game.create_character", "{\"name\":\"Bram\",\"fraction\":\"werewolf\",\"sex\":\"male\",\"slot\":0}");
+                Send(bram, "game.send_coord", "{\"lat\":" + Lat + ",\"lon\":" + Lon + "}");
+                Assert.True(RunUntil(() => Screen.Contains("{werewolf_male: Name - Bram / Level - 1")), Screen);
+
+                Send(bram, "game.attack", "{\"objectId\":" + neo + "}");
+                Assert.True(RunUntil(() => Screen.Contains("You are attacked!") && Screen.Contains("Enemy: Bram")), Screen);
+                Assert.True(SceneIs("Arena"));
+            }
         }
 
         [Fact]

@@ -36,7 +36,14 @@ namespace Player
             SetSerialized(gold, "moneyText", Ui.Text(gold.transform, "GoldAmount"));
             var settingsButton = Ui.Button(t, "Settings", "Settings", null, null);
 
-            profileButton.onClick.AddPersistentListener(BuildProfileWindow(t), "SetActive", true);
+            // A fresh window each time, as a prefab instance: its Awake shows the active character.
+            GameObject profile = null;
+            profileButton.onClick.AddListener(() =>
+            {
+                if (profile != null) Object.Destroy(profile);
+                profile = BuildProfileWindow(t);
+                profile.SetActive(true);
+            });
             settingsButton.onClick.AddPersistentListener(BuildSettingsWindow(t), "SetActive", true);
         }
 

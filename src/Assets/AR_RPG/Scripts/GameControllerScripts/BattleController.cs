@@ -85,9 +85,9 @@ namespace Assets.AR_RPG.Scripts.GameControllerScripts
 
         /// <summary>
         /// Shows the countdown window, then enters battle when the timer ends; durationTimer is in
-        /// seconds.
+        /// seconds. indexPlayer is the local defender's place in info.players.
         /// </summary>
-        private void EnemyPlayerAttackPlayer(EventBattleInfo.BattleStateInfo info)
+        private void EnemyPlayerAttackPlayer(EventBattleInfo.BattleStateInfo info, int indexPlayer)
         {
             StartCoroutine(
                 TimerWait(durationTimer,
@@ -99,7 +99,7 @@ namespace Assets.AR_RPG.Scripts.GameControllerScripts
                     ArenaMain.StartSceneBattle(info,false);
                 }));
 
-            windowYouAreAttacked.ShowWindow(info, 1);
+            windowYouAreAttacked.ShowWindow(info, indexPlayer);
             windowResultBattle.Hide();
         }
 
@@ -138,7 +138,7 @@ namespace Assets.AR_RPG.Scripts.GameControllerScripts
                 {
                     if (reply.players[0].characterId == GlobalGameInfo.activeCharacterId)
                     {
-                        EnemyPlayerAttackPlayer(reply);
+                        EnemyPlayerAttackPlayer(reply, 0);
                         return;
                     }
                 }
@@ -146,7 +146,7 @@ namespace Assets.AR_RPG.Scripts.GameControllerScripts
                 {
                     if (reply.players[1].characterId == GlobalGameInfo.activeCharacterId)
                     {
-                        EnemyPlayerAttackPlayer(reply);
+                        EnemyPlayerAttackPlayer(reply, 1);
                         return;
                     }
                 }
