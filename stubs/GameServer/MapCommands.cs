@@ -83,9 +83,10 @@ namespace GameServer
                 if (!map.Places.Any(p => InSight(lat, lon, p.Lat, p.Lon)) && !map.Stashes.Any(s => InSight(lat, lon, s.Lat, s.Lon))
                     && !map.Others.Any(c => InSight(lat, lon, c.Lat, c.Lon)))
                     PlaceAround(state, lat, lon);
-                SendSight(session, state, lat, lon, Players(server, account).Select(p => p.Value));
+                var players = Players(server, account).ToList();
+                SendSight(session, state, lat, lon, players.Select(p => p.Value));
                 if (character != null)
-                    foreach (var player in Players(server, account))
+                    foreach (var player in players)
                     {
                         // The other player's connection: the character comes into its sight, moves in it or leaves it.
                         HashSet<long> sent = map.Sent[player.Key];
@@ -170,10 +171,8 @@ namespace GameServer
                 if (Sight(sent, session, place.ObjectId, InSight(lat, lon, place.Lat, place.Lon))) session.SendEvent("event.place_info", PlaceInfo(place));
             foreach (var stash in map.Stashes)
                 if (Sight(sent, session, stash.ObjectId, InSight(lat, lon, stash.Lat, stash.Lon))) session.SendEvent("event.stash_info", StashInfo(stash));
-            foreach (var other in map.Others)
+            foreach (var other in map.Others.Concat(players))
                 if (Sight(sent, session, other.ObjectId, InSight(lat, lon, other.Lat, other.Lon))) session.SendEvent("event.char_info", CharacterCommands.CharInfo(other, false));
-            foreach (var player in players)
-                if (Sight(sent, session, player.ObjectId, InSight(lat, lon, player.Lat, player.Lon))) session.SendEvent("event.char_info", CharacterCommands.CharInfo(player, false));
         }
 
         /// <summary>The other accounts' open websocket connections that have sent a position, each with its
