@@ -10,7 +10,7 @@ namespace Assets.AR_RPG.Scripts.Ads
 {
     /// <summary>
     /// Rewarded video through Google Mobile Ads; reports results through OnShowResult when the ad
-    /// closes.
+    /// closes or fails to load in time.
     /// </summary>
     public class AdMobFullScreenComponent : IAdImpl
     {
@@ -70,8 +70,15 @@ namespace Assets.AR_RPG.Scripts.Ads
                 timer -= Time.deltaTime;
                 yield return null;
             }
-            // Show is called even if the wait timed out and the ad never loaded.
-            RewardBasedVideoAd.Instance.Show();
+            // Show is called only if the ad loaded; otherwise the result is reported as failed.
+            if (RewardBasedVideoAd.Instance.IsLoaded())
+                RewardBasedVideoAd.Instance.Show();
+            else
+            {
+                adMobResult = AdMobResult.Failed;
+                if (OnShowResultSafe != null)
+                    OnShowResultSafe.Invoke(adMobResult);
+            }
             HideWaitIndicator();
         }
 
@@ -235,7 +242,7 @@ namespace Assets.AR_RPG.Scripts.Ads
         }
 
         /// <summary>
-        /// The only place a result is reported to listeners.
+        /// Reports the result to listeners when a shown ad closes.
         /// </summary>
         private void OnAdClosed(object sender, EventArgs eventArgs)
         {
