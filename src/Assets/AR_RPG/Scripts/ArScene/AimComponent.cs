@@ -83,15 +83,15 @@ namespace Assets.AR_RPG.Scripts.ArScene
                 }
             }
 
-            // Moving straight from one marker to another raises only OnEnterTarget. OnExitTarget
-            // fires only when nothing is aimed.
+            // Moving straight from one marker to another raises OnExitTarget for the old marker,
+            // then OnEnterTarget for the new one.
             if (target != resultMarker)
             {
-                if(resultMarker == null)
+                if(target != null)
                 {
                     OnExitTarget?.Invoke(target);
                 }
-                else
+                if(resultMarker != null)
                 {
                     OnEnterTarget?.Invoke(resultMarker);
                 }
