@@ -25,7 +25,7 @@ namespace Assets.AR_RPG.Scripts.ArScene
         }
         public override void OnPointerDown(PointerEventData eventData)
         {
-            // A press released after the button turns non-interactable never raises OnEndPress.
+            // A press cannot start while the button is non-interactable.
             if (interactable == false)
             {
                 return;
@@ -40,7 +40,7 @@ namespace Assets.AR_RPG.Scripts.ArScene
 
         public override void OnPointerUp(PointerEventData eventData)
         {
-            if (interactable == false)
+            if (interactable == false && isPress == false)
             {
                 return;
             }
