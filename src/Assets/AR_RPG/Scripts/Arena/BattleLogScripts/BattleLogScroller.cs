@@ -17,6 +17,8 @@ namespace Assets.AR_RPG.Scripts.Arena.BattleLogScripts
         public int maxItems;
 
         private int id;
+        private bool isMoving;
+        private readonly Queue<BattleItemInfo[]> pendingBatches = new Queue<BattleItemInfo[]>();
 
         /// <summary>
         /// One battle-log entry. OnShowFrontItem is filled in by the item that displays this info,
@@ -55,13 +57,35 @@ namespace Assets.AR_RPG.Scripts.Arena.BattleLogScripts
 
         public void AddItems(BattleItemInfo[] items)
         {
+            if (isMoving)
+            {
+                pendingBatches.Enqueue(items);
+                return;
+            }
+            isMoving = true;
             // The batch is reversed here and walked backwards in AddItemAfterMove, so items are
             // created in their original order while index i still sets each one's starting slot.
             items = items.Reverse().ToArray();
 
             // Existing items slide first, and the new ones are only created after every slide has
             // finished, so new and old items never overlap mid-animation.
-            StartCoroutine(StartMoveItems(items.Length, () => { AddItemAfterMove(items); }));
+            StartCoroutine(StartMoveItems(items.Length, () => { AddItemAfterMove(items); StartNextBatch(); }));
+        }
+
+        private void StartNextBatch()
+        {
+            isMoving = false;
+            if (pendingBatches.Count > 0)
+                AddItems(pendingBatches.Dequeue());
+        }
+
+        /// <summary>
+        /// Coroutines stop while the object is inactive, so the running move never calls back; on
+        /// enable the waiting batches are started again.
+        /// </summary>
+        private void OnEnable()
+        {
+            StartNextBatch();
         }
 
         private void AddItemAfterMove(BattleItemInfo[] items)
