@@ -2,6 +2,7 @@ using Assets.AR_RPG.Scripts.UI;
 using Assets.AR_RPG.Scripts.Utils;
 using Assets.NetworkApi.Scripts.Api.Commands.Group;
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 
 namespace Assets.AR_RPG.Scripts.Group
@@ -52,12 +53,12 @@ namespace Assets.AR_RPG.Scripts.Group
             network.GetList();
         }
         /// <summary>
-        /// Assumes reply.elements holds at least totalElements entries; the loop indexes elements
+        /// Creates one row per returned element (at most totalElements); the loop indexes elements
         /// by row position.
         /// </summary>
         public void ShowList(GetGroupList.Reply reply)
         {
-            listGroup.CreateList(reply.totalElements);
+            listGroup.CreateList(reply.totalElements > 0 ? System.Math.Min(reply.totalElements, reply.elements.Count()) : reply.totalElements);
             if (reply.totalElements > 0)
             {
                 // Rows are only filled when totalElements > 0; otherwise CreateList has placed the
