@@ -41,10 +41,11 @@ namespace Assets.AR_RPG.Scripts.Inventory
                 if (inventoryItem.slot == -1)
                     continue;
 
-                // Returns null when no doll slot has this index, and SetInfo is then called on
-                // null.
+                // Returns null when no doll slot has this index, and such items are then
+                // skipped.
                 var slotOnDoll = items.FindSlotBySlotIndex(inventoryItem.slot);
-                slotOnDoll.SetInfo(inventoryItem);
+                if (slotOnDoll != null)
+                    slotOnDoll.SetInfo(inventoryItem);
 
             }
         }
