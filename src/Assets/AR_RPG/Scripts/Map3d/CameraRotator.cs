@@ -14,6 +14,8 @@ namespace Assets.AR_RPG.Scripts.Map3d
     {
         public static float startDragDistance = 4;
         private bool isDragStart = false;
+        private bool hasStartTouch = false;
+        private Vector2 startTouch;
         public float referenceResolution = 400;
         
         void Start()
@@ -61,21 +63,28 @@ namespace Assets.AR_RPG.Scripts.Map3d
             if (GetTouchCount() == 0)
             {
                 isDragStart = false;
+                hasStartTouch = false;
             }
 
             //двойное касание экрана
             if (GetTouchCount() > 1)
             {
+                hasStartTouch = false;
                 return;
             }
 
 
-            Vector2 startTouch = GetInputPosition();
+            Vector2 currentTouch = GetInputPosition();
+            if (!hasStartTouch)
+            {
+                startTouch = currentTouch;
+                hasStartTouch = GetTouchCount() > 0;
+            }
 
             //Пока создается линия с точек, то ждём пока линия превысит допустимую длину
             if (!isDragStart)
             {
-                if ((startTouch - GetInputPosition()).magnitude < startDragDistance)
+                if ((startTouch - currentTouch).magnitude < startDragDistance)
                 {
                     return;
                 }
@@ -83,7 +92,8 @@ namespace Assets.AR_RPG.Scripts.Map3d
 
             isDragStart = true;
 
-            Vector2 deltaPosition = startTouch - GetInputPosition();
+            Vector2 deltaPosition = startTouch - currentTouch;
+            startTouch = currentTouch;
             OnDeltaMouseMove(deltaPosition);
         }
     }
