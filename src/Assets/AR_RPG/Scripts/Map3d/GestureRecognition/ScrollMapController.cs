@@ -51,7 +51,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.GestureRecognition
 		
 		/// <summary>
 		/// Ground point under the pointer as x/z, from a raycast against rayTileMask up to 100000
-		/// units. A miss gives (0, 0).
+		/// units. A miss gives currentPoint, so the root does not move.
 		/// </summary>
 		private Vector2 GetPoint()
 		{
@@ -72,7 +72,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.GestureRecognition
 				return new Vector2(hit.point.x, hit.point.z);
 			}
 
-			return new Vector2();
+			return currentPoint;
 		}
 
 		protected override void OnUpdateAfter()
