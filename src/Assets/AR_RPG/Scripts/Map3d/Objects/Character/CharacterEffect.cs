@@ -47,6 +47,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.Objects.Character
 
         public void StopEffectTutorMarker()
         {
+            Coroutines.Clear();
             effectTutorialMarker.gameObject.SetActive(false);
         }
 
