@@ -202,7 +202,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.Objects.Markers
 			if (waitTime <= 0)
 			{
 				// Needs a prior SetAnimation, since animationNameSet is null after a pool reset.
-				if (animatorNormal.GetBool(animationNameSet) != value)
+				if (animationNameSet != null && animatorNormal.GetBool(animationNameSet) != value)
 				{
 					animatorNormal.SetBool(animationNameSet, value);
 				}
