@@ -245,6 +245,8 @@ namespace Assets.AR_RPG.Scripts.Map3d
         {
             // The pool is looked up by the type name, here always PowerPlace.
             PowerPlaceMarker newObject = poolMarkers.GetObjectFromPool(type.ToString());
+            if (newObject == null)
+                return null;
             newObject.gameObject.SetActive(true);
             newObject.gameObject.layer = rootMarkers.gameObject.layer;
             return SetInfoToGameMarker(newObject, id, coordinate, type);
@@ -255,6 +257,8 @@ namespace Assets.AR_RPG.Scripts.Map3d
             var sex = charInfo.stats.GetEnum<GameEnums.Sex>("sex");
             var fraction = charInfo.stats.GetEnum<GameEnums.Fraction>("fraction");
             var characterModel = poolModels.GetObjectFractionAndSex(fraction, sex);
+            if (characterModel == null)
+                return null;
             characterModel.DisableRadiusAttackEffect();
             GameMarkerBase baseMarker = SetInfoToGameMarker(characterModel.marker, charInfo.objectId,new MapCoordinates(charInfo.position.lat, charInfo.position.lon), GameMarkerBase.Type.OtherPlayer);
             return baseMarker;

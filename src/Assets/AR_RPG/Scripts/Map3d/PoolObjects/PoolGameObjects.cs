@@ -48,9 +48,10 @@ namespace Assets.AR_RPG.Scripts.Map3d.PoolObjects
 			}
 			else
 			{
+				// With no pool for the name, null is returned after the log.
 				Debug.Log("Dont find char");
+				return null;
 			}
-			// With no pool for the name, obj stays null and this line throws after the log.
 			obj.transform.SetParent(null);
 			obj.gameObject.SetActive(true);
 			return obj;
