@@ -149,6 +149,11 @@ namespace Assets.AR_RPG.Scripts.Map3d.Windows.ActionToObject
                 infoGameMarkerBase = new InfoByStash();
             }
 
+            if (infoGameMarkerBase == null)
+            {
+                return;
+            }
+
             infoGameMarkerBase.SetInfo(this, this.objectId);
             Show();
         }
