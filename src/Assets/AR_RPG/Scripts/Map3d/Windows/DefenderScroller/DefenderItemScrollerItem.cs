@@ -18,6 +18,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.Windows.DefenderScroller
 
         private Sprite defaultSprite;
         private string urlIcon;
+        private System.Action<Sprite, bool> OnLoadImage;
 
         public PlaceInfo.Keeper keeper { get; private set; }
 
@@ -46,23 +47,27 @@ namespace Assets.AR_RPG.Scripts.Map3d.Windows.DefenderScroller
             // defender's picture.
             ResetItem();
             urlIcon = GlobalApiValues.GetUrlWithRootServer(url);
-            ImageDowloader.LoadImage(urlIcon, (sprite, isOk) =>
+            OnLoadImage = (sprite, isOk) =>
             {
                 if (isOk)
                 {
                     imageAvatar.sprite = sprite;
                 }
-            });
+            };
+            ImageDowloader.LoadImage(urlIcon, OnLoadImage);
         }
 
         private void OnDestroy()
         {
-            // May be called when urlIcon was never set, because the avatar URL was empty.
-            ImageDowloader.StopLoad(urlIcon);
+            // StopLoad ignores a null callback, so a row that never loaded an avatar is fine.
+            ImageDowloader.StopLoad(OnLoadImage);
         }
 
         public override void ResetItem()
         {
+            // Cancels the previous defender's avatar load, so its late callback cannot overwrite
+            // this row's picture.
+            ImageDowloader.StopLoad(OnLoadImage);
             if (defaultSprite != null)
                 imageAvatar.sprite = defaultSprite;
         }
