@@ -104,6 +104,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.Windows
         void AnimationShow(System.Action OnEnd = null)
         {
             StopAllCoroutines();
+            isAnimated = false;
             windowRoot.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
             StartCoroutine(ShowWindow(windowRoot.transform, 1.0f, 0.2f, OnEnd));
         }
