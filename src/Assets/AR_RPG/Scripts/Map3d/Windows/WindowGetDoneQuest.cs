@@ -40,10 +40,14 @@ namespace Assets.AR_RPG.Scripts.Map3d.Windows
 
         void SetInfo(Assets.NetworkApi.Scripts.Api.Commands.Inventory.QuestsTakeAward.Reply reply)
         {
-            // With zero gold, or no items, the previous text or list is left as it was.
+            // With zero gold, or no items, the text or list is cleared.
             if (reply.gold > 0)
             {
                 textGold.text = reply.gold.ToString();
+            }
+            else
+            {
+                textGold.text = string.Empty;
             }
 
             if (reply.items != null && reply.items.Length > 0)
@@ -52,6 +56,10 @@ namespace Assets.AR_RPG.Scripts.Map3d.Windows
                 // keeping only count and id.
                 NetworkApi.Scripts.Api.Commands.Game.ItemThing[] items = reply.items.Select(x => new NetworkApi.Scripts.Api.Commands.Game.ItemThing() { count = x.count, itemId = x.itemId }).ToArray();
                 SetItems(items);
+            }
+            else
+            {
+                SetItems(new NetworkApi.Scripts.Api.Commands.Game.ItemThing[0]);
             }
         }
 
