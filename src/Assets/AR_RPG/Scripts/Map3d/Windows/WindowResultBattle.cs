@@ -86,9 +86,9 @@ namespace Assets.AR_RPG.Scripts.Map3d.Windows
             // the data.
             SetGain(battleResultData.gained, 0, battleResultData.exp);
 
-            // The size depends on dropped and gained items only; gained is read here without a
-            // null check.
-            if (battleResultData.droppedItems.Length <= 0 && battleResultData.gained.Length <= 0)
+            // The size depends on dropped and gained items only; a missing gained list counts as
+            // empty.
+            if (battleResultData.droppedItems.Length <= 0 && (battleResultData.gained == null || battleResultData.gained.Length <= 0))
             {
                 rectWindow.sizeDelta = new Vector2(rectWindow.sizeDelta.x, sizeNoThings);
                 rootItems.gameObject.SetActive(false);
