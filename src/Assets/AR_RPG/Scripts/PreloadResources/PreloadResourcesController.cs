@@ -114,8 +114,10 @@ namespace Assets.AR_RPG.Scripts.PreloadResources
             }
             else
             {
-                // Subscriptions are added again on every retry and never removed, so after a retry
-                // one finish event can call the handler more than once.
+                // Earlier subscriptions are removed first, so after a retry one finish event calls
+                // the handler only once.
+                gameInformationDownloader.OnFinishedDownlodJsons -= OnFinishedDownlodJsons;
+                gameInformationDownloader.OnErrorLoadJsons -= OnErrorDownloadJsons;
                 gameInformationDownloader.OnFinishedDownlodJsons += OnFinishedDownlodJsons;
                 gameInformationDownloader.OnErrorLoadJsons += OnErrorDownloadJsons;
                 gameInformationDownloader.StartLoadInfo();
@@ -176,8 +178,8 @@ namespace Assets.AR_RPG.Scripts.PreloadResources
         /// </summary>
         private void StartLoadUrls()
         {
-            // With no URLs the completion event never fires, so an empty image list leaves loading
-            // unfinished.
+            // With no URLs the completion event fires at once, so an empty image list finishes
+            // loading.
             if (urlsLoad.Count > 0)
             {
                 currentErrors = 0;
@@ -194,6 +196,11 @@ namespace Assets.AR_RPG.Scripts.PreloadResources
                 {
                     FileLoader.instance.AddLoadFile(url, this);
                 }
+            }
+            else
+            {
+                isLoaded = true;
+                IsLoadOk();
             }
         }
 
@@ -226,9 +233,8 @@ namespace Assets.AR_RPG.Scripts.PreloadResources
                 currentErrors++;
             }
 
-            // Completion fires while one URL is still pending (count <= 1), so the last file may
-            // not have finished yet; failed files count as finished too.
-            if (urlsLoad.Count <= 1)
+            // Completion fires once no URL is pending; failed files count as finished too.
+            if (urlsLoad.Count == 0)
             {
                 isLoaded = true;
                 IsLoadOk();
