@@ -81,10 +81,10 @@ namespace Assets.AR_RPG.Scripts.PushNotification
                 GlobalGameInfo.battleIdFromPush = battleId;
                 isPlayed = true;
             }
-            else if (!e.Message.NotificationOpened)
+            else if (!e.Message.NotificationOpened && e.Message.Notification != null)
             {
                 // A message received in the foreground carries its text in Notification; one
-                // opened from the tray is read from the data keys below.
+                // opened from the tray, or one without Notification, is read from the data keys below.
                 string pushMessageTitle = e.Message.Notification.Title;
                 if (string.IsNullOrEmpty(pushMessageTitle))
                 {
