@@ -51,13 +51,12 @@ namespace Assets.AR_RPG.Scripts.ArenasList
 
             url = GlobalApiValues.CreateUrlSmallImage(url);
 
-            // This callback is not stored in OnLoadImage, so StopLoad in ResetItem has no
-            // reference to it.
-            ImageDowloader.LoadImage(url, (sprite, b) =>
+            OnLoadImage = (sprite, b) =>
             {
                 if (b)
                     avatarImage.sprite = sprite;
-            });
+            };
+            ImageDowloader.LoadImage(url, OnLoadImage);
         }
     }
 }

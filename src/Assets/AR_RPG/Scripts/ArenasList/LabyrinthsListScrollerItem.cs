@@ -141,13 +141,14 @@ namespace Assets.AR_RPG.Scripts.ArenasList
                         var url = GlobalApiValues.CreateUrlSmallImage(keyInfo.icon);
                         // The null check guards against the item being destroyed before the
                         // download finishes.
-                        ImageDowloader.LoadImage(url, (sprite1, b) =>
+                        OnLoadKeyImage = (sprite1, b) =>
                         {
                             if (b && keyImage != null)
                             {
                                 keyImage.sprite = sprite1;
                             }
-                        });
+                        };
+                        ImageDowloader.LoadImage(url, OnLoadKeyImage);
                     }
                 }
             }

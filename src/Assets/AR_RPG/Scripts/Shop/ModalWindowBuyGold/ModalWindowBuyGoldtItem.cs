@@ -130,7 +130,8 @@ namespace Assets.AR_RPG.Scripts.Shop.ModalWindowBuyGold
             }
             imageThing.sprite = defaultSprite;
             string heroImageLink = GlobalApiValues.GetUrlWithRootServer(urlImage);
-            ImageDowloader.LoadImage(heroImageLink, (Sprite sprite, bool success) => { if (success) { imageThing.sprite = sprite; } });
+            OnEndLoadSprite = (Sprite sprite, bool success) => { if (success) { imageThing.sprite = sprite; } };
+            ImageDowloader.LoadImage(heroImageLink, OnEndLoadSprite);
         }
     }
 }
