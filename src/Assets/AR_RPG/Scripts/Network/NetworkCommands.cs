@@ -536,7 +536,7 @@ namespace Assets.AR_RPG.Scripts.Network
             });
         }
 
-        public void SendShopBuySet(string setId, Action<ShopBuySet.Reply> OnReply)
+        public void SendShopBuySet(string setId, Action<ShopBuySet.Reply> OnReply, Action<ShopBuySet.Reply> OnError = null)
         {
             waitIndicator.Show();
             ShopBuySet.Params paramsRequest = new ShopBuySet.Params() { setId = setId };
@@ -549,6 +549,8 @@ namespace Assets.AR_RPG.Scripts.Network
                 else
                 {
                     OnShowErrorWindow(reply);
+                    if (OnError != null)
+                        OnError(reply);
                 }
             });
         }
@@ -586,7 +588,7 @@ namespace Assets.AR_RPG.Scripts.Network
             });
         }
 
-        public void SendShopBuyItem(string itemId, int count, Action<ShopBuyItem.Reply> OnReply)
+        public void SendShopBuyItem(string itemId, int count, Action<ShopBuyItem.Reply> OnReply, Action<ShopBuyItem.Reply> OnError = null)
         {
             waitIndicator.Show();
             ShopBuyItem.Params paramsRequest = new ShopBuyItem.Params() { itemId = itemId, count = count };
@@ -599,6 +601,8 @@ namespace Assets.AR_RPG.Scripts.Network
                 else
                 {
                     OnShowErrorWindow(reply);
+                    if (OnError != null)
+                        OnError(reply);
                 }
             });
         }

@@ -95,7 +95,7 @@ namespace Assets.AR_RPG.Scripts.Shop
                     // Once the set reply arrives the listener is dropped; if the reply comes
                     // before the inventory event, that event is not shown.
                     DisconnectWaitGetThings();
-                });
+                }, (reply) => DisconnectWaitGetThings());
             }
             else if (shopItem.shopItemType == ShopItemType.Gold)
             {
@@ -114,11 +114,11 @@ namespace Assets.AR_RPG.Scripts.Shop
             {
                 ConnectWaitGetThings();
                 
-                // The listener is not removed in the reply; it stays until a matching inventory
-                // event arrives or the next Connect call replaces it.
+                // The listener is not removed in a successful reply; it stays until a matching
+                // inventory event arrives. A rejected buy sends no event, so it is removed then.
                 network.SendShopBuyItem(shopItem.itemId, shopItem.count, (reply) =>
                 {
-                });
+                }, (reply) => DisconnectWaitGetThings());
             }
 
             // Sent as soon as the purchase starts for every type, before any reply, so it is also
