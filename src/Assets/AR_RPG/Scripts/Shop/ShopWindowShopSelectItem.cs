@@ -140,10 +140,12 @@ namespace Assets.AR_RPG.Scripts.Shop
                     else
                     {
                         costText.text = "?";
+                        countCoinsToOne = 0;
                     }
                     buttonsIncDec.gameObject.SetActive(true);
-                    // Quantity range 1 to 999. SetCount runs after ConnectEvents on a repeated
+                    // Quantity range 1 to 999. SetCount runs after ConnectEvents on every
                     // open, so the gold label refreshes for a count of 1.
+                    ConnectEvents();
                     buttonsIncDec.SetMaxMin(1, 999);
                     buttonsIncDec.SetCount(1);
 
