@@ -15,7 +15,7 @@ namespace Assets.AR_RPG.Scripts.StartScene
         private AsyncOperation asyncOperationLoad = null;
 
         /// <summary>
-        /// Allows no activation; the callback is raised once loading gets to about 0.99.
+        /// Allows no activation; the callback is raised once loading gets to about 0.9.
         /// </summary>
         void LoadSceneAsync(string sceneName, Action OnEndLoadScene)
         {
@@ -29,12 +29,12 @@ namespace Assets.AR_RPG.Scripts.StartScene
         }
 
         /// <summary>
-        /// With activation held back, progress stops near 0.9 and doesn't reach 0.99, so this wait
-        /// doesn't end by itself.
+        /// With activation held back, progress stops near 0.9, so this wait
+        /// ends once that point is reached.
         /// </summary>
         private IEnumerator WaitLoadScene(AsyncOperation asyncOperation,Action OnEndLoad)
         {
-            while (asyncOperation.progress < 0.99f)
+            while (asyncOperation.progress < 0.9f)
             {
                 yield return null;
             }
