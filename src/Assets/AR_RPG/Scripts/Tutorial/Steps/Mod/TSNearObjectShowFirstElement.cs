@@ -90,6 +90,7 @@ namespace Assets.AR_RPG.Scripts.Tutorial.Steps.Mod
 		/// </summary>
 		private void OnPressObject(long id)
 		{
+			nearObjectsController.OnPressObject = null;
 			learningSteps.learningGameInterface.Hide();
 
 			windowNearObjects.OnPressClose();
