@@ -21,10 +21,11 @@ namespace Assets.AR_RPG.Scripts.Tutorial.Steps
                 button.onClick = new Button.ButtonClickedEvent();
             }
 
-            UnityEngine.Events.UnityAction actionButton = () =>
+            UnityEngine.Events.UnityAction actionButton = null;
+            actionButton = () =>
             {
-                // Without singly, the tutorial listener stays on the kept event and would run on
-                // later presses too.
+                // The tutorial listener takes itself off so later presses do not run it again.
+                button.onClick.RemoveListener(actionButton);
                 button.onClick = oldClick;
                 ExitStep();
             };
