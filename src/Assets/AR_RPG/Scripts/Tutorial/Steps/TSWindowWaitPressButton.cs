@@ -12,10 +12,11 @@ namespace Assets.AR_RPG.Scripts.Tutorial.Steps
         public override void EnterStep(TutorialSteps learningSteps)
         {
             base.EnterStep(learningSteps);
+            Button.ButtonClickedEvent originalClick = button.onClick;
             if (singly)
             {
-                // Replacing the click event drops every listener wired in the scene or by earlier
-                // code, so only this step reacts to the press.
+                // Replacing the click event sets aside every listener wired in the scene or by earlier
+                // code until the press, so only this step reacts to the press.
                 button.onClick = new Button.ButtonClickedEvent();
             }
             UnityAction onPress = null;
@@ -24,6 +25,10 @@ namespace Assets.AR_RPG.Scripts.Tutorial.Steps
             onPress = () =>
             {
                 button.onClick.RemoveListener(onPress);
+                if (singly)
+                {
+                    button.onClick = originalClick;
+                }
 
                 learningSteps.learningGameInterface.Hide();
                 ExitStep();
