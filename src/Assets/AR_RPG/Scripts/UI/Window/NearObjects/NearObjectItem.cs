@@ -55,6 +55,7 @@ namespace Assets.AR_RPG.Scripts.UI.Window.NearObjects
         public void SetInfo(long objectId)
         {
             this.objectId = objectId;
+            distancePlaceUse = -1;
             SetSelect(false);
         }
 
