@@ -141,6 +141,10 @@ namespace Assets.AR_RPG.Scripts.UserData
 							autorizationMoblieCenter.StartAuthorization();
 						};
 					}
+					else
+					{
+						OnAutrizationFail();
+					}
 				});
 		}
 
@@ -175,6 +179,10 @@ namespace Assets.AR_RPG.Scripts.UserData
 							autorizationMoblieCenter.OntAuthorizationFail = OnAutrizationFail;
 							autorizationMoblieCenter.StartAuthorization();
 						};
+					}
+					else
+					{
+						OnAutrizationFail();
 					}
 				});
 		}
