@@ -60,12 +60,17 @@ namespace Assets.AR_RPG.Scripts.Utils
             {
                 // Cleared before the call, so an Invoke made from inside the action is delivered
                 // on a later update.
-                isInvoke = false;
+                T current;
+                lock (synx)
+                {
+                    isInvoke = false;
+                    current = value;
+                }
 
                 // With no action set, the pending value is dropped.
                 if (this.OnAction != null)
                 {
-                    OnAction(value);
+                    OnAction(current);
                 }
             }
         }
