@@ -30,12 +30,20 @@ namespace Assets.AR_RPG.Scripts.Utils
         public void UploadScene(string sceneName, Action OnEndUnloadScene)
         {
             asyncOperationUpload = SceneManager.UnloadSceneAsync(sceneName);
-            StartCoroutine(WaitLoadScene(asyncOperationUpload, () => 
+            StartCoroutine(WaitUnloadScene(asyncOperationUpload, () => 
             {
                 if (OnEndUnloadScene != null)
                     OnEndUnloadScene();
                 return;
             }));
+        }
+
+        private IEnumerator WaitUnloadScene(AsyncOperation asyncOperation, Action OnEndUnload)
+        {
+            while (!asyncOperation.isDone)
+                yield return null;
+            if (OnEndUnload != null)
+                OnEndUnload();
         }
 
         private IEnumerator WaitLoadScene(AsyncOperation asyncOperation, Action OnEndLoad)

@@ -55,8 +55,7 @@ namespace Assets.AR_RPG.Scripts.Utils
             });
         }
         /// <summary>
-        /// Pops the top entry and passes it to its OnSceneUpload once the unload reaches the
-        /// progress threshold.
+        /// Pops the top entry and passes it to its OnSceneUpload once the unload is done.
         /// </summary>
         public void UploadScene()
         {
@@ -89,14 +88,21 @@ namespace Assets.AR_RPG.Scripts.Utils
         {
             asyncOperationUpload = SceneManager.UnloadSceneAsync (sceneName);
 
-            StartCoroutine (WaitLoadScene (asyncOperationUpload, () => {
+            StartCoroutine (WaitUnloadScene (asyncOperationUpload, () => {
                 if(OnEndUnloadScene!=null) OnEndUnloadScene();
             }));
         }
 
+        IEnumerator WaitUnloadScene(AsyncOperation asyncOperation, Action OnEndUnload)
+        {
+            while(!asyncOperation.isDone)
+                yield return null;
+            if(OnEndUnload!=null) OnEndUnload();
+        }
+
         IEnumerator WaitLoadScene(AsyncOperation asyncOperation, Action OnEndLoad)
         {
-            // Callbacks fire at progress 0.9, not on isDone, for unloads as well as loads.
+            // Callbacks fire at progress 0.9, not on isDone.
             while(asyncOperation.progress<0.9f)
             {
                 yield return null;
