@@ -90,14 +90,18 @@ namespace Assets.AR_RPG.Scripts.Utils
             
 
             progressLine.SetProgress(0.0f);
-            // Without the loading screen, the background animation and the progress bar are
-            // skipped.
+            // Without the loading screen, the background animation is skipped, and so is the
+            // progress bar unless the current scene is kept loaded.
             if (dontUseLoadScene == false)
             {
                 background.Show(() =>
                 {
                     this.StartLoad();
                 });
+            }
+            else if (DispatcherDontUploadScenes.IsContains(activeScene.name) == true)
+            {
+                OnInterstitialSceneLoaded(true);
             }
             else
             {
@@ -165,6 +169,17 @@ namespace Assets.AR_RPG.Scripts.Utils
             {
                 var contextOldScene = DispatcherDontUploadScenes.GetSceneContext(activeScene.name);
                 contextOldScene.dontUploadSceneController.OnDisableScene();
+                var contextNewScene = DispatcherDontUploadScenes.GetSceneContext(nameLoadScene);
+                if (contextNewScene != null)
+                {
+                    contextNewScene.dontUploadSceneController.OnEnableScene();
+                    SceneManager.UnloadSceneAsync("LoadScene");
+                    progressLine.SetProgress(1.0f);
+                    inWork = false;
+                    if (OnSceneLoaded != null)
+                        OnSceneLoaded(activeScene);
+                    return;
+                }
                 // Activation is left allowed here, so WaitLoadScene returns only after the scene
                 // is fully loaded.
                 asOperation = SceneManager.LoadSceneAsync(nameLoadScene, LoadSceneMode.Additive);
