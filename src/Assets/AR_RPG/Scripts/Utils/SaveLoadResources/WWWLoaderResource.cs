@@ -105,7 +105,8 @@ namespace Assets.AR_RPG.Scripts.Utils.SaveLoadResources
                                 {
                                     foreach (var load in item1.chacheLoadDone)
                                     {
-                                        load.OnEndLoad(true, item1.www.bytes,item1.url);
+                                        if (load != null)
+                                            load.OnEndLoad(true, item1.www.bytes,item1.url);
                                         // SaveItem runs once per callback, so a url with several
                                         // callbacks is passed to the caches several times; the
                                         // memory cache ignores the repeats.
@@ -117,7 +118,8 @@ namespace Assets.AR_RPG.Scripts.Utils.SaveLoadResources
                                     Debug.Log("WWW Error task load = " + GetUrl(item1.url) + " - " + item1.www.error);
                                     foreach (var load in item1.chacheLoadDone)
                                     {
-                                        load.OnEndLoad(false, null, item1.url);
+                                        if (load != null)
+                                            load.OnEndLoad(false, null, item1.url);
                                     }
                                 }
                             }

@@ -95,13 +95,15 @@ namespace Assets.AR_RPG.Scripts.Utils.SaveLoadResources
                                 // callback and then to the other caches.
                                 if (string.IsNullOrEmpty(item1.www.error)) {
                                     foreach (var load in item1.chacheLoadDone) {
-                                        load.OnEndLoad(true, item1.www.downloadHandler.data, item1.url);
+                                        if (load != null)
+                                            load.OnEndLoad(true, item1.www.downloadHandler.data, item1.url);
                                         SaveItem(item1.url, item1.www.downloadHandler.data);
                                     }
                                 } else {
                                     Debug.Log("UnityWebRequest Error task load = " + item1.url + " - " + item1.www.error);
                                     foreach (var load in item1.chacheLoadDone) {
-                                        load.OnEndLoad(false, null, item1.url);
+                                        if (load != null)
+                                            load.OnEndLoad(false, null, item1.url);
                                     }
                                 }
                             }
