@@ -71,9 +71,9 @@ namespace Assets.AR_RPG.Scripts.Utils
         AsyncOperation asyncOperationLoad;
         void LoadSceneAsync(string sceneName, Action OnEndLoadScene)
         {
-            asyncOperationLoad = SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
-            StartCoroutine (WaitLoadScene (asyncOperationLoad, () => {
-                asyncOperationLoad.allowSceneActivation = true;
+            AsyncOperation operation = asyncOperationLoad = SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
+            StartCoroutine (WaitLoadScene (operation, () => {
+                operation.allowSceneActivation = true;
 
                 if(OnEndLoadScene!=null) OnEndLoadScene();
             }));
