@@ -34,8 +34,8 @@ public class DebugGpsTrack : MonoBehaviour
     private void Set(string line)
     {
         string[] lineTh = line.Split('_');
-        latitude = double.Parse(lineTh[0]);
-        longitude = double.Parse( lineTh[1]);
+        latitude = double.Parse(lineTh[0], System.Globalization.CultureInfo.InvariantCulture);
+        longitude = double.Parse( lineTh[1], System.Globalization.CultureInfo.InvariantCulture);
         Debug.Log(latitude + " - " + longitude);
 
     }

@@ -23,17 +23,17 @@ namespace Assets.AR_RPG.Scripts.Utils
                 if (values.Contains("h") == true)
                 {
                     values = values.Replace("h", string.Empty);
-                    ts =TimeSpan.FromHours(double.Parse(values));
+                    ts =TimeSpan.FromHours(double.Parse(values, System.Globalization.CultureInfo.InvariantCulture));
                 }
                 else if (values.Contains("m") == true)///Парсим минуты
                 {
                     values = values.Replace("m", string.Empty);
-                    ts = TimeSpan.FromMinutes(double.Parse(values));
+                    ts = TimeSpan.FromMinutes(double.Parse(values, System.Globalization.CultureInfo.InvariantCulture));
                 }
                 else if (values.Contains("s") == true)///Парсим секунды
                 {
                     values = values.Replace("s", string.Empty);
-                    ts = TimeSpan.FromSeconds(double.Parse(values));
+                    ts = TimeSpan.FromSeconds(double.Parse(values, System.Globalization.CultureInfo.InvariantCulture));
                 }
 
                 return true;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Assets.AR_RPG.Scripts.DataFromApi;
 using System.Linq;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace Assets.AR_RPG.Scripts.Utils.StatsUtils
@@ -84,8 +85,8 @@ namespace Assets.AR_RPG.Scripts.Utils.StatsUtils
 
             float result = 0f;
 
-            // Parsing follows the current culture's number format.
-            if (float.TryParse(this.dictStats[statName], out result))
+            // Parsing uses the invariant culture's number format.
+            if (float.TryParse(this.dictStats[statName], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result))
             {
                 return result;
             }
