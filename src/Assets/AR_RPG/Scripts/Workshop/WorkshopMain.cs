@@ -133,6 +133,10 @@ namespace Assets.AR_RPG.Scripts.Workshop
             foreach (var itemReceipt in GameResources.dictReceiptItems.Values)
             {
                 var thigInfo = GameResources.GetThingInfo(itemReceipt.item);
+                if (thigInfo == null)
+                {
+                    continue;
+                }
 
                 //remove thing that another fraction
                 var thingFraction = thigInfo.fraction;
