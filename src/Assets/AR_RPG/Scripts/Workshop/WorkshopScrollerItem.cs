@@ -81,13 +81,14 @@ namespace Assets.AR_RPG.Scripts.Workshop
             }
             image.sprite = defaultSprite;
             string urlSmall = GlobalApiValues.CreateUrlSmallImage(url);
-            ImageDowloader.LoadImage(urlSmall, (sprite, isLoad) =>
+            OnLoadImage = (sprite, isLoad) =>
             {
                 if (isLoad)
                 {
                     image.sprite = sprite;
                 }
-            });
+            };
+            ImageDowloader.LoadImage(urlSmall, OnLoadImage);
         }
 
         public void SetDeactive()
