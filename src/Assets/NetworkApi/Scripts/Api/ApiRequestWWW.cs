@@ -70,8 +70,8 @@ namespace Assets.NetworkApi.Scripts.Api
 
         private string fullUrl;
         /// <summary>
-        /// Coroutine wrapper. It waits one frame, then polls every frame and ends only when the
-        /// reply callback has run.
+        /// Coroutine wrapper. It waits one frame, then polls every frame and ends when the
+        /// reply callback has run, or at once with an error reply (-100) when the request is not sent.
         /// </summary>
         public virtual IEnumerator SendBackToReplyByEnumerator<T>(CommandApi command, Action<T> OnBackReply) where T : BaseReply, new()
         {
@@ -79,6 +79,15 @@ namespace Assets.NetworkApi.Scripts.Api
             yield return null;
             bool isEnd = false;
             T reply = null;
+            if (_postWWW.inProcess || (command.TypeProtocol != CommandApi.Protocol.WebSocket && command.IsNeedToken && string.IsNullOrEmpty(GlobalApiValues.token)))
+            {
+                // Not sent, so the callback below never runs: the caller gets an error reply.
+                reply = new T();
+                reply.error = -100;
+                reply.details = "Request not sent";
+                reply.message = "Request not sent";
+                isEnd = true;
+            }
             SendBackToReply<T>(command, (t) =>
             {
                 reply = t;
