@@ -43,7 +43,7 @@ namespace Assets.NetworkApi.Scripts.Api.Commands.Group
 
         public class Reply : BaseReply
         {
-             GroupInfo[] groups;
+             public GroupInfo[] groups;
         }
     }
 }
