@@ -104,9 +104,8 @@ namespace Assets.NetworkApi.Scripts.Api
                 StopAllCoroutines();
                 www = null;
                 commandApi.UpdateStatus(CommandApi.Status.Completed);
-                // Text is not empty here, so isNetError comes out false even though this is a
-                // timeout.
-                OnAction("Disconnect timeout", "Отсутствует подключение к сети");
+                // Text is empty here, so the timeout is reported as a network error.
+                OnAction("Disconnect timeout", string.Empty);
             }
         }
 
