@@ -129,7 +129,7 @@ namespace Assets.NetworkApi.Scripts.WebSocket
                 }
 
                 isDone = true;
-                error = errorNetwork;
+                error = string.IsNullOrEmpty(debugInfo.errorJsonString) ? null : debugInfo.errorJsonString;
                 this.text = text;
 
                 // This only marks the command done. The queue entry is removed by whoever called
@@ -271,14 +271,17 @@ namespace Assets.NetworkApi.Scripts.WebSocket
             // A Max-priority request goes to the front and drops currentQuery. The next update
             // then sends it without waiting for the pending reply. The dropped request stays in
             // the queue and keeps its id, so its late reply can still be matched.
-            if (addSocket.priority == CommandApi.Priority.Max)
+            lock (sinx)
             {
-                currentQuery = null;
-                allWorkRequests.AddFirst(addSocket);
-            }
-            else
-            {
-                allWorkRequests.AddLast(addSocket);
+                if (addSocket.priority == CommandApi.Priority.Max)
+                {
+                    currentQuery = null;
+                    allWorkRequests.AddFirst(addSocket);
+                }
+                else
+                {
+                    allWorkRequests.AddLast(addSocket);
+                }
             }
             addSocket.command.UpdateStatus(CommandApi.Status.WaitingInQueue);
         }
@@ -390,16 +393,18 @@ namespace Assets.NetworkApi.Scripts.WebSocket
 
         private void OnMessage(object sender, MessageEventArgs messageEventArgs)
         {
+            // A text message is not read under sinx: UpdateMessage takes sinx for a result only, so
+            // an event never waits for the events' lock while holding sinx.
+            if (messageEventArgs.IsText)
+            {
+                OnReturnMessage(null, messageEventArgs.Data);
+                return;
+            }
             lock (sinx)
             {
-                if (messageEventArgs.IsText)
-                    OnReturnMessage(null, messageEventArgs.Data);
-                else
-                {
-                    // currentQuery may be null here if no request is in flight.
-                    currentQuery.SetDone("No text don t support.", string.Empty);
-                    Debug.LogError("No text don t support.");
-                }
+                // currentQuery may be null here if no request is in flight.
+                currentQuery.SetDone("No text don t support.", string.Empty);
+                Debug.LogError("No text don t support.");
             }
         }
 
@@ -439,19 +444,22 @@ namespace Assets.NetworkApi.Scripts.WebSocket
                     {
                         string id = jd["id"].GetString();
 
-                        // Matching is by id across the whole queue, not just currentQuery. A reply
-                        // to a request dropped by a Max-priority jump still completes it.
-                        WWWServerCommand serverCommand = allWorkRequests.FirstOrDefault(x => x.id == id);
-
-                        if (serverCommand != null)
+                        lock (sinx)
                         {
-                            serverCommand.SetDone(error, jsonText);
-                            if (currentQuery == serverCommand)
-                                currentQuery = null;
-                            allWorkRequests.Remove(serverCommand);
+                            // Matching is by id across the whole queue, not just currentQuery. A reply
+                            // to a request dropped by a Max-priority jump still completes it.
+                            WWWServerCommand serverCommand = allWorkRequests.FirstOrDefault(x => x.id == id);
+
+                            if (serverCommand != null)
+                            {
+                                serverCommand.SetDone(error, jsonText);
+                                if (currentQuery == serverCommand)
+                                    currentQuery = null;
+                                allWorkRequests.Remove(serverCommand);
+                            }
+                            else
+                                Debug.LogError("Error find id in Querys array.");
                         }
-                        else
-                            Debug.LogError("Error find id in Querys array.");
                     }
                     else if (type == "event")
                     {
