@@ -61,14 +61,14 @@ namespace Assets.NetworkApi.Scripts.WebSocket
         /// </summary>
         void FrizeJsons(string name)
         {
-            if (!frozenListJsons.ContainsKey(name))
-            {
-                frozenListJsons.Add(name, new List<InfoJson>(10));
-            }
-            List<InfoJson> listJsons = frozenListJsons[name];
-
             lock (lockObject)
             {
+                if (!frozenListJsons.ContainsKey(name))
+                {
+                    frozenListJsons.Add(name, new List<InfoJson>(10));
+                }
+                List<InfoJson> listJsons = frozenListJsons[name];
+
                 if (stackCallToMainThead != null)
                 {
 
@@ -96,18 +96,18 @@ namespace Assets.NetworkApi.Scripts.WebSocket
         /// </summary>
         void UnfrozenJsons(string name)
         {
-            if (frozenListJsons.ContainsKey(name))
+            lock (lockObject)
             {
-                List<InfoJson> listJsons = frozenListJsons[name];
-                lock (lockObject)
+                if (frozenListJsons.ContainsKey(name))
                 {
+                    List<InfoJson> listJsons = frozenListJsons[name];
                     foreach (var json in listJsons)
                     {
                         stackCallToMainThead.AddLast(json);
                     }
+                    listJsons.Clear();
+                    frozenListJsons.Remove(name);
                 }
-                listJsons.Clear();
-                frozenListJsons.Remove(name);
             }
         }
 
@@ -186,14 +186,14 @@ namespace Assets.NetworkApi.Scripts.WebSocket
             qw.name = text;
             qw.data = data;
             qw.isCustom = isCustom;
-            if (IsContentFreezeName(qw.name))
-            {
-                AddFreezeJson(qw);
-                return true;
-            }
-
             lock (lockObject)
             {
+                if (IsContentFreezeName(qw.name))
+                {
+                    AddFreezeJson(qw);
+                    return true;
+                }
+
                 stackCallToMainThead.AddLast(qw);
             }
 
@@ -246,8 +246,8 @@ namespace Assets.NetworkApi.Scripts.WebSocket
         }
 
         /// <summary>
-        /// Runs under lockObject, so handlers run while holding it. Without a restart request the
-        /// whole queue is drained in one pass.
+        /// Runs under lockObject, so handlers run while holding it. Without a restart request every
+        /// event queued at the start is handled in one pass.
         /// </summary>
         public void UpdateCustom()
         {
@@ -256,18 +256,18 @@ namespace Assets.NetworkApi.Scripts.WebSocket
                 InfoJson[] listJsons = stackCallToMainThead.ToArray();
                 foreach (var json in listJsons)
                 {
+                    if (!stackCallToMainThead.Remove(json))
+                        continue;
                     SendJsonToServer(json);
                     if (IsRestartAfterExecute)
                     {
-                        // Only the event just handled is removed, and later ones wait for the next
+                        // Events already handled have been removed, and later ones wait for the next
                         // update. This lets a handler freeze names or change listeners before the
                         // rest are delivered.
-                        stackCallToMainThead.Remove(json);
                         IsRestartAfterExecute = false;
                         return;
                     }
                 }
-                stackCallToMainThead.Clear();
                 IsRestartAfterExecute = false;
             }
         }
