@@ -124,6 +124,10 @@ public class BattleLogPlayer : MonoBehaviour
                     {
                         // Sets i so the outer loop sees the next separator on its next step.
                         i = j - 1;
+                        if (listLines.Count == 0)
+                        {
+                            break;
+                        }
                         if (listLines[0].Contains("event.battle_event"))
                         {
                             string result = String.Join("\n", listLines.ToArray());
