@@ -46,6 +46,13 @@ public class Crossinput : MonoBehaviour
     }
     void Update ()
     {
+        // Keys set the movement axes; an active left touch takes precedence over them.
+        UpdateControlButtons();
+        if (leftController.GetTouchPosition.sqrMagnitude > 0f)
+        {
+            horizontalMove.Update(leftController.GetTouchPosition.x);
+            verticalMove.Update(leftController.GetTouchPosition.y);
+        }
         // The rotation axes take the right controller's touch position again every frame.
         horizontalRotate.Update(rightController.GetTouchPosition.x);
         verticalRotata.Update(rightController.GetTouchPosition.y);

@@ -20,7 +20,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityStandardAssets.CrossPlatformInput;
 
 namespace Player
 {
@@ -47,12 +46,12 @@ namespace Player
             SceneManager.RegisterBuilder("LabyrinthMap1", () => BuildLabyrinthMap("LabyrinthMap1", LabyrinthMap1));
         }
 
-        /// <summary>The move stick held at (x, y), each -1 to 1 (the Player's "move" command): the axes the stick
-        /// sets, which CharacterMove reads.</summary>
+        /// <summary>The move stick held at (x, y), each -1 to 1 (the Player's "move" command): the touch that
+        /// Crossinput turns into the axes CharacterMove reads.</summary>
         public static void Move(float x, float y)
         {
-            CrossPlatformInputManager.SetAxis("horizontalMove", x);
-            CrossPlatformInputManager.SetAxis("verticalMove", y);
+            var sticks = Object.FindObjectOfType<Crossinput>();
+            if (sticks != null) sticks.leftController.SetTouchPosition(new Vector2(x, y));
         }
 
         /// <summary>The map's button to the labyrinths.</summary>
