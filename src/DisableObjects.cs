@@ -30,7 +30,7 @@ public class DisableObjects : MonoBehaviour
 
     public void OnEnableOne()
     {
-        if (index >= objects.Length)
+        if (index <= 0)
         {
             return;
         }
