@@ -7,6 +7,8 @@ public class InputFieldOverrided : InputField, IPointerClickHandler
 {
     public Transform movedObject;
     private int sizeKeyboard;
+    private Coroutine slideRoutine;
+    private bool shifted;
     protected override void Awake()
     {
         // Registered before base.Awake so the listener is in place before the field starts up.
@@ -15,7 +17,9 @@ public class InputFieldOverrided : InputField, IPointerClickHandler
     }
     public override void OnPointerClick(PointerEventData eventData)
     {
-        StartCoroutine(SlideKeyboard());
+        if (shifted) return;
+        if (slideRoutine != null) StopCoroutine(slideRoutine);
+        slideRoutine = StartCoroutine(SlideKeyboard());
     }
 
     /// <summary>
@@ -24,10 +28,12 @@ public class InputFieldOverrided : InputField, IPointerClickHandler
     IEnumerator SlideKeyboard()
     {
         yield return new WaitForSeconds(0.5f);
+        slideRoutine = null;
         sizeKeyboard = GetKeyboardSize();
         if (movedObject)
         {
             movedObject.transform.localPosition = new Vector2(movedObject.transform.localPosition.x, movedObject.transform.localPosition.y + sizeKeyboard);
+            shifted = true;
         }
     }
 
@@ -37,10 +43,16 @@ public class InputFieldOverrided : InputField, IPointerClickHandler
     /// </summary>
     public void OnEnd()
     {
-        if (movedObject)
+        if (slideRoutine != null)
+        {
+            StopCoroutine(slideRoutine);
+            slideRoutine = null;
+        }
+        if (movedObject && shifted)
         {
             movedObject.transform.localPosition = new Vector2(movedObject.transform.localPosition.x, movedObject.transform.localPosition.y - sizeKeyboard);
         }
+        shifted = false;
     }
 
     /// <summary>
