@@ -27,7 +27,6 @@ public class SaveLoadDebugInfo : MonoBehaviour
     void OnEnable()
     {
 
-        PlayerPrefs.DeleteAll();
         Info.Load();
         X.value = Info.x;
         Y.value = Info.y;
