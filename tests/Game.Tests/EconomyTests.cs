@@ -244,5 +244,25 @@ namespace Game.Tests
             Assert.Equal("shop_gold", (string)Sent("game.viewed_ads")["placementId"]);
             See("RewardGoldAmount: 10");
         }
+
+        [Fact]
+        public void ARefusedBuyShowsNoLaterThingsAsBought()
+        {
+            if (Isolated.Run(this)) return;
+            NewPlayerOnTheMap();
+            Open("Shop", "Shop");
+            Assert.True(Click("Artifacts"));
+            Assert.True(Click("Amulet"));
+            Settle();
+            Assert.True(Click("More"));
+            Assert.True(Click("More"));
+            See("GoldPriceValue: 150");
+            Assert.True(Click("Buy"));
+            Sent("game.shop_buy_item");
+            See("Message: Not enough gold");
+            Give("sword", 1);
+            PlayerLoop.RunFor(1f);
+            Assert.DoesNotContain("GotThingsTitle: You got", Screen);
+        }
     }
 }
