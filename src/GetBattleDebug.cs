@@ -15,11 +15,11 @@ public class GetBattleDebug : MonoBehaviour
 
         };
 
-        GetInfo getAR1 = new GetInfo(_params);
+        GetInfo getInfo = new GetInfo(_params);
 
 
         // Sends a GetInfo request with empty params; the reply is ignored.
-        Assets.AR_RPG.Scripts.Network.NetworkController.SendBackToReply<GetInfo.Reply>(getAR1, (reply) =>
+        Assets.AR_RPG.Scripts.Network.NetworkController.SendBackToReply<GetInfo.Reply>(getInfo, (reply) =>
         {
             return;
         });

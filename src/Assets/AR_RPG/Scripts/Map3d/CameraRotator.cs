@@ -52,9 +52,8 @@ namespace Assets.AR_RPG.Scripts.Map3d
         private void OnDeltaMouseMove(Vector2 mousePosition)
         {
             var d = mousePosition.x * (referenceResolution / Screen.width);
-            var sign = d;
             
-            transform.Rotate(0f, sign, 0f);
+            transform.Rotate(0f, d, 0f);
         }
 
         private void Update()

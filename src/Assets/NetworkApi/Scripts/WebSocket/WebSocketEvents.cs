@@ -182,19 +182,19 @@ namespace Assets.NetworkApi.Scripts.WebSocket
             else
                 return false;
 
-            InfoJson qw = new InfoJson();
-            qw.name = text;
-            qw.data = data;
-            qw.isCustom = isCustom;
+            InfoJson infoJson = new InfoJson();
+            infoJson.name = text;
+            infoJson.data = data;
+            infoJson.isCustom = isCustom;
             lock (lockObject)
             {
-                if (IsContentFreezeName(qw.name))
+                if (IsContentFreezeName(infoJson.name))
                 {
-                    AddFreezeJson(qw);
+                    AddFreezeJson(infoJson);
                     return true;
                 }
 
-                stackCallToMainThead.AddLast(qw);
+                stackCallToMainThead.AddLast(infoJson);
             }
 
             return true;

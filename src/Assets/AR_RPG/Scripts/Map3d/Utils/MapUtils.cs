@@ -15,8 +15,8 @@ namespace Assets.AR_RPG.Scripts.Map3d.Utils
         public const double Rad2Deg = 180 / Math.PI;
 
         public static double DistanceBetweenPointsKm(MapCoordinates point1, MapCoordinates point2) {
-            double distanceKoef = DistanceTo(point1.latitude, point1.longitude, point2.latitude, point2.longitude, 'K');
-            return distanceKoef;
+            double distance = DistanceTo(point1.latitude, point1.longitude, point2.latitude, point2.longitude, 'K');
+            return distance;
         }
 
         /// <summary>
@@ -57,9 +57,9 @@ namespace Assets.AR_RPG.Scripts.Map3d.Utils
         /// The same distance as DistanceBetweenPointsKm, scaled to metres.
         /// </summary>
         public static double DistanceBetweenGameMarkerMeters(GameMarkerBase point1, GameMarkerBase point2) {
-            double distanceKoef = DistanceBetweenPointsKm(point1.GetPosition(), point2.GetPosition());
-            distanceKoef *= 1000;
-            return distanceKoef;
+            double distance = DistanceBetweenPointsKm(point1.GetPosition(), point2.GetPosition());
+            distance *= 1000;
+            return distance;
         }
 
         public static double Angle2D(double p1x, double p1y, double p2x, double p2y)
