@@ -270,8 +270,7 @@ namespace Assets.AR_RPG.Scripts
         {
             GlobalGameInfo.Init();
             UpdateObjectsFromApi.Init();
-            // The key ad limit is written as the literal 5, not maxCountAdsKeyInDay.
-            Assets.AR_RPG.Scripts.Ads.AdsTimeSaveValue.shopKeysToAdTime.maxCountAdsInDay = 5;
+            Assets.AR_RPG.Scripts.Ads.AdsTimeSaveValue.shopKeysToAdTime.maxCountAdsInDay = maxCountAdsKeyInDay;
             Assets.AR_RPG.Scripts.Ads.AdsTimeSaveValue.shareAdTime.maxCountAdsInDay = maxCountCommonAdsInDay;
             Assets.AR_RPG.Scripts.Ads.AdsTimeSaveValue.shopKeysToAdTime.minDelayBetweenAdsSenonds = minDelayBetweenKeyAdsSenonds;
             Assets.AR_RPG.Scripts.Ads.AdsTimeSaveValue.shareAdTime.minDelayBetweenAdsSenonds = minDelayBetweenCommonAdsSenonds;

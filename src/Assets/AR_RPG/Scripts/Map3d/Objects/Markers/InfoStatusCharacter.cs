@@ -57,9 +57,9 @@ namespace Assets.AR_RPG.Scripts.Map3d.Objects.Markers
             {
                 // Names longer than 16 characters are cut to the first 16 plus "...", giving at
                 // most 19 characters.
-                if (name.Length > 16)
+                if (name.Length > GlobalValues.maxCountLettersInNameToMap)
                 {
-                    name = name.Substring(0, 16) + "...";
+                    name = name.Substring(0, GlobalValues.maxCountLettersInNameToMap) + "...";
                 }
 
                 textInfo.text = name;
