@@ -22,7 +22,7 @@ namespace Assets.AR_RPG.Scripts.Map3d
         public double magnitude
         {
             // Euclidean length in degrees, not metres: (3,4) gives 5.
-            get { return (double) Math.Sqrt(latitude * latitude + longitude * longitude); }
+            get { return Math.Sqrt(latitude * latitude + longitude * longitude); }
         }
 
         public Vector2 GetVector2()

@@ -37,7 +37,7 @@ namespace Assets.AR_RPG.Scripts.Network
             // at once, and zero or less leaves it empty.
             for (int i = 0; i < initSize; i++)
             {
-                var tcon = (Transform)Instantiate(apiRequestPref);
+                var tcon = Instantiate(apiRequestPref);
                 var con = tcon.GetComponent<ApiRequestWWW>();
                 // Every pooled request reports errors through this pool's single OnError.
                 con.OnError = OnErrorEvent;

@@ -113,7 +113,7 @@ namespace Assets.AR_RPG.Scripts.Notification.Window
             RemoveItems(rootItems);
             foreach (var item in value.award.items)
             {
-                Transform temp = (Transform)Instantiate(prefItem);
+                Transform temp = Instantiate(prefItem);
                 ItemWindowAchiviementsInfo itemDisplay = temp.GetComponent<ItemWindowAchiviementsInfo>();
                 itemDisplay.SetInfo(item);
                 // Parenting comes after creation, so the local position and scale are reset to fit

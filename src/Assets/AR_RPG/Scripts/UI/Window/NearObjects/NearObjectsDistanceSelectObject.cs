@@ -58,7 +58,7 @@ namespace Assets.AR_RPG.Scripts.UI.Window.NearObjects
                         textDistance.text = distance + " м";
                         // Metres are converted to km before comparing, e.g. 250 m becomes 0.25,
                         // which counts as close when stashCleanOutDistanceKm is above 0.25.
-                        isDistanceUse = GlobalValues.stashCleanOutDistanceKm > ((double)distance * 0.001);
+                        isDistanceUse = GlobalValues.stashCleanOutDistanceKm > (distance * 0.001);
                         return;
                     }
                     else
@@ -68,7 +68,7 @@ namespace Assets.AR_RPG.Scripts.UI.Window.NearObjects
                         {
                             distance = GetDistanceToPlayerM(playerLocation, place.position);
                             textDistance.text = distance + " м";
-                            isDistanceUse = GlobalValues.placeCreateDistanceKm > ((double)distance * 0.001);
+                            isDistanceUse = GlobalValues.placeCreateDistanceKm > (distance * 0.001);
                             return;
                         }
                         else
