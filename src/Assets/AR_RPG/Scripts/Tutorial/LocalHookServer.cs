@@ -113,7 +113,7 @@ namespace Assets.AR_RPG.Scripts.Tutorial
                 }
             }
 
-            // Always false, so the caller's own sending continues after the hook runs.
+            // Always false, so WebSocketClient sends nothing to the server while the tutorial runs.
             return false;
         }
 

@@ -69,8 +69,8 @@ namespace Assets.AR_RPG.Scripts.UI.Window.NearObjects
         }
 
         /// <summary>
-        /// Clears the arrow, the distance readout and the list highlight but leaves
-        /// GlobalGameInfo.trackedObjectId as it is.
+        /// Clears the arrow (GlobalGameInfo.trackedObjectId), the distance readout and the list
+        /// highlight.
         /// </summary>
         void Stop()
         {
