@@ -273,6 +273,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void InTheArViewTurningStraightFromTheStashToThePlaceWhileHoldingUseCapturesNeither()
+        {
+            if (Isolated.Run(this)) return;
+            OpenTheMap();
+            Assert.True(Click("ArView"));
+            See("Aimed: Cache / Name - Hollow Stump");
+            // A phone turned fast: the camera follows the gyroscope at once, so the aim leaves the stash for the
+            // place in one frame.
+            UnityEngine.Object.FindObjectOfType<Assets.AR_RPG.Scripts.ArScene.GyroController>().lowPassFilterFactor = 1f;
+            Assert.True(Player.Touchscreen.Press("Use"));
+            PlayerLoop.RunFor(1.5f, 1f / 60f);
+            // Turned a quarter round, to where the power place stands.
+            Input.gyro.attitude = Quaternion.Euler(0f, 0f, 90f) * Quaternion.Euler(90f, 0f, 0f);
+            PlayerLoop.RunFor(2f, 1f / 60f);
+            See("Aimed: Power place / Name - Old Oak");
+            Player.Touchscreen.Release();
+            PlayerLoop.RunFor(1f, 1f / 60f);
+
+            Assert.Empty(Server.ReceivedNamed("game.capture_place"));
+            Assert.Empty(Server.ReceivedNamed("game.clean_out"));
+        }
+
+        [Fact]
         public void AWatchedAdRevivesTheDeadPlayerThroughViewedAdsResurrect()
         {
             if (Isolated.Run(this)) return;
