@@ -262,7 +262,7 @@ namespace Assets.AR_RPG.Scripts.PreloadResources
                 StartLoadInfoJsonsFromServer();
             };
 
-            modalErrorWindow.ShowMessageWindow((string) textMaxErrorLoadL, OnClickBtnAccept);
+            modalErrorWindow.ShowMessageWindow(textMaxErrorLoadL, OnClickBtnAccept);
         }
 
         private void RemoveAllTasks()

@@ -216,7 +216,7 @@ namespace Assets.AR_RPG.Scripts.Purchasing
         {
             Debug.Log("PurchaseOnInitializeFailed - " + obj);
             waitIndicator.Hide();
-            ShowErrorWindow((string) textWindowBuyErrorInitializationL);
+            ShowErrorWindow(textWindowBuyErrorInitializationL);
         }
     }
 

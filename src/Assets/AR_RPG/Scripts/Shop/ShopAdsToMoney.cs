@@ -25,7 +25,7 @@ namespace Assets.AR_RPG.Scripts.Shop
            
         public string GetTextWindow()
         {
-            return (string)stringInWindow;
+            return stringInWindow;
         }
 
         void ShowAdsVideo()

@@ -28,7 +28,7 @@ namespace Assets.AR_RPG.Scripts.Tutorial.Steps
         protected virtual void ShowInfoWindow()
         {
             // The localized strings are cast to string when the window opens.
-            learningSteps.learningGameInterface.ShowInfoWindow((string)textMessageWindowL, (string)textButtonL, anchorPosition, mentorPosition, OnPressButtonWindow);
+            learningSteps.learningGameInterface.ShowInfoWindow(textMessageWindowL, textButtonL, anchorPosition, mentorPosition, OnPressButtonWindow);
             // Background is set after the window is shown.
             learningSteps.learningGameInterface.SetBackground(this.typeBackground);
         }

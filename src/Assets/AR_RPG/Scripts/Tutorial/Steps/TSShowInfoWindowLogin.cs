@@ -25,7 +25,7 @@ namespace Assets.AR_RPG.Scripts.Tutorial.Steps
         protected override void ShowInfoWindow()
         {
             learningSteps.learningGameInterface.ShowInfoWindow(testFormat,
-                (string)textButtonL,
+                textButtonL,
                 anchorPosition,
                 mentorPosition,
                 OnPressButtonWindow);

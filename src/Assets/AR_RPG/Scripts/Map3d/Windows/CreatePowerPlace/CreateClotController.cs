@@ -117,7 +117,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.Windows.CreatePowerPlace
                     // window has been hidden.
                     IndependentTimer.StartDelay(delayShowWindowSuccesCreate, (timer) =>
                     {
-                        infoWindow.ShowMessageWindow((string)stringClotCreateL, () => { infoWindow.Hide(); });
+                        infoWindow.ShowMessageWindow(stringClotCreateL, () => { infoWindow.Hide(); });
                     });
                 }
             });
