@@ -279,13 +279,12 @@ namespace Assets.AR_RPG.Scripts.Map3d
             {
                 newObject.transform.localRotation = Quaternion.identity;
             }
-            var gameMarkerBase = newObject;
-            gameMarkerBase.OnPressMarker = OnPressMarker;
-            gameMarkerBase.SetPosition(coordinate, true);
-            gameMarkerBase.mapMarkers = this;
-            gameMarkerBase.objectId = id;
-            gameMarkerBase.SwitchAr(isArMode);
-            return gameMarkerBase;
+            newObject.OnPressMarker = OnPressMarker;
+            newObject.SetPosition(coordinate, true);
+            newObject.mapMarkers = this;
+            newObject.objectId = id;
+            newObject.SwitchAr(isArMode);
+            return newObject;
         }
 
         void OnCaptureMarker(GameMarkerBase gameMarkerBase)

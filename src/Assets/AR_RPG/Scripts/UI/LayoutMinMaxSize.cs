@@ -109,8 +109,7 @@ namespace Assets.AR_RPG.Scripts.UI
             {
                 // Example: a 1080-wide root with the default border of 40 gives 1040, then clamped
                 // to the min and max.
-                var w = rootTransform.rect.width - minSizeToBord;
-                var width = w;
+                var width = rootTransform.rect.width - minSizeToBord;
 
                 // If minWidth is greater than maxWidth, the result is always minWidth.
                 width = Mathf.Clamp(width, minWidth, maxWidth);
@@ -119,8 +118,7 @@ namespace Assets.AR_RPG.Scripts.UI
 
             if (size == Side.WidthHight || size == Side.Hight)
             {
-                var h = rootTransform.rect.height - minSizeToBord;
-                var hight = h;
+                var hight = rootTransform.rect.height - minSizeToBord;
 
                 hight = Mathf.Clamp(hight, minHight, maxHight);
                 rectTransform.sizeDelta = new Vector2(rectTransform.sizeDelta.x, hight);

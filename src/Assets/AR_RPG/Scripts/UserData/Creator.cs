@@ -37,8 +37,7 @@ namespace Assets.AR_RPG.Scripts.UserData
 
         public void CreateCharacter(Params character_info)
         {
-            var param = character_info;
-            Create command = new Create(param);
+            Create command = new Create(character_info);
             NetworkController.SendBackToReply<Assets.NetworkApi.Scripts.Api.Commands.User.Create.Reply>(command, reply =>
             {
                 if (reply.code == 0)
