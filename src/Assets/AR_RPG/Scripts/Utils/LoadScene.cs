@@ -162,6 +162,16 @@ namespace Assets.AR_RPG.Scripts.Utils
             }
         }
 
+        private void EnableKeptScene(DispatcherDontUploadScenes.SceneContext contextNewScene)
+        {
+            contextNewScene.dontUploadSceneController.OnEnableScene();
+            SceneManager.UnloadSceneAsync("LoadScene");
+            progressLine.SetProgress(1.0f);
+            inWork = false;
+            if (OnSceneLoaded != null)
+                OnSceneLoaded(activeScene);
+        }
+
         private void OnInterstitialSceneLoaded(bool dontUploadOldScene)
         {
             SceneManager.SetActiveScene(SceneManager.GetSceneByName("LoadScene"));
@@ -172,12 +182,7 @@ namespace Assets.AR_RPG.Scripts.Utils
                 var contextNewScene = DispatcherDontUploadScenes.GetSceneContext(nameLoadScene);
                 if (contextNewScene != null)
                 {
-                    contextNewScene.dontUploadSceneController.OnEnableScene();
-                    SceneManager.UnloadSceneAsync("LoadScene");
-                    progressLine.SetProgress(1.0f);
-                    inWork = false;
-                    if (OnSceneLoaded != null)
-                        OnSceneLoaded(activeScene);
+                    EnableKeptScene(contextNewScene);
                     return;
                 }
                 // Activation is left allowed here, so WaitLoadScene returns only after the scene
@@ -208,12 +213,7 @@ namespace Assets.AR_RPG.Scripts.Utils
                 // tracking is needed.
                 if (contextNewScene != null)
                 {
-                    contextNewScene.dontUploadSceneController.OnEnableScene();
-                    SceneManager.UnloadSceneAsync("LoadScene");
-                    progressLine.SetProgress(1.0f);
-                    inWork = false;
-                    if (OnSceneLoaded != null)
-                        OnSceneLoaded(activeScene);
+                    EnableKeptScene(contextNewScene);
                 }
                 else
                 {
