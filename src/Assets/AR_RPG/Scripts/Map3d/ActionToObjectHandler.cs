@@ -79,8 +79,7 @@ namespace Assets.AR_RPG.Scripts.Map3d
                 {
                     // With keepers present, capture only goes ahead once the current player is
                     // loaded. CapturePlace reads it without a null check.
-                    CharInfo currentPlayer = GlobalGameInfo.currentPlayerCharacterInfo;
-                    if (currentPlayer != null)
+                    if (GlobalGameInfo.currentPlayerCharacterInfo != null)
                     {
                         CapturePlace(placeInfo);
                     }
@@ -110,8 +109,9 @@ namespace Assets.AR_RPG.Scripts.Map3d
             }
             
             // No request is sent when no keeper shares the player's fraction or the player is
-            // already a keeper; the keeper selection scene opens instead. Only a place held by the
-            // player's own fraction, which the player has not joined, gets a capture request.
+            // already a keeper; the keeper selection scene opens instead. A place with no keepers,
+            // or one held by the player's own fraction that the player has not joined, gets a
+            // capture request.
             if (placeInfo.keepers != null && placeInfo.keepers.Length > 0)
             {
 #pragma warning disable CS0618

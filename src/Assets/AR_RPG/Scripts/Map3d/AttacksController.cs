@@ -60,8 +60,8 @@ namespace Assets.AR_RPG.Scripts.Map3d {
 		{
 			// Parses debugJsonAttack as a BattleSnap and feeds it through the same path as a live
 			// event.
-			var resultJsonPlayerAttackText = JsonMapper.ToObject<ServerTypes.BattleSnap>(debugJsonAttack.text);
-			OnBattleResultEvent(resultJsonPlayerAttackText);
+			var battleSnap = JsonMapper.ToObject<ServerTypes.BattleSnap>(debugJsonAttack.text);
+			OnBattleResultEvent(battleSnap);
 		}
 		
 		/// <summary>
@@ -69,7 +69,7 @@ namespace Assets.AR_RPG.Scripts.Map3d {
 		/// is compared with the local player's index in fighters, not with a character id; a player
 		/// who is not found has index -1.
 		/// </summary>
-		private void OnBattleResultEvent(ServerTypes.BattleSnap charInfo) {
+		private void OnBattleResultEvent(ServerTypes.BattleSnap battleSnap) {
 			UnityEngine.Debug.Log("OnBattleResultEvent");
 			FrozeEventsUtils.FrozeBattleEvents(); 
 
@@ -77,15 +77,15 @@ namespace Assets.AR_RPG.Scripts.Map3d {
 			GlobalGameInfo.battleIdFromPush = -1;
 			
 			//Ищем ID текущего игрока
-			var indexPlayer = GetIndexPlayer(charInfo);
+			var indexPlayer = GetIndexPlayer(battleSnap);
 			
 			//проверяем, если атакуют нашего игрока или мы атакуем противника
-			if (indexPlayer == charInfo.attackerId) {
-				PlayerAttackEnemyPlayer(charInfo);
+			if (indexPlayer == battleSnap.attackerId) {
+				PlayerAttackEnemyPlayer(battleSnap);
 
 			} else //nas atakuyut
 			  {
-				EnemyPlayerAttackPlayer(charInfo);
+				EnemyPlayerAttackPlayer(battleSnap);
 			}
 		}
 

@@ -49,11 +49,11 @@ namespace Assets.AR_RPG.Scripts.Map3d
         /// screen turns the same angle. At 400 on a 1080-pixel-wide screen, 27 pixels turn 10
         /// degrees.
         /// </summary>
-        private void OnDeltaMouseMove(Vector2 mousePosition)
+        private void OnDeltaMouseMove(Vector2 delta)
         {
-            var d = mousePosition.x * (referenceResolution / Screen.width);
+            var angle = delta.x * (referenceResolution / Screen.width);
             
-            transform.Rotate(0f, d, 0f);
+            transform.Rotate(0f, angle, 0f);
         }
 
         private void Update()

@@ -90,8 +90,7 @@ namespace Assets.AR_RPG.Scripts.Map3d
             Ray ray = mapCamera.ScreenPointToRay(screenPosition);
             if (Physics.Raycast(ray, out hit))
             {
-                var transform1 = hit.transform;
-                mapMarkerBase = transform1.GetComponent<GameMarkerBase>();
+                mapMarkerBase = hit.transform.GetComponent<GameMarkerBase>();
             }
             return mapMarkerBase;
         }
@@ -339,23 +338,23 @@ namespace Assets.AR_RPG.Scripts.Map3d
         void UpdatePositions(Dictionary<long, GameMarkerBase> dict)
         {
             var arrayObj = dict.Values.ToArray();
-            GameMarkerBase tempMarkers = null;
+            GameMarkerBase marker = null;
             for (int i = 0; i < arrayObj.Length; i++)
             {
-               tempMarkers = arrayObj[i];
-                tempMarkers.distanceToPlayerKm = MapUtils.DistanceBetweenPointsKm(currentPlayerPosition,
-                    tempMarkers.GetPosition());
+               marker = arrayObj[i];
+                marker.distanceToPlayerKm = MapUtils.DistanceBetweenPointsKm(currentPlayerPosition,
+                    marker.GetPosition());
                 if (isArMode)
                 {
-                    tempMarkers.SwitchAr(true);
-                    tempMarkers.UpdateScaleModel(scaleModel);
-                    tempMarkers.UpdatePositionToAr(currentPlayerPosition, offset);
+                    marker.SwitchAr(true);
+                    marker.UpdateScaleModel(scaleModel);
+                    marker.UpdatePositionToAr(currentPlayerPosition, offset);
                 }
                 else
                 {
-                    tempMarkers.SwitchAr(false);
-                    tempMarkers.UpdateScaleModel(1);
-                    tempMarkers.UpdatePositionTo3dMap();
+                    marker.SwitchAr(false);
+                    marker.UpdateScaleModel(1);
+                    marker.UpdatePositionTo3dMap();
                 }
             }
         }
@@ -395,11 +394,11 @@ namespace Assets.AR_RPG.Scripts.Map3d
         /// <summary>
         /// Creates or moves the marker first, then refreshes its info only if it exists after that.
         /// </summary>
-        public void UpdatePowerPlace(DataFromApi.PlaceInfo eventReply)
+        public void UpdatePowerPlace(DataFromApi.PlaceInfo placeInfo)
         {
-            UpdateMarker(eventReply.objectId, new MapCoordinates(eventReply.position.lat, eventReply.position.lon), GameMarkerBase.Type.PowerPlace);
+            UpdateMarker(placeInfo.objectId, new MapCoordinates(placeInfo.position.lat, placeInfo.position.lon), GameMarkerBase.Type.PowerPlace);
             GameMarkerBase existingObjectMap = null;
-            if (dictObjects.TryGetValue(eventReply.objectId, out existingObjectMap))
+            if (dictObjects.TryGetValue(placeInfo.objectId, out existingObjectMap))
             {
                 existingObjectMap.UpdateInfo();
             }

@@ -83,9 +83,9 @@ namespace Assets.AR_RPG.Scripts.Map3d
             {
                 OnUpdateCharInfo(charInfo.Key,charInfo.Value);
             }
-            foreach (var objectId in GlobalGameInfo.dictObjectPositions)
+            foreach (var objectPosition in GlobalGameInfo.dictObjectPositions)
             {
-                OnUpdateCoord(objectId.Key,objectId.Value.val);
+                OnUpdateCoord(objectPosition.Key,objectPosition.Value.val);
             }
 
 
@@ -105,9 +105,9 @@ namespace Assets.AR_RPG.Scripts.Map3d
             mapMarkers.DeleteObjectById(id);
         }
 
-        void OnUpdatePlaceInfo(long id, DataFromApi.PlaceInfo eventReply)
+        void OnUpdatePlaceInfo(long id, DataFromApi.PlaceInfo placeInfo)
         {
-            mapMarkers.UpdatePowerPlace(eventReply);
+            mapMarkers.UpdatePowerPlace(placeInfo);
         }
 
 

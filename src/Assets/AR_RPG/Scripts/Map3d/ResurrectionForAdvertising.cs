@@ -42,7 +42,7 @@ namespace Assets.AR_RPG.Scripts.Map3d
 					Assets.AR_RPG.Scripts.SavePrefs.SaveInPlayerPref<Assets.AR_RPG.Scripts.SavePrefs.SavedSettings>.Save(false);
 					OnResurrection(true);
 				}
-				else if(AR_RPG.Scripts.SavePrefs.SavedSettings.deadCounter>1 && AR_RPG.Scripts.SavePrefs.SavedSettings.deadCounter%5==0){
+				else if(AR_RPG.Scripts.SavePrefs.SavedSettings.deadCounter>1 && AR_RPG.Scripts.SavePrefs.SavedSettings.deadCounter%GlobalValues.countShowAdWindow==0){
 					AR_RPG.Scripts.SavePrefs.SavedSettings.isShowdAutoWindowAd = false;
 					Assets.AR_RPG.Scripts.SavePrefs.SaveInPlayerPref<Assets.AR_RPG.Scripts.SavePrefs.SavedSettings>.Save(false);
 					OnResurrection(true);

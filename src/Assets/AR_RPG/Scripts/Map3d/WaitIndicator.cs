@@ -39,15 +39,15 @@ namespace Assets.AR_RPG.Scripts.Map3d
             int count = 0;
             for (float i = 0; i <= (2 * Mathf.PI); i += accurancy)
             {
-                var millerPosX = radius * Mathf.Sin(i);
-                var millerPosY = radius * Mathf.Cos(i);
+                var posX = radius * Mathf.Sin(i);
+                var posY = radius * Mathf.Cos(i);
 
                 GameObject go = new GameObject("Circle");
                 Image image = go.AddComponent<Image>();
                 image.sprite = sptireCircle;
 
                 go.transform.SetParent(root);
-                go.transform.localPosition = new Vector3(millerPosX, millerPosY, 0);
+                go.transform.localPosition = new Vector3(posX, posY, 0);
 
                 go.transform.localScale = new Vector3(scaleElement, scaleElement, scaleElement);
 
@@ -109,8 +109,8 @@ namespace Assets.AR_RPG.Scripts.Map3d
             int step = 0;
             while (true)
             {
-                elements.ForEach(spriteRenderer => {
-                    spriteRenderer.color = new Color(0, 0, 0);
+                elements.ForEach(image => {
+                    image.color = new Color(0, 0, 0);
                 });
 
                 if (step >= elements.Count)
@@ -133,12 +133,12 @@ namespace Assets.AR_RPG.Scripts.Map3d
 
         void RemoveOldElements()
         {
-            elements.ForEach(spriteRenderer => {
-                if (spriteRenderer != null)
+            elements.ForEach(image => {
+                if (image != null)
                 {
-                    spriteRenderer.gameObject.SetActive(false);
+                    image.gameObject.SetActive(false);
 
-                    Destroy(spriteRenderer.gameObject);
+                    Destroy(image.gameObject);
                 }
             });
             elements.Clear();

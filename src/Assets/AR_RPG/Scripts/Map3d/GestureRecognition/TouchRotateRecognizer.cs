@@ -28,18 +28,18 @@ namespace Assets.AR_RPG.Scripts.Map3d.GestureRecognition
                 return;
             }
 
-            Vector2 direction = GetInputPosition();
+            Vector2 inputPosition = GetInputPosition();
 
             // Until the threshold passes, lastInputPosition is kept, so small moves add up instead
             // of being lost.
-            if (!IsDragThreshold(lastInputPosition, direction))
+            if (!IsDragThreshold(lastInputPosition, inputPosition))
             {
                 return;
             }
 
             if (isStartTouch)
             {
-                var delta = lastInputPosition - direction;
+                var delta = lastInputPosition - inputPosition;
                 // Dragging right gives a negative value. It is scaled by referenceResolution over
                 // the screen width, so it does not depend on the pixel count.
                 float rotateX = delta.x * (this.referenceResolution / Screen.width);
@@ -48,7 +48,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.GestureRecognition
                 {
                     OnRotate(rotateX);
                 }
-                lastInputPosition = direction;
+                lastInputPosition = inputPosition;
             }
         }
     }

@@ -22,9 +22,9 @@ namespace Assets.AR_RPG.Scripts.Map3d.PoolObjects
 
 		protected virtual void InitPool(T prefab)
 		{
-			var poolF = GetPoolByName(prefab.GetName());
+			var existingPool = GetPoolByName(prefab.GetName());
 			// A second prefab with an existing name is ignored.
-			if (poolF == null)
+			if (existingPool == null)
 			{
 				var pool = new PoolObjectsBase<T>();
 				pool.initPoolSize = initPoolSize;

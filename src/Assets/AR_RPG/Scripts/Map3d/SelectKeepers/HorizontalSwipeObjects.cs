@@ -159,11 +159,11 @@ namespace Assets.AR_RPG.Scripts.Map3d.SelectKeepers
                 var pos = item.tr.transform.localPosition;
                 // The root moves the opposite way to the item's x, so the current item ends up at
                 // the root's origin.
-                Vector3 tr = new Vector3(-pos.x, rootModels.position.y, rootModels.position.z);
+                Vector3 targetPosition = new Vector3(-pos.x, rootModels.position.y, rootModels.position.z);
                 // Easing stops within 0.0005 units, so it does not keep creeping toward the target
                 // forever.
-                if (Vector3.Distance(rootModels.position, tr) > 0.0005)
-                    rootModels.position = Vector3.Lerp(rootModels.position, tr, Time.deltaTime * speedScroll);
+                if (Vector3.Distance(rootModels.position, targetPosition) > 0.0005)
+                    rootModels.position = Vector3.Lerp(rootModels.position, targetPosition, Time.deltaTime * speedScroll);
             }
             base.Update();
         }

@@ -86,7 +86,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.Objects.Markers
         {
             // In AR mode visibility depends only on distance to the player; on the map it depends
             // on the map's corner bounds.
-            if (isAirMode.HasValue && isAirMode.Value)
+            if (isArMode.HasValue && isArMode.Value)
             {
                 visible = distanceToPlayerKm < MinDistanceViewArKm;
             }
@@ -118,9 +118,9 @@ namespace Assets.AR_RPG.Scripts.Map3d.Objects.Markers
         /// </summary>
         public void SwitchAr(bool isAr)
         {
-            if (!isAirMode.HasValue || (isAirMode.HasValue && isAirMode.Value != isAr))
+            if (!isArMode.HasValue || (isArMode.HasValue && isArMode.Value != isAr))
             {
-                isAirMode = isAr;
+                isArMode = isAr;
                 ToggleSwitchAir(isAr);
             }
         }

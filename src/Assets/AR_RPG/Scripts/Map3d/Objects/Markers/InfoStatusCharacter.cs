@@ -34,11 +34,11 @@ namespace Assets.AR_RPG.Scripts.Map3d.Objects.Markers
             {
                 if (statusImages != null && statusImages.statusToSprite != null)
                 {
-                    var obj = statusImages.statusToSprite.FirstOrDefault(x => x.status == status);
+                    var statusEntry = statusImages.statusToSprite.FirstOrDefault(x => x.status == status);
 
-                    if (obj != null)
+                    if (statusEntry != null)
                     {
-                        spriteRenderStatus.sprite = obj.sprite;
+                        spriteRenderStatus.sprite = statusEntry.sprite;
                         return;
                     }
                 }

@@ -13,7 +13,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.Objects.Markers
         /// <summary>
         /// Null until SwitchAr first runs; null counts as map mode.
         /// </summary>
-        protected bool? isAirMode;
+        protected bool? isArMode;
         public long objectId;
         public TextMesh textDebug;
 
@@ -153,7 +153,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.Objects.Markers
         protected virtual void UpdatePositionTo3dMap(double tlx, double tly, double brx, double bry, int zoom)
         {
             // In AR mode the map placement is skipped, so it cannot overwrite the AR position.
-            if (isAirMode.HasValue && isAirMode.Value)
+            if (isArMode.HasValue && isArMode.Value)
             {
                 return;
             }

@@ -15,8 +15,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.Objects.Markers
 
         protected void UpdateAngleModel(MapCoordinates positionToRotation)
         {
-            var position = mapPosition;
-            var dis = Vector2.Distance(position.GetVector2(), positionToRotation.GetVector2());
+            var dis = Vector2.Distance(mapPosition.GetVector2(), positionToRotation.GetVector2());
 
             // Zero movement keeps the last heading and does not start the move animation.
             if (dis > 0)

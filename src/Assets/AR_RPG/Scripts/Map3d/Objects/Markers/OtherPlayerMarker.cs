@@ -98,16 +98,16 @@ namespace Assets.AR_RPG.Scripts.Map3d.Objects.Markers
 			CharInfo charInfo = GlobalGameInfo.GetCharInfoById(objectId);
 			if (charInfo != null)
 			{
-				var s = charInfo.stats;
+				var stats = charInfo.stats;
 				StringBuilder strBuilder = new StringBuilder();
-				strBuilder.AppendLine(Localization.Localization.GetCommon("name") + " - " + s.GetString("name"));
-				var groupName = s.GetString("group_name");
+				strBuilder.AppendLine(Localization.Localization.GetCommon("name") + " - " + stats.GetString("name"));
+				var groupName = stats.GetString("group_name");
 				if (!string.IsNullOrEmpty(groupName))
 				{
-					strBuilder.AppendLine(Localization.Localization.GetCommon("group") + " - " + s.GetString("group_name"));
+					strBuilder.AppendLine(Localization.Localization.GetCommon("group") + " - " + stats.GetString("group_name"));
 				}
 
-				strBuilder.Append(Localization.Localization.GetCommon("level") + " - " + s.GetInt("level"));
+				strBuilder.Append(Localization.Localization.GetCommon("level") + " - " + stats.GetInt("level"));
 				AddDistanceStrings(strBuilder);
 				return strBuilder.ToString();
 			}

@@ -125,19 +125,19 @@ namespace Assets.AR_RPG.Scripts.Map3d.Objects.Markers
 				var fraction = charInfo.stats.GetEnum<GameEnums.Fraction>("fraction");
 				// The model is taken from a pool keyed by "fraction_sex", e.g. "vampire_male"; the
 				// previous model is destroyed, not returned.
-				var prefab = poolModels.GetObjectFractionAndSex(fraction, sex);
-				prefab.EnableRadiusAttackEffect();
+				var pooledModel = poolModels.GetObjectFractionAndSex(fraction, sex);
+				pooledModel.EnableRadiusAttackEffect();
 				if (model != null)
 				{
 					DestroyImmediate(model.gameObject);
 				}
-				if (prefab != null && prefab.marker)
+				if (pooledModel != null && pooledModel.marker)
 				{
 					// The marker component on the pooled model is removed so this marker controls
 					// it alone.
-					DestroyImmediate(prefab.marker);
+					DestroyImmediate(pooledModel.marker);
 				}
-				model = prefab;
+				model = pooledModel;
 				model.transform.SetParent(rootModel);
 				model.transform.localPosition = Vector3.zero;
 				model.transform.localScale = new Vector3(1, 1, 1);
@@ -211,23 +211,23 @@ namespace Assets.AR_RPG.Scripts.Map3d.Objects.Markers
 
 		public ServerTypes.GeoPosition CalcMapCoordinatesPowerPoint(bool setOffset = true)
 		{
-			var v3 = pointCreatePowerPoint.position;
+			var pointPosition = pointCreatePowerPoint.position;
 			// Converts scene units to degrees with the 100000 and 0.12 factors used elsewhere; 12
 			// units on x give -0.001.
-			var lonOffset = -v3.x / 100000f / 0.12f;
-			var latOffset = v3.z / 100000f / 0.12f;
+			var latOffset = -pointPosition.x / 100000f / 0.12f;
+			var lonOffset = pointPosition.z / 100000f / 0.12f;
 
 			if (!setOffset)
 			{
-				lonOffset = 0;
 				latOffset = 0;
+				lonOffset = 0;
 			}
 
-			MapCoordinates _mapPosition = new MapCoordinates();
-			AccessController<PositionGPSController>.instance.GetLocation(ref _mapPosition);
-			// The longitude offset is added to latitude and the latitude offset to longitude.
-			double lat = lonOffset + _mapPosition.latitude;
-			double lon = latOffset + _mapPosition.longitude;
+			MapCoordinates gpsPosition = new MapCoordinates();
+			AccessController<PositionGPSController>.instance.GetLocation(ref gpsPosition);
+			// Scene x holds the latitude offset and z the longitude offset, as in the AR placement.
+			double lat = latOffset + gpsPosition.latitude;
+			double lon = lonOffset + gpsPosition.longitude;
 			var geoPosition = new ServerTypes.GeoPosition
 			{
 				lat = lat,

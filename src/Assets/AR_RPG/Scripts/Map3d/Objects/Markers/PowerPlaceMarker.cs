@@ -34,7 +34,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.Objects.Markers
 		public Transform werewolfEffect;
 		public Transform coiRoot;
 		private string animationNameSet;
-		private bool value;
+		private bool animationValueSet;
 		private PlaceCrateState placeCrateState;
 		private float waitTime;
 
@@ -202,9 +202,9 @@ namespace Assets.AR_RPG.Scripts.Map3d.Objects.Markers
 			if (waitTime <= 0)
 			{
 				// Needs a prior SetAnimation, since animationNameSet is null after a pool reset.
-				if (animationNameSet != null && animatorNormal.GetBool(animationNameSet) != value)
+				if (animationNameSet != null && animatorNormal.GetBool(animationNameSet) != animationValueSet)
 				{
-					animatorNormal.SetBool(animationNameSet, value);
+					animatorNormal.SetBool(animationNameSet, animationValueSet);
 				}
 				waitTime = 0.3f;
 			}
@@ -215,7 +215,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.Objects.Markers
 		public void SetAnimation(string animation, bool value)
 		{
 			animationNameSet = animation;
-			this.value = value;
+			animationValueSet = value;
 			animatorNormal.SetBool(animation, value);
 		}
 

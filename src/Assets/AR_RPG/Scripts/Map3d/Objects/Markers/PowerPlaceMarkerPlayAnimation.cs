@@ -36,8 +36,8 @@ namespace Assets.AR_RPG.Scripts.Map3d.Objects.Markers
 
 		public void WaitEndPlay(AnimationWaitEndPowerPlace.ActionAnimator waitAction, Action OnEndAction)
 		{
-			var effs = state.Where(x => x.currentAction == waitAction);
-			var animationWaitEnds = effs as AnimationWaitEndPowerPlace[] ?? effs.ToArray();
+			var states = state.Where(x => x.currentAction == waitAction);
+			var animationWaitEnds = states as AnimationWaitEndPowerPlace[] ?? states.ToArray();
 			foreach (var s in animationWaitEnds)
 			{
 				// The first matching state to fire clears the callback on all of them, so OnEnd

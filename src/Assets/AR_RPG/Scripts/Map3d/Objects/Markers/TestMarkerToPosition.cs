@@ -21,11 +21,11 @@ namespace Assets.AR_RPG.Scripts.Map3d.Objects.Markers
 
 		public void UpdateToAr()
 		{
-			MapCoordinates _mapPosition;
-			_mapPosition = new MapCoordinates();
-			AccessController<PositionGPSController>.instance.GetLocation(ref _mapPosition);
-			var localLat = (latitude - _mapPosition.latitude);
-			var localLon = (longitude - _mapPosition.longitude);
+			MapCoordinates gpsPosition;
+			gpsPosition = new MapCoordinates();
+			AccessController<PositionGPSController>.instance.GetLocation(ref gpsPosition);
+			var localLat = (latitude - gpsPosition.latitude);
+			var localLon = (longitude - gpsPosition.longitude);
 			// Degrees to scene units: 0.001 degrees times 100000 times 0.12 gives 12 units;
 			// latitude goes to x, longitude to z.
 			localLat = -localLat * 100000 * 0.12f;

@@ -70,9 +70,9 @@ namespace Assets.AR_RPG.Scripts.Map3d.Windows.ActionToObject
             if (level.HasValue)
                 builder.AppendLine(Localization.Localization.GetCommon("level") + ": " + level);
 
-            var path = charInfo.stats.GetString("group_name");
-            if (!string.IsNullOrEmpty(path))
-                builder.AppendLine(Localization.Localization.GetCommon("group") + ": " + path);
+            var groupName = charInfo.stats.GetString("group_name");
+            if (!string.IsNullOrEmpty(groupName))
+                builder.AppendLine(Localization.Localization.GetCommon("group") + ": " + groupName);
 
             var groupId = charInfo.stats.GetLong("group_id");
             GameEnums.Fraction fraction = charInfo.stats.GetEnum<GameEnums.Fraction>("fraction");

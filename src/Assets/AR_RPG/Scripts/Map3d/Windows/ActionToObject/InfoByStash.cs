@@ -109,9 +109,9 @@ namespace Assets.AR_RPG.Scripts.Map3d.Windows.ActionToObject
                 string blockStashString = string.Empty;
                 if (timeBlockSeconds > 0)
                 {
-                    System.TimeSpan t = System.TimeSpan.FromSeconds(timeBlockSeconds);
-                    string answer = Scripts.Utils.TimeSpanToStringFormater.FormatForZero(t);
-                    blockStashString = "<color=#808080ff>" + Localization.Localization.GetCommon("can_get_cache") + ": \n" + answer + " </color>";
+                    System.TimeSpan timeSpan = System.TimeSpan.FromSeconds(timeBlockSeconds);
+                    string timeStr = Scripts.Utils.TimeSpanToStringFormater.FormatForZero(timeSpan);
+                    blockStashString = "<color=#808080ff>" + Localization.Localization.GetCommon("can_get_cache") + ": \n" + timeStr + " </color>";
                 }
 
                 // The too-far message replaces the lock message, so only one of the two is shown.

@@ -78,9 +78,9 @@ namespace Assets.AR_RPG.Scripts.Map3d.Windows.CreatePowerPlace
                 // Subtracts what the place already holds; e.g. 10 required with 4 stored gives
                 // countNead 6. Nothing clamps it, so a place already holding more gives a negative
                 // count.
-                var alternyCountInplace = placeInfo.materials.FirstOrDefault(x => x.itemId == dataItemCommisioning.itemId);
-                if (alternyCountInplace != null)
-                    countNead = dataItemCommisioning.count - alternyCountInplace.count;
+                var materialInPlace = placeInfo.materials.FirstOrDefault(x => x.itemId == dataItemCommisioning.itemId);
+                if (materialInPlace != null)
+                    countNead = dataItemCommisioning.count - materialInPlace.count;
 
                 DataCreateCloc newItem = new DataCreateCloc()
                 {

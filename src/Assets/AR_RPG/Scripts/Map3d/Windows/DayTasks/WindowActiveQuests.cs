@@ -32,8 +32,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.Windows.DayTasks
 
         private void CreateQuests(CharInfo charInfo)
         {
-            var questBook = charInfo.questBook;
-            windowActiveQuestsScroller.SetInfo(questBook.quests);
+            windowActiveQuestsScroller.SetInfo(charInfo.questBook.quests);
 
             // Each call starts another loop that is never stopped here, so repeated updates run
             // several timers side by side.
@@ -45,17 +44,16 @@ namespace Assets.AR_RPG.Scripts.Map3d.Windows.DayTasks
             var characterInfo = GlobalGameInfo.currentPlayerCharacterInfo;
             var questBook = characterInfo.questBook;
             long renewVia = questBook.renewVia;
-            var datatime = questBook.datatime;
             // Local time elapsed since questBook.datatime; renewVia is read as seconds from that
             // moment.
-            var curTime = DateTime.Now - datatime;
+            var elapsed = DateTime.Now - questBook.datatime;
             // e.g. renewVia 3600 with 600 s elapsed leaves 3000 s, shown as 00:50:00 through the
             // formatter.
-            double delayBliRefresh = renewVia - curTime.TotalSeconds;
+            double secondsToRefresh = renewVia - elapsed.TotalSeconds;
 
-            if (delayBliRefresh > 0)
+            if (secondsToRefresh > 0)
             {
-                TimeSpan timeSpan = TimeSpan.FromSeconds(delayBliRefresh);
+                TimeSpan timeSpan = TimeSpan.FromSeconds(secondsToRefresh);
                 timerText.text = TimeSpanToStringFormater.FormatWithoutDays(timeSpan);
             }
             else

@@ -11,8 +11,8 @@ namespace Assets.AR_RPG.Scripts.Map3d.Windows.DayTasks
         {
             // Copied into a new array, so later changes to the caller's array do not reach the
             // rows; a null argument throws here.
-            var sortList = new List<ServerTypes.QuestInfo>(items);
-            this.items = sortList.ToArray();
+            var copy = new List<ServerTypes.QuestInfo>(items);
+            this.items = copy.ToArray();
             MakeItems();
         }
 

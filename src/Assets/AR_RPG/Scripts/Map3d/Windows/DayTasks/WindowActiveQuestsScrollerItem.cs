@@ -170,7 +170,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.Windows.DayTasks
         {
             if (!string.IsNullOrEmpty(url))
             {
-                var migratedUrl = GlobalApiValues.GetUrlWithRootServer(url);
+                var fullUrl = GlobalApiValues.GetUrlWithRootServer(url);
                 // The callback is kept in a field so ResetItem can cancel that same download.
                 OnLoad = (sprite, isOk) =>
                 {
@@ -179,7 +179,7 @@ namespace Assets.AR_RPG.Scripts.Map3d.Windows.DayTasks
                         iconImage.sprite = sprite;
                     }
                 };
-                ImageDowloader.LoadImage(migratedUrl, OnLoad);
+                ImageDowloader.LoadImage(fullUrl, OnLoad);
             }
         }
 
