@@ -24,10 +24,10 @@ namespace Assets.Scripts.Editor
 
             using (System.IO.StreamWriter sw = System.IO.File.CreateText(filePathToAssets))
             {
-                sw.Write("/-StartMap-/"+"\n");
+                sw.Write(StartBlockMap + "\n");
                 sw.Write(steamData);
                 // The trailing newline after the end marker is part of the written format.
-                sw.Write("\n" + "/-EndMap-/" + "\n");
+                sw.Write("\n" + EndBlockMap + "\n");
             }
         }
 
@@ -43,9 +43,7 @@ namespace Assets.Scripts.Editor
             LabyrinthMapData mapData = null;
             for (int i = 0; i < hight; i++)
             {
-                string blockMapString = blockStrings[i];
-
-                var ceils = blockMapString.Split(',');
+                var ceils = blockStrings[i].Split(',');
                 width = ceils.Length;
                 for (int j = 0; j < ceils.Length; j++)
                 {
@@ -85,7 +83,7 @@ namespace Assets.Scripts.Editor
         /// </summary>
         static string[] GetBlock(string[] allLines, string startBlock, string endBlock)
         {
-            List<string> tempList = new List<string>();
+            List<string> blockLines = new List<string>();
             for (var i = 0; i < allLines.Length; i++)
             {
                 if (allLines[i].Contains(startBlock))
@@ -96,12 +94,12 @@ namespace Assets.Scripts.Editor
                         {
                             break;
                         }
-                        tempList.Add(allLines[j]);
+                        blockLines.Add(allLines[j]);
                     }
                 }
             }
 
-            return tempList.ToArray();
+            return blockLines.ToArray();
         }
     }
 }

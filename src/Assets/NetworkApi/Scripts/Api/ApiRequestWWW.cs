@@ -156,8 +156,7 @@ namespace Assets.NetworkApi.Scripts.Api
                     {
                         // On a parse failure the reply gets a fixed message, so callers can tell
                         // it apart from a server error.
-                        string formatError = PrettyJson.FormatJson(json);
-                        debugInfoApiQuery.prettyJsonString = formatError;
+                        debugInfoApiQuery.prettyJsonString = PrettyJson.FormatJson(json);
                         debugInfoApiQuery.errorJsonString = Strings.ERROR;
                         reply.error = -101;
                         reply.details = "Json parser error";

@@ -13,13 +13,13 @@ namespace Assets.NetworkApi.Scripts.Api
         public Action<ApiRequestWWW.ErrorContext, string> OnEndSendData;
         WWW www;
         CommandApi commandApi;
-        WWWServerCommand command;
+        WWWServerCommand webSocketCommand;
         string _lastNetworkError;
         bool isNetError;
         /// <summary>
         /// Busy while either a request or a websocket command is running.
         /// </summary>
-        public bool inProcess => www != null || command != null;
+        public bool inProcess => www != null || webSocketCommand != null;
         /// <summary>
         /// A network error is an error with no body; then the fixed message is shown instead of the
         /// raw error.
@@ -44,10 +44,10 @@ namespace Assets.NetworkApi.Scripts.Api
 
         public IEnumerator ISendWebSocket(CommandApi commandApi)
         {
-            command = new WWWServerCommand(commandApi);
-            yield return command;
-            OnAction(command.error, command.text);
-            command = null;
+            webSocketCommand = new WWWServerCommand(commandApi);
+            yield return webSocketCommand;
+            OnAction(webSocketCommand.error, webSocketCommand.text);
+            webSocketCommand = null;
         }
 
         public IEnumerator ISendToHttps(CommandApi command, string token)

@@ -252,15 +252,15 @@ namespace Assets.NetworkApi.Scripts.WebSocket
             }
         }
 
-        static void SendQuery(WWWServerCommand addSocket)
+        static void SendQuery(WWWServerCommand request)
         {
             if (instance == null)
                 instance = new WebSocketClient();
 
-            instance.SendQueryInternal(addSocket);
+            instance.SendQueryInternal(request);
         }
 
-        void SendQueryInternal(WWWServerCommand addSocket)
+        void SendQueryInternal(WWWServerCommand request)
         {
             CreateUpdaterIfNeed();
 
@@ -271,19 +271,19 @@ namespace Assets.NetworkApi.Scripts.WebSocket
             // A Max-priority request goes to the front and drops currentQuery. The next update
             // then sends it without waiting for the pending reply. The dropped request stays in
             // the queue and keeps its id, so its late reply can still be matched.
-            lock (sinx)
+            lock (syncRoot)
             {
-                if (addSocket.priority == CommandApi.Priority.Max)
+                if (request.priority == CommandApi.Priority.Max)
                 {
                     currentQuery = null;
-                    allWorkRequests.AddFirst(addSocket);
+                    allWorkRequests.AddFirst(request);
                 }
                 else
                 {
-                    allWorkRequests.AddLast(addSocket);
+                    allWorkRequests.AddLast(request);
                 }
             }
-            addSocket.command.UpdateStatus(CommandApi.Status.WaitingInQueue);
+            request.command.UpdateStatus(CommandApi.Status.WaitingInQueue);
         }
 
         public static WebSocketSharp.WebSocket.CountData GetCountSendBytes()
@@ -364,18 +364,18 @@ namespace Assets.NetworkApi.Scripts.WebSocket
             webSocketIn.OnClose -= OnClose;
         }
 
-        object sinx = new object();
+        object syncRoot = new object();
         /// <summary>
-        /// Socket callbacks arrive on websocket-sharp's threads. sinx serialises them with
+        /// Socket callbacks arrive on websocket-sharp's threads. syncRoot serialises them with
         /// OnUpdate, which runs on the Unity main thread.
         /// </summary>
         private void OnClose(object sender, CloseEventArgs closeEventArgs)
         {
-            lock (sinx)
+            lock (syncRoot)
             {
                 Debug.Log("OnClose - " + closeEventArgs.Reason);
                 startConnect = false;
-                // This throws if no handler is subscribed, because OnCloseConnection is invoked
+                // This throws if OnCloseConnection was never assigned, because it is invoked
                 // without a null check.
                 OnCloseConnection.Invoke(closeEventArgs);
             }
@@ -383,7 +383,7 @@ namespace Assets.NetworkApi.Scripts.WebSocket
 
         private void OnError(object sender, ErrorEventArgs errorEventArgs)
         {
-            lock (sinx)
+            lock (syncRoot)
             {
                 // The JSON text is empty, so UpdateMessage returns without finding a request. A
                 // socket error therefore completes no pending command.
@@ -393,14 +393,14 @@ namespace Assets.NetworkApi.Scripts.WebSocket
 
         private void OnMessage(object sender, MessageEventArgs messageEventArgs)
         {
-            // A text message is not read under sinx: UpdateMessage takes sinx for a result only, so
-            // an event never waits for the events' lock while holding sinx.
+            // A text message is not read under syncRoot: UpdateMessage takes syncRoot for a result only, so
+            // an event never waits for the events' lock while holding syncRoot.
             if (messageEventArgs.IsText)
             {
                 OnReturnMessage(null, messageEventArgs.Data);
                 return;
             }
-            lock (sinx)
+            lock (syncRoot)
             {
                 // currentQuery may be null here if no request is in flight.
                 currentQuery.SetDone("No text don t support.", string.Empty);
@@ -411,7 +411,7 @@ namespace Assets.NetworkApi.Scripts.WebSocket
 
         private void OnOpen(object sender, EventArgs eventArgs)
         {
-            lock (sinx)
+            lock (syncRoot)
             {
                 Debug.Log("Open");
             }
@@ -444,7 +444,7 @@ namespace Assets.NetworkApi.Scripts.WebSocket
                     {
                         string id = jd["id"].GetString();
 
-                        lock (sinx)
+                        lock (syncRoot)
                         {
                             // Matching is by id across the whole queue, not just currentQuery. A reply
                             // to a request dropped by a Max-priority jump still completes it.
@@ -512,7 +512,7 @@ namespace Assets.NetworkApi.Scripts.WebSocket
         private void OnUpdate(UnityCallbackUpdate unityCallbackUpdate)
         {
             ApiDebuger.UpdateCountQuery(this.allWorkRequests.Count);
-            lock (sinx)
+            lock (syncRoot)
             {
                 if (webSocket != null && webSocket.IsConnected)
                 {
@@ -543,8 +543,8 @@ namespace Assets.NetworkApi.Scripts.WebSocket
                 // iterating.
                 if (allWorkRequests.Count > 0)
                 {
-                    WWWServerCommand[] checkRepMoves = allWorkRequests.ToArray();
-                    foreach (WWWServerCommand check in checkRepMoves)
+                    WWWServerCommand[] requestsSnapshot = allWorkRequests.ToArray();
+                    foreach (WWWServerCommand check in requestsSnapshot)
                     {
                         if (check.isDone)
                         {
@@ -554,7 +554,7 @@ namespace Assets.NetworkApi.Scripts.WebSocket
                 }
             }
 
-            // Events are dispatched outside sinx. They rely on WebSocketEvents' own lock instead.
+            // Events are dispatched outside syncRoot. They rely on WebSocketEvents' own lock instead.
             events.UpdateCustom();
         }
 

@@ -172,18 +172,18 @@ namespace Assets.NetworkApi.Scripts.WebSocket
             JsonData jd = JsonMapper.ToObject(jsonText);
 
             string data = string.Empty;
-            string text = string.Empty;
+            string eventName = string.Empty;
 
             if (jd.Keys.Contains("data"))
                 data = jd["data"].ToJson();
 
             if (jd.Keys.Contains("name"))
-                text = jd["name"].GetString();
+                eventName = jd["name"].GetString();
             else
                 return false;
 
             InfoJson infoJson = new InfoJson();
-            infoJson.name = text;
+            infoJson.name = eventName;
             infoJson.data = data;
             infoJson.isCustom = isCustom;
             lock (lockObject)
@@ -258,7 +258,7 @@ namespace Assets.NetworkApi.Scripts.WebSocket
                 {
                     if (!stackCallToMainThead.Remove(json))
                         continue;
-                    SendJsonToServer(json);
+                    DispatchEvent(json);
                     if (IsRestartAfterExecute)
                     {
                         // Events already handled have been removed, and later ones wait for the next
@@ -272,15 +272,15 @@ namespace Assets.NetworkApi.Scripts.WebSocket
             }
         }
 
-        void SendJsonToServer(InfoJson stackJsonInfo)
+        void DispatchEvent(InfoJson eventInfo)
         {
             // The hook can suppress delivery, but the event is logged either way.
-            if (OnHookEventsFromServer == null || OnHookEventsFromServer(stackJsonInfo))
+            if (OnHookEventsFromServer == null || OnHookEventsFromServer(eventInfo))
             {
-                OnHandlerJson(stackJsonInfo.name, stackJsonInfo.data);
+                OnHandlerJson(eventInfo.name, eventInfo.data);
             }
 
-            LogToFile.PrettyEventFormatJsonLog(stackJsonInfo.data,stackJsonInfo.name, "events.txt");
+            LogToFile.PrettyEventFormatJsonLog(eventInfo.data,eventInfo.name, "events.txt");
         }
 
     }

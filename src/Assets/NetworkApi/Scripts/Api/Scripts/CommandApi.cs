@@ -275,7 +275,7 @@ namespace Assets.NetworkApi.Scripts.Api.Scripts
         {
             FieldInfo[] fields = param.GetType().GetFields();
             string str = string.Empty;
-            var z = 0;
+            var acceptedCount = 0;
             foreach (FieldInfo field in fields)
             {
                 var name = field.Name;
@@ -290,20 +290,20 @@ namespace Assets.NetworkApi.Scripts.Api.Scripts
                 // keys.
                 if (value != null && value.GetType().IsArray)
                 {
-                    if (z == 0)
+                    if (acceptedCount == 0)
                         str += "?";
                     else
                         str += "&";
                 }
                 else
                 {
-                    if (z == 0)
+                    if (acceptedCount == 0)
                         str += "?" + name + "=";
                     else
                         str += "&" + name + "=";
                 }
                 // Counted only after a field is accepted, so skipped fields never take the "?".
-                z++;
+                acceptedCount++;
                 str += val;
             }
             return str;
@@ -370,11 +370,11 @@ namespace Assets.NetworkApi.Scripts.Api.Scripts
             return str;
         }
 
-        private static bool IsPrintedClass(object fInfo)
+        private static bool IsPrintedClass(object value)
         {
             Attribute attribute = null;
-            if (fInfo != null)
-                attribute = Attribute.GetCustomAttribute(fInfo.GetType(), typeof(PrintedClass));
+            if (value != null)
+                attribute = Attribute.GetCustomAttribute(value.GetType(), typeof(PrintedClass));
             return attribute != null;
         }
     }

@@ -36,11 +36,10 @@ namespace Assets.NetworkApi.Scripts.Api.Commands.Authorization
         /// </summary>
         protected override void MakeErrorsArray()
         {
-            var errors = new string[]
+            errorStrings = new string[]
             {
                 "Пользователь авторизован",
             };
-            errorStrings = errors;
         }
         
         /// <summary>

@@ -34,11 +34,10 @@ namespace Assets.NetworkApi.Scripts.Api.Commands.Authorization
 
         protected override void MakeErrorsArray()
         {
-            var errors = new string[]
+            errorStrings = new string[]
             {
                 "Пользователь авторизован",
             };
-            errorStrings = errors;
         }
 
         /// <summary>

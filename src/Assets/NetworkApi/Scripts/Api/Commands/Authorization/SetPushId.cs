@@ -30,11 +30,10 @@ namespace Assets.NetworkApi.Scripts.Api.Commands.Authorization
         /// </summary>
         protected override void MakeErrorsArray()
         {
-            var errors = new string[]
+            errorStrings = new string[]
             {
                 "Выполнено",
             };
-            errorStrings = errors;
         }
         public class Params : BaseParams{
             public string pushId;

@@ -33,10 +33,9 @@ namespace Assets.NetworkApi.Scripts.Api.Commands.Game
         /// </summary>
         protected override void MakeErrorsArray()
         {
-            var errors = new string[]
+            errorStrings = new string[]
             {
             };
-            errorStrings = errors;
         }
 
         public class Params : BaseParams{

@@ -31,11 +31,10 @@ namespace Assets.NetworkApi.Scripts.Api.Commands.Group
         /// </summary>
         protected override void MakeErrorsArray()
         {
-            var errors = new string[]
+            errorStrings = new string[]
             {
                 "Выполнено",
             };
-            errorStrings = errors;
         }
 
         public class Params : BaseParams{
