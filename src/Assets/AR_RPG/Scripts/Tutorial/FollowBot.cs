@@ -67,7 +67,7 @@ namespace Assets.AR_RPG.Scripts.Tutorial
         private void RemoveBot()
         {
             var data = new EventDeleteObject.EventReply();
-            data.objectId = (long)-1;
+            data.objectId = -1;
 
             var reply = new EventSend()
             {
@@ -76,9 +76,9 @@ namespace Assets.AR_RPG.Scripts.Tutorial
                 data = data
             };
 
-            var s = JsonMapper.ToJson(reply);
+            var json = JsonMapper.ToJson(reply);
 
-            WebSocketClient.SendCustomEventMessage(s);
+            WebSocketClient.SendCustomEventMessage(json);
         }
 
         private IEnumerator InitFollowBot()
@@ -168,9 +168,9 @@ namespace Assets.AR_RPG.Scripts.Tutorial
                 eventPosition.objectId = -1;
                 eventPosition.position = new GeoPosition();
 
-                var posPlayer = CalculateCoordBesidePlayer();
-                eventPosition.position.lat = posPlayer.latitude;
-                eventPosition.position.lon = posPlayer.longitude;
+                var botCoord = CalculateCoordBesidePlayer();
+                eventPosition.position.lat = botCoord.latitude;
+                eventPosition.position.lon = botCoord.longitude;
 
                 var reply = new EventSend()
                 {
@@ -179,9 +179,9 @@ namespace Assets.AR_RPG.Scripts.Tutorial
                     data = eventPosition
                 };
 
-                var jsonCharInfo = JsonMapper.ToJson(reply);
+                var jsonPosition = JsonMapper.ToJson(reply);
 
-                WebSocketClient.SendCustomEventMessage(jsonCharInfo);
+                WebSocketClient.SendCustomEventMessage(jsonPosition);
 
                 yield return new WaitForSeconds(0.3f);
             }

@@ -61,8 +61,8 @@ namespace Assets.AR_RPG.Scripts.Tutorial
             {
                 // The saved value is a comma-separated list of passed lesson names; matching is
                 // exact per entry.
-                var d = savedString.Split(',');
-                if (d.Contains(str))
+                var passedNames = savedString.Split(',');
+                if (passedNames.Contains(str))
                 {
                     return true;
                 }

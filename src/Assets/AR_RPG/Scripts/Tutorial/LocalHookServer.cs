@@ -34,8 +34,8 @@ namespace Assets.AR_RPG.Scripts.Tutorial
         {
             // в первую очередь запускаем AccumuletePowerPlaceInfo так как после обучения когда все будет возвращено мы
             // сбросим локациии и нужно получать их все заново и записывать.
-            var dictPlace = GlobalGameInfo.dictPlaceInfo.Values.ToArray();
-            foreach (var place in dictPlace)
+            var places = GlobalGameInfo.dictPlaceInfo.Values.ToArray();
+            foreach (var place in places)
             {
                 AccumuletePowerPlaceInfo.SetInfoToDict(place);
             }
@@ -87,13 +87,13 @@ namespace Assets.AR_RPG.Scripts.Tutorial
         /// </summary>
         private bool OnHookSendJsonToServer(string json)
         {
-            var jd = JsonMapper.ToObject(json);
+            var jsonData = JsonMapper.ToObject(json);
 
             // если есть параметр id и параметр name ищем в них параметры заранее определенные
-            if (jd.Keys.Contains("id") && jd.Keys.Contains("name"))
+            if (jsonData.Keys.Contains("id") && jsonData.Keys.Contains("name"))
             {
-                string id = jd["id"].GetString();
-                string name = jd["name"].GetString();
+                string id = jsonData["id"].GetString();
+                string name = jsonData["name"].GetString();
 
                 // Parsed with int.Parse, so an id outside the int range or a non-numeric id
                 // throws.

@@ -124,8 +124,7 @@ namespace Assets.AR_RPG.Scripts.Tutorial
             modal.SetTextButtons(textButton);
             // Pressing the centre button closes the modal and this whole interface before the
             // callback runs, so the callback may open the next window.
-            var b = new Action(() => { modal.Hide(); Hide(); OnPressButton(); });
-            modal.OnPressCenter = b;
+            modal.OnPressCenter = () => { modal.Hide(); Hide(); OnPressButton(); };
 
             // Anchoring comes last, after text and buttons are set, so the position is worked out
             // for the final content.

@@ -23,9 +23,9 @@ namespace Assets.AR_RPG.Scripts.Tutorial
         /// Only the none state sends an activation request, and only once per run through the
         /// static flag; activated and completed just set the global flag that other scripts read.
         /// </summary>
-        private void OnAccountInfoEvent(ServerTypes.AccountInfoEvent obj)
+        private void OnAccountInfoEvent(ServerTypes.AccountInfoEvent accountInfo)
         {
-            if (obj.tutorialState == ServerTypes.TutorialState.none)
+            if (accountInfo.tutorialState == ServerTypes.TutorialState.none)
             {
                 if (!isSend)
                 {
@@ -33,11 +33,11 @@ namespace Assets.AR_RPG.Scripts.Tutorial
                     SendActivateTutorial();
                 }
             }
-            else if (obj.tutorialState == ServerTypes.TutorialState.activated)
+            else if (accountInfo.tutorialState == ServerTypes.TutorialState.activated)
             {
                 GlobalValues.isTutorialActive = true;
             }
-            else if (obj.tutorialState == ServerTypes.TutorialState.completed)
+            else if (accountInfo.tutorialState == ServerTypes.TutorialState.completed)
             {
                 GlobalValues.isTutorialActive = false;
             }
@@ -49,12 +49,12 @@ namespace Assets.AR_RPG.Scripts.Tutorial
         /// </summary>
         public static void SendActivateTutorial()
         {
-            var p = new ActivateTutorial.Params()
+            var parameters = new ActivateTutorial.Params()
             {
 
             };
-            var add = new ActivateTutorial(p);
-            NetworkController.SendBackToReply(add, delegate (ActivateTutorial.Reply obj) { });
+            var command = new ActivateTutorial(parameters);
+            NetworkController.SendBackToReply(command, delegate (ActivateTutorial.Reply obj) { });
         }
 
         /// <summary>
@@ -62,12 +62,12 @@ namespace Assets.AR_RPG.Scripts.Tutorial
         /// </summary>
         public static void SendUpdateTutorial(bool isComplite, System.Action<UpdateTutorial.Reply> OnEnd)
         {
-            var p = new UpdateTutorial.Params()
+            var parameters = new UpdateTutorial.Params()
             {
                 complete = isComplite
             };
-            var add = new UpdateTutorial(p);
-            NetworkController.SendBackToReply(add, delegate (UpdateTutorial.Reply obj) { OnEnd?.Invoke(obj); });
+            var command = new UpdateTutorial(parameters);
+            NetworkController.SendBackToReply(command, delegate (UpdateTutorial.Reply obj) { OnEnd?.Invoke(obj); });
         }
 
         /// <summary>
@@ -78,12 +78,12 @@ namespace Assets.AR_RPG.Scripts.Tutorial
 
         public static void SendRepeatConnectEvents(System.Action<RepeatConnectEvents.Reply> OnEnd = null)
         {
-            var p = new RepeatConnectEvents.Params()
+            var parameters = new RepeatConnectEvents.Params()
             {
                 
             };
-            var add = new RepeatConnectEvents(p);
-            NetworkController.SendBackToReply(add, delegate (RepeatConnectEvents.Reply obj) { OnEnd?.Invoke(obj); });
+            var command = new RepeatConnectEvents(parameters);
+            NetworkController.SendBackToReply(command, delegate (RepeatConnectEvents.Reply obj) { OnEnd?.Invoke(obj); });
         }
     }
 }

@@ -77,11 +77,11 @@ namespace Assets.AR_RPG.Scripts.Utils
                 var currentSprites = dictLoadedSprites.ToArray();
                 for(int i = 0; i < currentSprites.Length; i++)
                 {
-                    var sprString = currentSprites[i];
-                    Sprite spr = sprString.Value;
+                    var entry = currentSprites[i];
+                    Sprite spr = entry.Value;
                     if (spr.texture.width > 256 && spr.texture.height > 256)
                     {
-                        dictLoadedSprites.Remove(sprString.Key);
+                        dictLoadedSprites.Remove(entry.Key);
                         memoryUsingMd -= GetTextureSizeInMemoryMb(spr.texture);
                     }
                 }
@@ -110,15 +110,15 @@ namespace Assets.AR_RPG.Scripts.Utils
                 return;
             }
 
-            TaskWrapper tw = new TaskWrapper();
-            tw.url = url;
-            tw.OnLoad = OnLoad;
-            tw.OnEndLoadBytes = OnEndLoadSprite;
+            TaskWrapper taskWrapper = new TaskWrapper();
+            taskWrapper.url = url;
+            taskWrapper.OnLoad = OnLoad;
+            taskWrapper.OnEndLoadBytes = OnEndLoadSprite;
 
             // The wrapper stays in tasks until OnEndLoadSprite or RemoveTask drops it, so it can
             // be cancelled by its callback.
-            tasks.Add(tw);
-            FileLoader.instance.AddLoadFile(url, tw);
+            tasks.Add(taskWrapper);
+            FileLoader.instance.AddLoadFile(url, taskWrapper);
         }
 
         private string GetFileNameFromUrl(string url)

@@ -56,8 +56,8 @@ namespace Assets.AR_RPG.Scripts.Utils
         private GameMarkerBase CreateMarker(GameMarkerBase.Type type)
         {
             GameMarkerBase prefab = GetPrefabByType(type);
-            GameMarkerBase obj = Instantiate(prefab);
-            return obj.GetComponent<GameMarkerBase>();
+            GameMarkerBase markerInstance = Instantiate(prefab);
+            return markerInstance.GetComponent<GameMarkerBase>();
         }
 
         /// <summary>

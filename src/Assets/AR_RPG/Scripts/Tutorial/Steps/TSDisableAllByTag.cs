@@ -24,8 +24,8 @@ namespace Assets.AR_RPG.Scripts.Tutorial.Steps
 
         private void SwitchObjects(GameObject[] objects)
         {
-            // This checks the gameObjects field and not the parameter: an empty inspector list
-            // also stops the tagged objects from being switched.
+            // This checks the gameObjects field and not the parameter: when that field is null,
+            // the tagged objects are not switched either.
             if (gameObjects == null)
             {
                 return;

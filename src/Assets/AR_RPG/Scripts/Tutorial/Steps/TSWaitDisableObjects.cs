@@ -22,20 +22,20 @@ namespace Assets.AR_RPG.Scripts.Tutorial.Steps
                 // A null list never exits, and the step keeps polling.
                 if (gameObjects != null)
                 {
-                    bool isActive = true;
+                    bool allInactive = true;
 
                     for (int i = 0; i < gameObjects.Length; i++)
                     {
                         if (gameObjects[i].activeSelf)
                         {
-                            // isActive becomes false as soon as one object is still active; it
+                            // allInactive becomes false as soon as one object is still active; it
                             // stays true only if all are inactive.
-                            isActive = false;
+                            allInactive = false;
                             break;
                         }
                     }
 
-                    if (isActive)
+                    if (allInactive)
                     {
                         ExitStep();
                         yield break;

@@ -21,8 +21,8 @@ namespace Assets.AR_RPG.Scripts.Utils.AnimationToTime
             if (floatTweenCallback != null)
             {
                 // Lerp clamps value to 0..1; start 10, end 20 and value 0.3 give 13.
-                var val1 = Mathf.Lerp(start, end, value);
-                floatTweenCallback.Invoke(val1);
+                var tweenValue = Mathf.Lerp(start, end, value);
+                floatTweenCallback.Invoke(tweenValue);
             }
         }
         void Start()

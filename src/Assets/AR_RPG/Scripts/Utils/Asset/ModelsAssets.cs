@@ -23,13 +23,13 @@ namespace Assets.AR_RPG.Scripts.Utils.Asset {
         }
 
         private CharacterModel[] CreateModels() {
-            GameObject models = new GameObject("ShareModels");
+            GameObject modelsRoot = new GameObject("ShareModels");
             // Models live under one object that survives scene loads.
-            DontDestroyOnLoad(models);
-            System.Collections.Generic.List<CharacterModel> models1 = new System.Collections.Generic.List<CharacterModel>();
+            DontDestroyOnLoad(modelsRoot);
+            System.Collections.Generic.List<CharacterModel> modelList = new System.Collections.Generic.List<CharacterModel>();
             foreach (ModelConfigurationAsset v in modelsAssets) {
                 Transform model = Instantiate(shareModelPref);
-                model.parent = models.transform;
+                model.parent = modelsRoot.transform;
                 CharacterModel characterModel = model.GetComponent<CharacterModel>();
                 // These are inactive templates; the result keeps the order of modelsAssets.
                 characterModel.gameObject.SetActive(false);
@@ -40,9 +40,9 @@ namespace Assets.AR_RPG.Scripts.Utils.Asset {
                 characterModel.soundCharacter.soundClips = v.soundClips;
                 characterModel.colorRadiusAttackEffect = v.colorRadiusAttackEffect;
 
-                models1.Add(characterModel);
+                modelList.Add(characterModel);
             }
-            return models1.ToArray();
+            return modelList.ToArray();
         }
 
         public StashMarker[] stashModels;

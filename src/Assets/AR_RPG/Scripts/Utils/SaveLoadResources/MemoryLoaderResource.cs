@@ -136,16 +136,16 @@ namespace Assets.AR_RPG.Scripts.Utils.SaveLoadResources {
             return true;
         }
 
-        private  int dict;
-        private  int sort;
+        private  int dictCount;
+        private  int sortCount;
 
         /// <summary>
         /// Copies the counts into fields, presumably to show them while debugging.
         /// </summary>
         void Update()
         {
-            dict = dictionaryMemory.Count;
-            sort = sortList.Count;
+            dictCount = dictionaryMemory.Count;
+            sortCount = sortList.Count;
         }
     }
 }

@@ -93,40 +93,39 @@ namespace Assets.AR_RPG.Scripts.Utils.SaveLoadResources
                 var values = downloadQueue.Values.ToArray();
                 foreach (var item in values)
                 {
-                    var item1 = item;
                     ///Загружаем итему
-                    if (item1.www != null)
+                    if (item.www != null)
                     {
-                        if (item1.www.isDone)
+                        if (item.www.isDone)
                         { ///СОбираем данные
-                            if (item1.chacheLoadDone != null)
+                            if (item.chacheLoadDone != null)
                             {
-                                if (string.IsNullOrEmpty(item1.www.error))
+                                if (string.IsNullOrEmpty(item.www.error))
                                 {
-                                    foreach (var load in item1.chacheLoadDone)
+                                    foreach (var load in item.chacheLoadDone)
                                     {
                                         if (load != null)
-                                            load.OnEndLoad(true, item1.www.bytes,item1.url);
+                                            load.OnEndLoad(true, item.www.bytes,item.url);
                                         // SaveItem runs once per callback, so a url with several
                                         // callbacks is passed to the caches several times; the
                                         // memory cache ignores the repeats.
-                                        SaveItem(item1.url, item1.www.bytes);
+                                        SaveItem(item.url, item.www.bytes);
                                     }
                                 }
                                 else
                                 {
-                                    Debug.Log("WWW Error task load = " + GetUrl(item1.url) + " - " + item1.www.error);
-                                    foreach (var load in item1.chacheLoadDone)
+                                    Debug.Log("WWW Error task load = " + GetUrl(item.url) + " - " + item.www.error);
+                                    foreach (var load in item.chacheLoadDone)
                                     {
                                         if (load != null)
-                                            load.OnEndLoad(false, null, item1.url);
+                                            load.OnEndLoad(false, null, item.url);
                                     }
                                 }
                             }
                             // Finished tasks are removed whether they succeeded or not, so a
                             // failed url is fetched again on the next request.
-                            item1.www.Dispose();
-                            downloadQueue.Remove(item1.url);
+                            item.www.Dispose();
+                            downloadQueue.Remove(item.url);
                         }
                     }
                         ///Ждем свободного доступа
@@ -135,7 +134,7 @@ namespace Assets.AR_RPG.Scripts.Utils.SaveLoadResources
 
                             // GetUrl lets the file loader subclass turn the url into a local file
                             // path.
-                            item1.www = new WWW(GetUrl(item1.url));
+                            item.www = new WWW(GetUrl(item.url));
                             currentThreads++;
                         }
                     

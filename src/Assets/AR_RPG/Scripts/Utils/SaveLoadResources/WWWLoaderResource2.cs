@@ -86,40 +86,39 @@ namespace Assets.AR_RPG.Scripts.Utils.SaveLoadResources
                 // The array copy lets finished entries be removed while looping.
                 var values = downloadQueue.Values.ToArray();
                 foreach (var item in values) {
-                    var item1 = item;
                     ///Загружаем итему
-                    if (item1.www != null) {
-                        if (item1.www.isDone) { ///СОбираем данные
-                            if (item1.chacheLoadDone != null) {
+                    if (item.www != null) {
+                        if (item.www.isDone) { ///СОбираем данные
+                            if (item.chacheLoadDone != null) {
                                 // An empty error is treated as success; the bytes go to every
                                 // callback and then to the other caches.
-                                if (string.IsNullOrEmpty(item1.www.error)) {
-                                    foreach (var load in item1.chacheLoadDone) {
+                                if (string.IsNullOrEmpty(item.www.error)) {
+                                    foreach (var load in item.chacheLoadDone) {
                                         if (load != null)
-                                            load.OnEndLoad(true, item1.www.downloadHandler.data, item1.url);
-                                        SaveItem(item1.url, item1.www.downloadHandler.data);
+                                            load.OnEndLoad(true, item.www.downloadHandler.data, item.url);
+                                        SaveItem(item.url, item.www.downloadHandler.data);
                                     }
                                 } else {
-                                    Debug.Log("UnityWebRequest Error task load = " + item1.url + " - " + item1.www.error);
-                                    foreach (var load in item1.chacheLoadDone) {
+                                    Debug.Log("UnityWebRequest Error task load = " + item.url + " - " + item.www.error);
+                                    foreach (var load in item.chacheLoadDone) {
                                         if (load != null)
-                                            load.OnEndLoad(false, null, item1.url);
+                                            load.OnEndLoad(false, null, item.url);
                                     }
                                 }
                             }
                             // Each request is disposed and its task removed once it finishes,
                             // whatever the result.
-                            item1.www.Dispose();
-                            downloadQueue.Remove(item1.url);
+                            item.www.Dispose();
+                            downloadQueue.Remove(item.url);
                         }
                     }
                     ///Ждем свободного доступа
                     else if (currentThreads < maxLoadingThreads) {
-                        Debug.Log("UnityWebRequest - " + GetUrl(item1.url));
-                        item1.www = UnityWebRequest.Get(GetUrl(item1.url));
+                        Debug.Log("UnityWebRequest - " + GetUrl(item.url));
+                        item.www = UnityWebRequest.Get(GetUrl(item.url));
                         // The send starts here; completion is checked through isDone on later
                         // frames.
-                        item1.www.Send();
+                        item.www.Send();
                         currentThreads++;
                     }
 

@@ -46,14 +46,14 @@ namespace Assets.AR_RPG.Scripts.Tutorial.Steps.Mod
 		/// </summary>
 		private MapCoordinates CalculateCoordBesidePlayer()
 		{
-			var cA = playerMarker.GetPosition();
-			AccessController<PositionGPSController>.instance.GetLocation(ref cA);
-			var cB = new MapCoordinates(0,0);
-			dist = MapUtils.DistanceBetweenPointsKm(cA, cB);
+			var playerPosition = playerMarker.GetPosition();
+			AccessController<PositionGPSController>.instance.GetLocation(ref playerPosition);
+			var origin = new MapCoordinates(0,0);
+			dist = MapUtils.DistanceBetweenPointsKm(playerPosition, origin);
 
 			// A float t keeps only about 7 digits, so at very large distances the offset is
 			// coarse.
-			var linearPoint = MapCoordinates.Lerp(cB, cA, (float) (1d - maxDistanceToPlayer / dist));
+			var linearPoint = MapCoordinates.Lerp(origin, playerPosition, (float) (1d - maxDistanceToPlayer / dist));
 			return linearPoint;
 		}
 	}

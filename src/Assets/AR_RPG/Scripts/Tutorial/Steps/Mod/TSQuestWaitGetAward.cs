@@ -30,14 +30,14 @@ namespace Assets.AR_RPG.Scripts.Tutorial.Steps.Mod
 		public bool OnHookCommandToServer(long id, string nameMethod, string json)
 		{
 			Debug.Log(nameMethod + " - " + this.nameMethod);
-			// Only the award request is caught; every other command goes on to the server.
+			// Only the award request is caught; any other command gets the empty local result.
 			if (this.nameMethod.Contains(nameMethod))
 			{
 				var reply = new QuestsTakeAward.Reply();
 				reply.gold = goldCount;
 				AccessController<LocalHookServer>.instance.SendReply(id, reply);
 
-				// Removed after one reply so later award requests reach the server.
+				// Removed after one reply, so later requests all get the empty local result.
 				AccessController<LocalHookServer>.instance.HookCommandToServerListener = null;
 				ExitStep();
 

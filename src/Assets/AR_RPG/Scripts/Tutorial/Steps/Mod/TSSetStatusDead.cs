@@ -37,8 +37,7 @@ namespace Assets.AR_RPG.Scripts.Tutorial.Steps.Mod
             reply.objectId = GlobalGameInfo.currentPlayerCharacterInfo.objectId;
             reply.stats = new StatsCollection(new Stat[] { statDead });
 
-            var webInterface = AccessController<LocalHookServer>.instance;
-            webInterface.SendWebEvent(reply, "event.update_stat");
+            AccessController<LocalHookServer>.instance.SendWebEvent(reply, "event.update_stat");
         }
 
         /// <summary>
@@ -71,8 +70,7 @@ namespace Assets.AR_RPG.Scripts.Tutorial.Steps.Mod
             ev.objectId = GlobalGameInfo.currentPlayerCharacterInfo.objectId;
             ev.effect = timeEffect;
 
-            var webInterface = AccessController<LocalHookServer>.instance;
-            webInterface.SendWebEvent(ev, "event.update_timed_effect");
+            AccessController<LocalHookServer>.instance.SendWebEvent(ev, "event.update_timed_effect");
         }
 
         public override void EnterStep(TutorialSteps learningSteps)

@@ -38,8 +38,7 @@ namespace Assets.AR_RPG.Scripts.Tutorial.Steps.Mod
                 attackInfoForReply.players[0].characterId = GlobalGameInfo.activeCharacterId;
                 attackInfoForReply.players[0].props = GlobalGameInfo.currentPlayerCharacterInfo.stats;
 
-                var webInterface = Utils.AccessController<LocalHookServer>.instance;
-                webInterface.SendWebEvent(attackInfoForReply, "event.battle_info");
+                Utils.AccessController<LocalHookServer>.instance.SendWebEvent(attackInfoForReply, "event.battle_info");
 
                 AccessController<LocalHookServer>.instance.HookCommandToServerListener = null;
                 ExitStep();

@@ -13,8 +13,8 @@ namespace Assets.AR_RPG.Scripts.Tutorial.Steps.Mod
 
         public override void EnterStep(TutorialSteps learningSteps)
         {
-            ShopBuyItem buttle = new ShopBuyItem();
-            nameMethod = buttle.GetUrlPrefixPublic();
+            ShopBuyItem request = new ShopBuyItem();
+            nameMethod = request.GetUrlPrefixPublic();
 
             AccessController<LocalHookServer>.instance.HookCommandToServerListener = this;
         }

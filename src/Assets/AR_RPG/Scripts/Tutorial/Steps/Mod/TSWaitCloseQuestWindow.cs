@@ -12,10 +12,10 @@ namespace Assets.AR_RPG.Scripts.Tutorial.Steps.Mod
     {
         public override void EnterStep(TutorialSteps learningSteps)
         {
-            StartCoroutine(WaitDisableOnjects());
+            StartCoroutine(WaitCloseQuestWindow());
         }
 
-        private IEnumerator WaitDisableOnjects()
+        private IEnumerator WaitCloseQuestWindow()
         {
             while (true)
             {

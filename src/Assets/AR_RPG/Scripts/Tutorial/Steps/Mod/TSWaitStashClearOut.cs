@@ -18,8 +18,8 @@ namespace Assets.AR_RPG.Scripts.Tutorial.Steps.Mod
 
         public override void EnterStep(TutorialSteps learningSteps)
         {
-            CleanOutNetwork ci = new CleanOutNetwork();
-            nameMethod = ci.GetUrlPrefixPublic();
+            CleanOutNetwork request = new CleanOutNetwork();
+            nameMethod = request.GetUrlPrefixPublic();
 
             AccessController<LocalHookServer>.instance.HookCommandToServerListener = this;
         }

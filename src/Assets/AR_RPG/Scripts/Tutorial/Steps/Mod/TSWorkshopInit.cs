@@ -93,12 +93,12 @@ namespace Assets.AR_RPG.Scripts.Tutorial.Steps.Mod
                 List<InventoryItem> newList = new List<InventoryItem>();
                 foreach (ReceiptItem.ComponentReceipt comp in item.components)
                 {
-                    InventoryItem temp = new InventoryItem();
-                    temp.itemId = comp.item;
-                    temp.count = comp.count;
-                    temp.useCount = 0;
-                    temp.slot = -1;
-                    newList.Add(temp);
+                    InventoryItem inventoryItem = new InventoryItem();
+                    inventoryItem.itemId = comp.item;
+                    inventoryItem.count = comp.count;
+                    inventoryItem.useCount = 0;
+                    inventoryItem.slot = -1;
+                    newList.Add(inventoryItem);
                 }
 
                 currentChar.inventory.items = newList.ToArray();
