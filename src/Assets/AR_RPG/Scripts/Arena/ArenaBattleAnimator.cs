@@ -56,9 +56,9 @@ namespace Assets.AR_RPG.Scripts.Arena {
       // animation starts.
       yield return null;
       if (battleMessage.type == ServerTypes.TypeAttack.phys_attack)
-        yield return EPhysAttack(new ServerTypes.FighterDeathMessage[] { battleMessage }, isPlayerAttack, false, subText);
+        yield return EAttack(new ServerTypes.FighterDeathMessage[] { battleMessage }, isPlayerAttack, false, subText);
       else if (battleMessage.type == ServerTypes.TypeAttack.magic_attack)
-        yield return EPhysAttack(new ServerTypes.FighterDeathMessage[] { battleMessage }, isPlayerAttack, true, subText);
+        yield return EAttack(new ServerTypes.FighterDeathMessage[] { battleMessage }, isPlayerAttack, true, subText);
       // OnEnd runs even when the type is neither phys_attack nor magic_attack and nothing was played.
       if (OnEnd != null)
         OnEnd();
@@ -145,9 +145,9 @@ namespace Assets.AR_RPG.Scripts.Arena {
     /// the trailing half-second pause. When isMagic is true only magicHit is read, otherwise only
     /// physHit; if that part is null nothing is logged or animated.
     /// </summary>
-    IEnumerator EPhysAttack(ServerTypes.FighterDeathMessage[] battleMessage, bool playerAttack, bool isMagic, string subText) {
-      CharacterModel attack = playerAttack ? playerModel : enemyModel;
-      CharacterModel defence = playerAttack ? enemyModel : playerModel;
+    IEnumerator EAttack(ServerTypes.FighterDeathMessage[] battleMessage, bool playerAttack, bool isMagic, string subText) {
+      CharacterModel attacker = playerAttack ? playerModel : enemyModel;
+      CharacterModel defender = playerAttack ? enemyModel : playerModel;
 
       // ___________________ Промах ___________________
       System.Action<bool> OnMissAction = (bool isSecond) => {
@@ -156,14 +156,14 @@ namespace Assets.AR_RPG.Scripts.Arena {
             arenaSound.PlaySoundByEnum(Sfx.SoundCharacterType.Dodge, true);
           else
             arenaSound.PlaySoundByEnum(Sfx.SoundCharacterType.Dodge, false);
-          defence.characterAnimator.PlayDodge(null, true);
+          defender.characterAnimator.PlayDodge(null, true);
         }
         else {
           if (playerAttack)
             arenaSound.PlaySoundByEnum(Sfx.SoundCharacterType.Dodge2, true);
           else
             arenaSound.PlaySoundByEnum(Sfx.SoundCharacterType.Dodge2, false);
-          defence.characterAnimator.PlayDodge(null, false);
+          defender.characterAnimator.PlayDodge(null, false);
         }
       };
 
@@ -194,12 +194,12 @@ namespace Assets.AR_RPG.Scripts.Arena {
           arenaSound.PlaySoundByEnum(Sfx.SoundCharacterType.Damege, true);
           flashTextCharacter.FlashEnemyText(textFlash, durationFlashLabel, colorDamage);
 
-          defence.characterAnimator.PlayDamege();
+          defender.characterAnimator.PlayDamege();
         }
         else {
           arenaSound.PlaySoundByEnum(Sfx.SoundCharacterType.Damege, false);
           flashTextCharacter.FlashPlayerText(textFlash, durationFlashLabel, colorDamage);
-          defence.characterAnimator.PlayDamege();
+          defender.characterAnimator.PlayDamege();
         }
       };
 
@@ -219,7 +219,7 @@ namespace Assets.AR_RPG.Scripts.Arena {
               battleLog.AddItem(battleItemInfo);
 
               arenaSound.PlaySoundByEnum(Sfx.SoundCharacterType.Fail, playerAttack);
-              yield return attack.characterAnimator.PlayFail();
+              yield return attacker.characterAnimator.PlayFail();
               battleItemInfo.PlayAfter();
             }
             // ________________ Miss _______________
@@ -232,7 +232,7 @@ namespace Assets.AR_RPG.Scripts.Arena {
               // The first callback adds the log entry, the cast sound and the miss label; the
               // second starts the defender's dodge. Both are passed to PlayArt1 as separate
               // actions.
-              yield return attack.characterAnimator.PlayArt1(() => {
+              yield return attacker.characterAnimator.PlayArt1(() => {
                 battleItemInfo.PlayAfter();
                 arenaSound.PlaySoundByEnum(Sfx.SoundCharacterType.MagicAttack, playerAttack);
                 OnFlashTextMiss(message);
@@ -248,7 +248,7 @@ namespace Assets.AR_RPG.Scripts.Arena {
               battleItemInfo.damageCount = message.magicHit.damage;
               battleLog.AddItem(battleItemInfo);
 
-              yield return attack.characterAnimator.PlayArt1(() => {
+              yield return attacker.characterAnimator.PlayArt1(() => {
                 battleItemInfo.PlayAfter();
                 arenaSound.PlaySoundByEnum(Sfx.SoundCharacterType.MagicAttack, playerAttack);
                 OnHitAction(message);
@@ -265,7 +265,7 @@ namespace Assets.AR_RPG.Scripts.Arena {
               battleItemInfo.isPlayer = playerAttack;
               battleLog.AddItem(battleItemInfo);
 
-              yield return attack.characterAnimator.PlayAttack1(() => {
+              yield return attacker.characterAnimator.PlayAttack1(() => {
                 battleItemInfo.PlayAfter();
                 arenaSound.PlaySoundByEnum(Sfx.SoundCharacterType.PhysAttackOne, playerAttack);
                 OnFlashTextMiss(message);
@@ -281,7 +281,7 @@ namespace Assets.AR_RPG.Scripts.Arena {
               battleItemInfo.isPlayer = playerAttack;
               battleLog.AddItem(battleItemInfo);
 
-              yield return attack.characterAnimator.PlayAttack1(() => {
+              yield return attacker.characterAnimator.PlayAttack1(() => {
                 battleItemInfo.PlayAfter();
                 arenaSound.PlaySoundByEnum(Sfx.SoundCharacterType.PhysAttackOne, playerAttack);
                 OnHitAction(message);

@@ -74,10 +74,9 @@ namespace Assets.AR_RPG.Scripts.Arena {
             var battleInfo = AccessController<BattleController>.instance.initBattleInfo;
             if(battleInfo.waitType != null) {
                 if (battleInfo.waitType == BattleWaitType.wait_battle_begin) {
-                    var currentTime = battleInfo.waitDuration.current;
                     // Seconds of the prepare wait still left, counting down from when the battle
                     // info was received. Example: a 30 s wait received 12 s ago leaves 18.
-                    var deltaTime = currentTime - (DateTime.Now - battleInfo.time).TotalSeconds;
+                    var deltaTime = battleInfo.waitDuration.current - (DateTime.Now - battleInfo.time).TotalSeconds;
                     if (deltaTime > 0) {
                         // Sends ready automatically while time remains, instead of showing the
                         // prepare button.

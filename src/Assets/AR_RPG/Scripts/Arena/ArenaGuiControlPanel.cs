@@ -153,18 +153,18 @@ namespace Assets.AR_RPG.Scripts.Arena
         {
             for (int i = 0; i < slots.Length; i++)
             {
-                var t = arenaThingItem.FirstOrDefault(x => x.slotId == slots[i].slotId);
-                if (t != null)
+                var thingItem = arenaThingItem.FirstOrDefault(x => x.slotId == slots[i].slotId);
+                if (thingItem != null)
                 {
-                    t.SetBattleSlotData(slots[i]);
+                    thingItem.SetBattleSlotData(slots[i]);
                 }
             }
         }
 
         public void DisableAllSlots()
         {
-            foreach (var i in arenaThingItem)
-                i.isEnable = false;
+            foreach (var item in arenaThingItem)
+                item.isEnable = false;
         }
     }
 }

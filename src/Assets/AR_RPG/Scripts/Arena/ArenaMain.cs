@@ -231,8 +231,7 @@ namespace Assets.AR_RPG.Scripts.Arena
         /// </summary>
         void InitAttack()
         {
-            var info = GlobalGameInfo.currentPlayerCharacterInfo;
-            if (battleResult.players[0].characterId == info.characterId)
+            if (battleResult.players[0].characterId == GlobalGameInfo.currentPlayerCharacterInfo.characterId)
             {
                 playerIndexId = 0;
                 enemyIndexId = 1;

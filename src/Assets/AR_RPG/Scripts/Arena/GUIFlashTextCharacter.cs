@@ -51,10 +51,10 @@ namespace Assets.AR_RPG.Scripts.Arena
             if (fighter == null)
                 return;
 
-            var vector2 = RectTransformUtility.WorldToScreenPoint(cameraModels, fighter.position);
-            Vector3 vector3;
-            RectTransformUtility.ScreenPointToWorldPointInRectangle(markerRect, vector2, cameraGui, out vector3);
-            thisRoot.position = vector3;
+            var screenPoint = RectTransformUtility.WorldToScreenPoint(cameraModels, fighter.position);
+            Vector3 worldPoint;
+            RectTransformUtility.ScreenPointToWorldPointInRectangle(markerRect, screenPoint, cameraGui, out worldPoint);
+            thisRoot.position = worldPoint;
 
             thisRoot.position += offsetToSprite;
         }

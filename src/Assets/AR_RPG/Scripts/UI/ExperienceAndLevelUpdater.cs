@@ -78,7 +78,7 @@ namespace Assets.AR_RPG.Scripts.UI
         {
             // Example: 30 exp of 120 gives a fill of 0.25. While the divisor is still zero the
             // result is infinity or NaN.
-            float progress = (float) exp/(float) expToNextLevel;
+            float progress = (float) exp/expToNextLevel;
 
             expProgress.fillAmount = progress;
         }

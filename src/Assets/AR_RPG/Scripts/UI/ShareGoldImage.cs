@@ -18,17 +18,16 @@ namespace Assets.AR_RPG.Scripts.UI
             {
                 if (accountInfo.cooldowns != null)
                 {
-                    foreach (var s in accountInfo.cooldowns)
+                    foreach (var cooldown in accountInfo.cooldowns)
                     {
-                        if (s.key == "social_share")
+                        if (cooldown.key == "social_share")
                         {
-                            var dateShare = accountInfo.nowTime;
                             // Remaining cooldown is timeLeft reported at nowTime minus the time
                             // elapsed since then. For example, timeLeft 300 with 120 s elapsed
                             // leaves 180 s, so the marker is hidden.
-                            var timeAll = DateTime.Now - dateShare;
+                            var timeAll = DateTime.Now - accountInfo.nowTime;
                             var timeBeforeShare =
-                                s.timeLeft - timeAll.TotalSeconds;
+                                cooldown.timeLeft - timeAll.TotalSeconds;
 
                             if (timeBeforeShare > 0)
                             {

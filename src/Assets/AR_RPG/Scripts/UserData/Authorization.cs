@@ -145,8 +145,7 @@ namespace Assets.AR_RPG.Scripts.UserData
 		public void LoginGameCenter(Api.Commands.Authorization.GameCenter.Params info, System.Action<Api.Commands.Authorization.GameCenter.Reply> OnReply)
 		{
 			UnityAnalytics.SendStringEvent("send_authorization_to_server_gcenter");
-			Api.Commands.Authorization.GameCenter.Params parameters = info;
-			Api.Commands.Authorization.GameCenter command = new Api.Commands.Authorization.GameCenter(parameters);
+			Api.Commands.Authorization.GameCenter command = new Api.Commands.Authorization.GameCenter(info);
 			NetworkController.SendBackToReply<Api.Commands.Authorization.GameCenter.Reply>(command, reply =>
 			{
 				if (OnReply != null) OnReply(reply);

@@ -187,9 +187,9 @@ namespace Assets.AR_RPG.Scripts.UserData
 				});
 		}
 
-		private void OnAuthorizationReconnectAndroidCenter(string s)
+		private void OnAuthorizationReconnectAndroidCenter(string authCode)
 		{
-			authorization.LoginGPG(s,
+			authorization.LoginGPG(authCode,
 				reply =>
 				{
 					if (reply.code == 0)

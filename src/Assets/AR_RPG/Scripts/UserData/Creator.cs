@@ -63,8 +63,8 @@ namespace Assets.AR_RPG.Scripts.UserData
         {
             Assets.NetworkApi.Scripts.Api.Commands.User.GetSelf.Params param = new Assets.NetworkApi.Scripts.Api.Commands.User.GetSelf.Params();
 
-            GetSelf users = new GetSelf(param);
-            NetworkController.SendBackToReply<Assets.NetworkApi.Scripts.Api.Commands.User.GetSelf.Reply>(users, reply =>
+            GetSelf command = new GetSelf(param);
+            NetworkController.SendBackToReply<Assets.NetworkApi.Scripts.Api.Commands.User.GetSelf.Reply>(command, reply =>
             {
                 if (reply.code == 0)
                 {

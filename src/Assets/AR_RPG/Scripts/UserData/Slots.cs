@@ -137,26 +137,26 @@ namespace Assets.AR_RPG.Scripts.UserData
         /// </summary>
         int IdentifyFrame(string fraction)
         {
-            int i;
+            int frameIndex;
             switch (fraction)
             {
                 case "hunter":
-                    i = 1;
+                    frameIndex = 1;
                     break;
                 case "witch":
-                    i = 2;
+                    frameIndex = 2;
                     break;
                 case "vampire":
-                    i = 3;
+                    frameIndex = 3;
                     break;
                 case "werewolf":
-                    i = 4;
+                    frameIndex = 4;
                     break;
                 default:
-                    i = 0;
+                    frameIndex = 0;
                     break;
             }
-            return i;
+            return frameIndex;
         }
     }
 }

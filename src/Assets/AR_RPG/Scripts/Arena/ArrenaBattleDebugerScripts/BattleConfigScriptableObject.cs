@@ -113,18 +113,18 @@ namespace Assets.AR_RPG.Scripts.Arena.ArrenaBattleDebugerScripts
                 e.isParried = UnityEngine.Random.Range(0, 100) > 50;
                 messages.Add(e);
 
-                var temp = indexAttack == 0 ? attaker : defender;
-                if (temp.isTwoWeapons)
+                var attackerConfig = indexAttack == 0 ? attaker : defender;
+                if (attackerConfig.isTwoWeapons)
                 {
                     if (e.attackType != TypeAttack.magic_attack)
                     {
-                        var e01 = new Messages();
-                        e01.indexAttack = indexAttack;
-                        e01.indexDefend = indexDefend;
-                        e01.attackType = TypeAttack.phys_attack;
-                        e01.isMiss = UnityEngine.Random.Range(0, 100) > 50;
-                        e01.isParried = UnityEngine.Random.Range(0, 100) > 50;
-                        messages.Add(e01);
+                        var secondWeaponHit = new Messages();
+                        secondWeaponHit.indexAttack = indexAttack;
+                        secondWeaponHit.indexDefend = indexDefend;
+                        secondWeaponHit.attackType = TypeAttack.phys_attack;
+                        secondWeaponHit.isMiss = UnityEngine.Random.Range(0, 100) > 50;
+                        secondWeaponHit.isParried = UnityEngine.Random.Range(0, 100) > 50;
+                        messages.Add(secondWeaponHit);
                     }
                 }
 

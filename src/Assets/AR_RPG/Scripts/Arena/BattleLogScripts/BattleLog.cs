@@ -16,12 +16,12 @@ namespace Assets.AR_RPG.Scripts.Arena.BattleLogScripts
         /// Maps slotId to itemId for log icons, keeping the first item per slot. When isCreateItems
         /// is set or no slots are given, a fixed set for slots 0 to 4 is used instead.
         /// </summary>
-        void CreateDictSlotToItem(Dictionary<int, string> dict, EventBattleInfo.BattleSlotData[] characterSnap, bool isCreateItems = false)
+        void CreateDictSlotToItem(Dictionary<int, string> dict, EventBattleInfo.BattleSlotData[] slots, bool isCreateItems = false)
         {
             dict.Clear();
-            if (characterSnap != null && !isCreateItems)
+            if (slots != null && !isCreateItems)
             {
-                foreach (var e in characterSnap)
+                foreach (var e in slots)
                 {
                     if (e.item != null && !dict.ContainsKey(e.slotId))
                     {

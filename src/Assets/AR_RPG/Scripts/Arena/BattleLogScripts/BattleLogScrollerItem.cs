@@ -141,9 +141,9 @@ namespace Assets.AR_RPG.Scripts.Arena.BattleLogScripts
         {
             if (!string.IsNullOrEmpty(battleItemInfo.imageFullUrl))
             {
-                actionLoad = (sprite, b) =>
+                actionLoad = (sprite, isOk) =>
                 {
-                    if(b)
+                    if(isOk)
                         itemImage.sprite = sprite;
                 };
                 ImageDowloader.LoadImage(battleItemInfo.imageFullUrl, actionLoad);

@@ -18,7 +18,7 @@ namespace Assets.AR_RPG.Scripts.UI.IphoneXFix
 
         void Start()
         {
-            var ratioScreen = (float) Screen.height/(float) Screen.width;
+            var ratioScreen = (float) Screen.height/Screen.width;
 
             if (cameraMain == null)
             {

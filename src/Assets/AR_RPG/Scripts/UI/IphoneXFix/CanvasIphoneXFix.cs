@@ -16,7 +16,7 @@ namespace Assets.AR_RPG.Scripts.UI.IphoneXFix
 
         private void Start()
         {
-            var ratioScreen = (float)Screen.height / (float)Screen.width;
+            var ratioScreen = (float)Screen.height / Screen.width;
 
             if (canvasScaler == null)
             {

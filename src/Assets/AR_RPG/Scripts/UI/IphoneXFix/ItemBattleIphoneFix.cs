@@ -17,7 +17,7 @@ namespace Assets.AR_RPG.Scripts.UI.IphoneXFix
             // Fetches the RectTransform in case OnValidate has not run in this build.
             OnValidate();
 
-            var ratioScreen = (float)Screen.height / (float)Screen.width;
+            var ratioScreen = (float)Screen.height / Screen.width;
 
             if (ratioScreen >  2)
             {

@@ -16,7 +16,7 @@ namespace Assets.AR_RPG.Scripts.UI.UpdateEvents
         {
             listeners.Remove(null);
             // A duplicate add returns false, but the initial replay below still runs.
-            var b = listeners.Add(listener);
+            var isAdded = listeners.Add(listener);
             // OnUpdateCharInfo notifies every registered listener, so existing listeners also
             // receive this replay.
             if (listener.isUpdateStatToInit)
@@ -28,7 +28,7 @@ namespace Assets.AR_RPG.Scripts.UI.UpdateEvents
                 }
             }
 
-            return b;
+            return isAdded;
         }
 
         public static bool RemoveListener(IListenerCharUpdate listener)

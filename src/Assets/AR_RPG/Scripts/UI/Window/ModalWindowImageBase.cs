@@ -55,11 +55,11 @@ namespace Assets.AR_RPG.Scripts.UI.Window
         private void LoadAndSetNormalImage(string urlImage)
         {
             var url = GlobalApiValues.GetUrlWithRootServer(urlImage);
-            OnEndLoadSprite = (sprite, b) =>
+            OnEndLoadSprite = (sprite, isOk) =>
             {
                 // The sprite is applied only on success. On failure the small or default sprite
                 // stays.
-                if (b)
+                if (isOk)
                 {
                     SetSprite(sprite);
                 }

@@ -115,9 +115,8 @@ namespace Assets.AR_RPG.Scripts.UI.Window.NearObjects
             {
                 if (stash.refreshVia != null)
                 {
-                    double blockDate = stash.refreshVia.Value;
                     TimeSpan curentTime = DateTime.Now - stash.now;
-                    return blockDate - curentTime.TotalSeconds;
+                    return stash.refreshVia.Value - curentTime.TotalSeconds;
                 }
             }
 
