@@ -33,10 +33,10 @@ namespace Assets.AR_RPG.Scripts.Group
             fullController.isOwner = GlobalGameInfo.currentPlayerCharacterInfo.stats.GetBool("is_group_owner") ?? false;
             // Pulling the list down to refresh runs the same request as the initial load.
             listGroup.updateList = network.GetList;
-            var x = GlobalGameInfo.currentPlayerCharacterInfo.stats.GetLong("group_id");
+            var groupId = GlobalGameInfo.currentPlayerCharacterInfo.stats.GetLong("group_id");
             // A group_id of -1 means the player is in no guild, so the list is shown; any other
             // value opens the full info screen.
-            if (x == -1)
+            if (groupId == -1)
             {
                 ShowList();
             }
@@ -69,8 +69,8 @@ namespace Assets.AR_RPG.Scripts.Group
                     info.name.text = reply.elements[i].name;
                     info.leader.text = Localization.Localization.GetCommon("leader_label") + ": " + reply.elements[i].owner.name;
                     info.members.text = Localization.Localization.GetCommon("party_label") + " : " + reply.elements[i].participantCount;
-                    var x = "https://game-server.example/" + reply.elements[i].iconUrl;
-                    ImageDowloader.LoadImage(x, (sprite, isOk) =>
+                    var iconUrl = "https://game-server.example/" + reply.elements[i].iconUrl;
+                    ImageDowloader.LoadImage(iconUrl, (sprite, isOk) =>
                     {
                         info.avatar.sprite = sprite;
                     });

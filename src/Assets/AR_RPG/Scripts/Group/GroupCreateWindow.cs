@@ -44,8 +44,7 @@ namespace Assets.AR_RPG.Scripts.Group
                 // the last one in dictionary order wins.
                 if (item.Value.groupCreation)
                 {
-                    GameEnums.Fraction? fraction = item.Value.fraction;
-                    if (fraction == GlobalGameInfo.currentPlayerCharacterInfo.stats.GetEnum<GameEnums.Fraction>("fraction"))
+                    if (item.Value.fraction == GlobalGameInfo.currentPlayerCharacterInfo.stats.GetEnum<GameEnums.Fraction>("fraction"))
                     {
                         nameThing.text = Localization.Localization.GetThingName(item.Value.id);
                         itemForCreation = item.Value.id;

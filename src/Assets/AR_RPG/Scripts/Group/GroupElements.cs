@@ -433,10 +433,10 @@ namespace Assets.AR_RPG.Scripts.Group
             network.GetInventory();
         }
 
-        private void CompleteTransfer(TransferItemTender.ResultSelectTender rt)
+        private void CompleteTransfer(TransferItemTender.ResultSelectTender result)
         {
             // Sends the chosen item's object id and count to the character saved in OpenTransfer.
-            network.Transfer(transferController.transferCharacter, rt.itemOut.inventoryItem.objectId, rt.countOut);
+            network.Transfer(transferController.transferCharacter, result.itemOut.inventoryItem.objectId, result.countOut);
         }
 
         public void ShowMyItems(DataFromApi.InventoryItem[] inventoryItems)

@@ -56,13 +56,13 @@ namespace Assets.AR_RPG.Scripts.Group
         }
         private GameObject CreateObject(GameObject targetObject)
         {
-            GameObject gameObject = Instantiate(targetObject);
+            GameObject row = Instantiate(targetObject);
             // After reparenting, scale and position are reset so layout groups under a canvas
             // place the row correctly.
-            gameObject.transform.SetParent(content);
-            gameObject.transform.localScale = new Vector3(1, 1, 1);
-            gameObject.transform.localPosition = Vector3.zero;
-            return gameObject;
+            row.transform.SetParent(content);
+            row.transform.localScale = new Vector3(1, 1, 1);
+            row.transform.localPosition = Vector3.zero;
+            return row;
         }
         public void ClearList()
         {

@@ -42,8 +42,8 @@ namespace Assets.AR_RPG.Scripts.Group
         public void SetIcon(string iconUrl)
         {
             info.iconUrl = iconUrl;
-            var x = "https://game-server.example/" + iconUrl;
-            ImageDowloader.LoadImage(x, (sprite, isOk) =>
+            var url = "https://game-server.example/" + iconUrl;
+            ImageDowloader.LoadImage(url, (sprite, isOk) =>
             {
                 icon.sprite = sprite;
             });

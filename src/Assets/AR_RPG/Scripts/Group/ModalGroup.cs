@@ -23,8 +23,8 @@ namespace Assets.AR_RPG.Scripts.Group
         long id;
         public void CallModal(GroupInfo info)
         {           
-            var x = "https://game-server.example/" + info.iconUrl;
-            ImageDowloader.LoadImage(x, (sprite, isOk) =>
+            var iconUrl = "https://game-server.example/" + info.iconUrl;
+            ImageDowloader.LoadImage(iconUrl, (sprite, isOk) =>
             {
                 icon.enabled = true;
                 icon.sprite = sprite;

@@ -64,9 +64,9 @@ namespace Assets.AR_RPG.Scripts.Group
             if (detailsThing != null)
             {
                 imageUrl = GlobalApiValues.GetUrlWithRootServer(detailsThing.icon);
-                ImageDowloader.LoadImage(imageUrl, (sprite, b) =>
+                ImageDowloader.LoadImage(imageUrl, (sprite, success) =>
                 {
-                    if (b)
+                    if (success)
                     {
                         imageItem.sprite = sprite;
                     }
@@ -82,9 +82,9 @@ namespace Assets.AR_RPG.Scripts.Group
 
             imageItem.sprite = defaultSprite;
             imageUrl = GlobalApiValues.GetUrlWithRootServer(info.info.icon);
-            ImageDowloader.LoadImage(imageUrl, (sprite, b) =>
+            ImageDowloader.LoadImage(imageUrl, (sprite, success) =>
             {
-                if (b)
+                if (success)
                 {
                     imageItem.sprite = sprite;
                 }

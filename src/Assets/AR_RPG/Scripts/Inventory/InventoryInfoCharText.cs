@@ -71,18 +71,18 @@ namespace Assets.AR_RPG.Scripts.Inventory
                             {
                                 // Dodge bonuses are read from the item's defend stats, not its
                                 // attack stats.
-                                var attakStats = info.defendStats;
-                                if (attakStats != null)
+                                var defendStats = info.defendStats;
+                                if (defendStats != null)
                                 {
-                                    foreach (var attakStat in attakStats)
+                                    foreach (var defendStat in defendStats)
                                     {
-                                        if (attakStat.stat == "phys_dodge_chance")
+                                        if (defendStat.stat == "phys_dodge_chance")
                                         {
                                             // Stats with a condition are skipped because they do
                                             // not always apply.
-                                            if (string.IsNullOrEmpty(attakStat.cond))
+                                            if (string.IsNullOrEmpty(defendStat.cond))
                                             {
-                                                string currentValue =attakStat.value.Replace("%", string.Empty);
+                                                string currentValue =defendStat.value.Replace("%", string.Empty);
                                                 int currentInt = 0;
                                                 // A value that does not parse as a whole number,
                                                 // such as "2.5", leaves currentInt at 0 and adds

@@ -45,8 +45,7 @@ namespace Assets.AR_RPG.Scripts.Inventory
                 var info = GameResources.GetThingInfo(item.itemId);
                 if (info != null && info.attackStats!=null)
                 {
-                    var attakStats = info.attackStats;
-                    foreach (var attakStat in attakStats)
+                    foreach (var attakStat in info.attackStats)
                     {
                         // Only unconditional physical damage lines are listed; a weapon can
                         // therefore produce several lines or none.

@@ -141,9 +141,9 @@ namespace Assets.AR_RPG.Scripts.Inventory
             urlIcon = GlobalApiValues.CreateUrlSmallImage(item.info.icon);
             // The callback is kept in a field so ResetItem can cancel the download that belongs to
             // this row.
-            OnLoad = (sprite, b) =>
+            OnLoad = (sprite, success) =>
             {
-                if (b)
+                if (success)
                 {
                     imageItem.sprite = sprite;
                 }

@@ -93,11 +93,11 @@ namespace Assets.AR_RPG.Scripts.Inventory
                 {
                     iconPath = GlobalApiValues.GetUrlWithRootServer(thing.icon);
 
-                    ImageDowloader.LoadImage(iconPath, (sprite, b) =>
+                    ImageDowloader.LoadImage(iconPath, (sprite, success) =>
                     {
                         // The download may finish after the image is gone, so the null check
                         // prevents writing to it.
-                        if (b && iconItem != null)
+                        if (success && iconItem != null)
                         {
                             iconItem.sprite = sprite;
                             iconItem.enabled = true;
@@ -112,9 +112,9 @@ namespace Assets.AR_RPG.Scripts.Inventory
         {
             SetDefaultImage();
             iconPath = GlobalApiValues.GetUrlWithRootServer(url);
-            ImageDowloader.LoadImage(iconPath, (sprite, b) =>
+            ImageDowloader.LoadImage(iconPath, (sprite, success) =>
             {
-                if (b && iconItem != null)
+                if (success && iconItem != null)
                 {
                     iconItem.sprite = sprite;
                     iconItem.enabled = true;

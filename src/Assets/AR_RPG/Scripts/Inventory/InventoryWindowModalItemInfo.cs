@@ -101,7 +101,7 @@ namespace Assets.AR_RPG.Scripts.Inventory
             imageItem.sprite = defaultSprite;
 
             var itemInfo = GameResources.GetThingInfo(itemId);
-            // For an unknown id, text, name and icon stay as they were.
+            // For an unknown id, text and name stay as they were; the icon shows the fallback.
             if (itemInfo == null)
                 return;
 

@@ -37,12 +37,12 @@ namespace Assets.AR_RPG.Scripts.Network
             // at once, and zero or less leaves it empty.
             for (int i = 0; i < initSize; i++)
             {
-                var tcon = Instantiate(apiRequestPref);
-                var con = tcon.GetComponent<ApiRequestWWW>();
+                var requestTransform = Instantiate(apiRequestPref);
+                var request = requestTransform.GetComponent<ApiRequestWWW>();
                 // Every pooled request reports errors through this pool's single OnError.
-                con.OnError = OnErrorEvent;
-                listApis.Add(con);
-                tcon.parent = transform;
+                request.OnError = OnErrorEvent;
+                listApis.Add(request);
+                requestTransform.parent = transform;
             }
         }
 

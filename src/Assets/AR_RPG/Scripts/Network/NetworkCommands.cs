@@ -222,10 +222,10 @@ namespace Assets.AR_RPG.Scripts.Network
                 }
                 else if(reply.code == 31)
                 {
-                    string job_title = Localization.Localization.GetCommon("player_is_buzy");
+                    string message = Localization.Localization.GetCommon("player_is_buzy");
                     // Both the button callback and OnPressClose only hide the window, so either
                     // way of dismissing leaves the player on the current screen.
-                    modalWindow.ShowMessageWindow(job_title , () => { modalWindow.Hide(); });
+                    modalWindow.ShowMessageWindow(message , () => { modalWindow.Hide(); });
                     modalWindow.OnPressClose = () => { modalWindow.Hide(); };
                 }
                 else
@@ -279,10 +279,10 @@ namespace Assets.AR_RPG.Scripts.Network
             });
         }
 
-        public void OnCancelMyOffers(string offsetIdParam, Action<ArenaCancelOffer.Reply> OnReply)
+        public void OnCancelMyOffers(string offerIdParam, Action<ArenaCancelOffer.Reply> OnReply)
         {
             waitIndicator.Show();
-            ArenaCancelOffer.Params paramsRequest = new ArenaCancelOffer.Params() { offerId = offsetIdParam };
+            ArenaCancelOffer.Params paramsRequest = new ArenaCancelOffer.Params() { offerId = offerIdParam };
             ArenaCancelOffer command = new ArenaCancelOffer(paramsRequest);
             NetworkController.SendBackToReply<ArenaCancelOffer.Reply>(command, (reply) =>
             {
@@ -463,8 +463,7 @@ namespace Assets.AR_RPG.Scripts.Network
         public void LoginGameCenter(GameCenter.Params info, Action<GameCenter.Reply> OnReply)
         {
             waitIndicator.Show();
-            GameCenter.Params paramsRequest = info;
-            GameCenter command = new GameCenter(paramsRequest);
+            GameCenter command = new GameCenter(info);
             NetworkController.SendBackToReply<GameCenter.Reply>(command, (reply) =>
             {
                 waitIndicator.Hide();
@@ -770,19 +769,19 @@ namespace Assets.AR_RPG.Scripts.Network
         }
 
         /// <summary>
-        /// rt must have itemIn.info and itemOut.inventoryItem set, because they are read while
+        /// result must have itemIn.info and itemOut.inventoryItem set, because they are read while
         /// building the request; the "in" side becomes the counter offer and the "out" side the
         /// item offered.
         /// </summary>
-        public void OnMakeTradeOffer(Trade.TradeWindowTender.ResultSelectTender rt, Action<MakeTradeOffer.Reply> OnReply)
+        public void OnMakeTradeOffer(Trade.TradeWindowTender.ResultSelectTender result, Action<MakeTradeOffer.Reply> OnReply)
         {
             waitIndicator.Show();
             MakeTradeOffer.Params paramsRequest = new MakeTradeOffer.Params()
             {
-                counterOfferCount = rt.countIn,
-                counterOfferItemId = rt.itemIn.info.id,
-                itemObjectId = rt.itemOut.inventoryItem.objectId,
-                offerCount = rt.countOut
+                counterOfferCount = result.countIn,
+                counterOfferItemId = result.itemIn.info.id,
+                itemObjectId = result.itemOut.inventoryItem.objectId,
+                offerCount = result.countOut
             };
             MakeTradeOffer command = new MakeTradeOffer(paramsRequest);
             NetworkController.SendBackToReply<MakeTradeOffer.Reply>(command, (reply) =>

@@ -65,12 +65,12 @@ namespace Assets.AR_RPG.Scripts.Shop
             ShowInfo(shopScrollerItem);
         }
 
-        private void ShowInfo(ShopScrollerItem shopItem)
+        private void ShowInfo(ShopScrollerItem scrollerItem)
         {
             // The handler captures the scroller item rather than the ShopItem, so the Ads branch
             // can read its adTime when Pay is pressed.
-            shopWindowShopSelectItem.OnPressButton = item => OnPressButtonPay(shopItem);
-            shopWindowShopSelectItem.ShowWindowInfo(shopItem.itemInfo);
+            shopWindowShopSelectItem.OnPressButton = item => OnPressButtonPay(scrollerItem);
+            shopWindowShopSelectItem.ShowWindowInfo(scrollerItem.itemInfo);
         }
 
         private void OnPressButtonPay(ShopScrollerItem item)
@@ -135,9 +135,9 @@ namespace Assets.AR_RPG.Scripts.Shop
         /// The ad limit counters are advanced only when the server accepts the view (error 0), so a
         /// rejected view does not use up the daily limit.
         /// </summary>
-        void OnEndShowAds(string s)
+        void OnEndShowAds(string placementId)
         {
-            network.SendViewedAds(s, (ViewedAds.Reply reply) =>
+            network.SendViewedAds(placementId, (ViewedAds.Reply reply) =>
             {
                 if (reply.error == 0)
                 {
@@ -274,8 +274,8 @@ namespace Assets.AR_RPG.Scripts.Shop
         {
             shopItems = new List<ShopItem>();
 
-            // Add order decides the order of equal-cost items within a sortLevel, because
-            // List.Sort is not stable either way.
+            // The call order does not decide the shown order: each source has its own sortLevel,
+            // and List.Sort is not stable, so equal-cost items within a level come in no fixed order.
             CreateSetItems();
             CreateGoldItems();
             CreateThingsItems();
@@ -401,9 +401,8 @@ namespace Assets.AR_RPG.Scripts.Shop
             var array = GameResources.dictThingsDetails.Values;
             foreach (var thingInfo in array)
             {
-                var whereToBuy = thingInfo.cost;
                 // A thing is listed only if it has a cost and passes both the show and buy checks.
-                if (whereToBuy == null ||
+                if (thingInfo.cost == null ||
                     !ThingsUtils.CheckIsShow(thingInfo.id) ||
                     !ThingsUtils.CheckIsBuy(thingInfo.id))
                 {
@@ -415,8 +414,8 @@ namespace Assets.AR_RPG.Scripts.Shop
                 shopItem.urlIcon = thingInfo.icon;
                 shopItem.cost = thingInfo.cost;
 
-                // Types not listed keep the ShopItem default type, and that decides which filter
-                // shows them.
+                // Types not listed keep the default value 0, which is no ShopItemType flag, so no
+                // filter shows them.
                 switch (thingInfo.type)
                 {
                     case Type.Artifact:

@@ -54,7 +54,7 @@ namespace Assets.AR_RPG.Scripts.Shop
             {
                 var newList = new List<ShopScrollerItem>();
 
-                var isOtherType = false;
+                var isNotOtherType = false;
                 foreach (var shopItem in items)
                 {
                     // "Other" is a fixed group of gold, resource, set and ad offers, not a flag
@@ -76,7 +76,7 @@ namespace Assets.AR_RPG.Scripts.Shop
                             newList.Add(CreateItem(shopItem));
                         }
 
-                        isOtherType = false;
+                        isNotOtherType = false;
                     }
                     else
                     {
@@ -96,7 +96,7 @@ namespace Assets.AR_RPG.Scripts.Shop
                             newList.Add(CreateItem(shopItem));
                         }
 
-                        isOtherType = true;
+                        isNotOtherType = true;
                     }
                 }
                 

@@ -223,9 +223,9 @@ namespace Assets.AR_RPG.Scripts.Shop
 
             // The sprite is applied only if the load succeeded, so the placeholder stays on
             // failure.
-            actionLoad = (sprite, b) =>
+            actionLoad = (sprite, success) =>
             {
-                if (b)
+                if (success)
                 {
                     image.sprite = sprite;
                 }

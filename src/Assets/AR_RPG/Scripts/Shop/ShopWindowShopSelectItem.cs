@@ -57,11 +57,11 @@ namespace Assets.AR_RPG.Scripts.Shop
         /// Multiplies the unit price by the chosen count, e.g. 15 coins per thing and a count of 4
         /// shows 60 gold.
         /// </summary>
-        private void OnUpdateCountButtonsIncDec(int i)
+        private void OnUpdateCountButtonsIncDec(int count)
         {
             if (countCoinsToOne > 0)
             {
-                goldLabel.Show(countCoinsToOne*i);
+                goldLabel.Show(countCoinsToOne*count);
             }
         }
 

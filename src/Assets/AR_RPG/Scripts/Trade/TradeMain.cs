@@ -184,10 +184,10 @@ namespace Assets.AR_RPG.Scripts.Trade
             });
         }
         //====================================================================================
-        private void OnFilterByType(MarketFilter shopFilter)
+        private void OnFilterByType(MarketFilter marketFilter)
         {
             // Any filter other than Market shows the player's own offers.
-            if (shopFilter == MarketFilter.Market)
+            if (marketFilter == MarketFilter.Market)
             {
                 scrollerTrade.UpdateInfo(items);
             }

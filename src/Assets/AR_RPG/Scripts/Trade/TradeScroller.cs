@@ -49,8 +49,8 @@ namespace Assets.AR_RPG.Scripts.Trade
             this.items = new List<ScrollerItem>(items.Count);
             foreach (OfferInfo item in items)
             {
-                ScrollerItem i = new ScrollerItem();
-                i.offer = item;
+                ScrollerItem scrollerItem = new ScrollerItem();
+                scrollerItem.offer = item;
                 // The type is taken from the offered item, not the wanted item, so the type filter
                 // sorts offers by what is given.
                 DataFromApi.ThingDetails thingDetails = GameResources.GetThingInfo(item.offerItem.itemId);
@@ -58,10 +58,10 @@ namespace Assets.AR_RPG.Scripts.Trade
                 {
                     // Offers whose item is unknown keep the default enum value for type and are
                     // shown only under that filter.
-                    i.type = thingDetails.type;
+                    scrollerItem.type = thingDetails.type;
                 }
 
-                this.items.Add(i);
+                this.items.Add(scrollerItem);
             }
 
             MakeItems(currentType);

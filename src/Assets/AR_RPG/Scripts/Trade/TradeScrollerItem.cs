@@ -54,10 +54,10 @@ namespace Assets.AR_RPG.Scripts.Trade
         {
             // The empty url is returned when the item is unknown, and then no download starts.
             string imageUrl = string.Empty;
-            DataFromApi.ThingDetails infoInventoryItem = GameResources.GetThingInfo(nameId);
-            if (infoInventoryItem != null)
+            DataFromApi.ThingDetails thingDetails = GameResources.GetThingInfo(nameId);
+            if (thingDetails != null)
             {
-                imageUrl = GlobalApiValues.CreateUrlSmallImage(infoInventoryItem.icon);
+                imageUrl = GlobalApiValues.CreateUrlSmallImage(thingDetails.icon);
 
                 ImageDowloader.LoadImage(imageUrl, (sprite, isOk) =>
                 {

@@ -101,10 +101,10 @@ namespace Assets.AR_RPG.Scripts.Trade
                 windowSelectThing.ShowAllGameThings();
             };
 
-            windowTender.OnSelectOk = (rt) =>
+            windowTender.OnSelectOk = (result) =>
             {
                 windowTender.Hide();
-                OnCreateNewOffer?.Invoke(rt);
+                OnCreateNewOffer?.Invoke(result);
             };
         }
         //====================================================================================

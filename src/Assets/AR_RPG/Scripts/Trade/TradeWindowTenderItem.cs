@@ -51,16 +51,16 @@ namespace Assets.AR_RPG.Scripts.Trade
             // while the new one downloads.
             imageItem.sprite = defaultSprite;
 
-            var thingInfo = GameInformation.GameResources.GetThingInfo(nameId);
+            var thingDetails = GameInformation.GameResources.GetThingInfo(nameId);
 
-            if (thingInfo != null)
+            if (thingDetails != null)
             {
-                imageUrl = GlobalApiValues.CreateUrlSmallImage(thingInfo.icon);
-                ImageDowloader.LoadImage(imageUrl, delegate (Sprite sprite, bool b)
+                imageUrl = GlobalApiValues.CreateUrlSmallImage(thingDetails.icon);
+                ImageDowloader.LoadImage(imageUrl, delegate (Sprite sprite, bool success)
                 {
                     // The callback only swaps the sprite on success; on failure the placeholder
                     // stays.
-                    if (b) imageItem.sprite = sprite;
+                    if (success) imageItem.sprite = sprite;
                 });
             }
         }
@@ -77,9 +77,9 @@ namespace Assets.AR_RPG.Scripts.Trade
             if (defaultSprite == null) defaultSprite = imageItem.sprite;
 
             imageUrl = GlobalApiValues.GetUrlWithRootServer(info.info.icon);
-            ImageDowloader.LoadImage(imageUrl, delegate (Sprite sprite, bool b)
+            ImageDowloader.LoadImage(imageUrl, delegate (Sprite sprite, bool success)
                 {
-                    if (b) imageItem.sprite = sprite;
+                    if (success) imageItem.sprite = sprite;
                 });
             
         }

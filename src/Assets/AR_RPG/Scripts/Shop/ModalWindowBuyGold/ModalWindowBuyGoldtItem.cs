@@ -129,9 +129,9 @@ namespace Assets.AR_RPG.Scripts.Shop.ModalWindowBuyGold
                 defaultSprite = imageThing.sprite;
             }
             imageThing.sprite = defaultSprite;
-            string heroImageLink = GlobalApiValues.GetUrlWithRootServer(urlImage);
+            string imageUrl = GlobalApiValues.GetUrlWithRootServer(urlImage);
             OnEndLoadSprite = (Sprite sprite, bool success) => { if (success) { imageThing.sprite = sprite; } };
-            ImageDowloader.LoadImage(heroImageLink, OnEndLoadSprite);
+            ImageDowloader.LoadImage(imageUrl, OnEndLoadSprite);
         }
     }
 }
