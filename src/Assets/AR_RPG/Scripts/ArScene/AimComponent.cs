@@ -120,8 +120,7 @@ namespace Assets.AR_RPG.Scripts.ArScene
             {
                 foreach (var item in hits)
                 {
-                    var i = item.transform;
-                    var gameMarkerBase = i.GetComponent<GameMarkerBase>();
+                    var gameMarkerBase = item.transform.GetComponent<GameMarkerBase>();
                     if (gameMarkerBase != null)
                     {
                         markers.Add(gameMarkerBase);

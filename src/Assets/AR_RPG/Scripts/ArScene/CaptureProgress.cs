@@ -5,8 +5,8 @@ using UnityEngine.UI;
 namespace Assets.AR_RPG.Scripts.ArScene
 {
     /// <summary>
-    /// Fills over duration seconds and fires OnEndFill once per StartCapture when full. It drains
-    /// when stopped.
+    /// Fills over duration seconds and fires OnEndFill once per StartCapture when full. It empties
+    /// at once when stopped.
     /// </summary>
     public class CaptureProgress : MonoBehaviour
     {

@@ -17,21 +17,21 @@ namespace Assets.AR_RPG.Scripts.ArScene
         void OnEnable()
         {
             Debug.Log("OnEnable");
-            GyroEnableOnlyMobile();
+            AttachGyro();
         }
 
         void OnDisable()
         {
             Debug.Log("OnDisable");
-            GyroDisableOnlyMobile();
+            DetachGyro();
         }
 
-        void GyroEnableOnlyMobile()
+        void AttachGyro()
         {
             gyroController.AttachGyro();
         }
 
-        void GyroDisableOnlyMobile()
+        void DetachGyro()
         {
             gyroController.DetachGyro();
         }

@@ -51,9 +51,9 @@ namespace Assets.AR_RPG.Scripts.ArenasList
 
             url = GlobalApiValues.CreateUrlSmallImage(url);
 
-            OnLoadImage = (sprite, b) =>
+            OnLoadImage = (sprite, isLoaded) =>
             {
-                if (b)
+                if (isLoaded)
                     avatarImage.sprite = sprite;
             };
             ImageDowloader.LoadImage(url, OnLoadImage);

@@ -32,11 +32,11 @@ namespace Assets.AR_RPG.Scripts.ArenasList
             if (reply != null)
             {
                 List<LabyrinthsListScrollerItem> listItems = new List<LabyrinthsListScrollerItem>();
-                foreach (var infoRating in reply.items)
+                foreach (var labyrinthInfo in reply.items)
                 {
                     var newItem = CreateScrollItem();
                     newItem.ResetItem();
-                    newItem.SetInfo(labyrinthsListImages, infoRating);
+                    newItem.SetInfo(labyrinthsListImages, labyrinthInfo);
                     newItem.OnPressItem = OnPressItem;
                     listItems.Add(newItem);
                 }
@@ -51,9 +51,9 @@ namespace Assets.AR_RPG.Scripts.ArenasList
         /// </summary>
         void Sort(List<LabyrinthsListScrollerItem> items)
         {
-            foreach (var dailyRewardItem in items)
+            foreach (var item in items)
             {
-                dailyRewardItem.transform.SetSiblingIndex(dailyRewardItem.itemInfo.level);
+                item.transform.SetSiblingIndex(item.itemInfo.level);
             }
         }
 

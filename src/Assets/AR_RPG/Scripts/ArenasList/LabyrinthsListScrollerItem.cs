@@ -96,8 +96,7 @@ namespace Assets.AR_RPG.Scripts.ArenasList
         {
             if (images != null && images.imageKeyToLabyrinths != null)
             {
-                var result = images.imageKeyToLabyrinths.FirstOrDefault(x => x.labyrinthId == id);
-                return result;
+                return images.imageKeyToLabyrinths.FirstOrDefault(x => x.labyrinthId == id);
             }
             return null;
         }
@@ -133,19 +132,19 @@ namespace Assets.AR_RPG.Scripts.ArenasList
                 // Only the first entrance fee item is shown as the key.
                 if (itemInfo.entranceFee != null && itemInfo.entranceFee.Length > 0)
                 {
-                    var id = itemInfo.entranceFee[0];
+                    var keyFee = itemInfo.entranceFee[0];
 
-                    var keyInfo = GameResources.GetThingInfo(id.itemId);
+                    var keyInfo = GameResources.GetThingInfo(keyFee.itemId);
                     if (keyInfo != null)
                     {
                         var url = GlobalApiValues.CreateUrlSmallImage(keyInfo.icon);
                         // The null check guards against the item being destroyed before the
                         // download finishes.
-                        OnLoadKeyImage = (sprite1, b) =>
+                        OnLoadKeyImage = (sprite, isLoaded) =>
                         {
-                            if (b && keyImage != null)
+                            if (isLoaded && keyImage != null)
                             {
-                                keyImage.sprite = sprite1;
+                                keyImage.sprite = sprite;
                             }
                         };
                         ImageDowloader.LoadImage(url, OnLoadKeyImage);

@@ -182,14 +182,13 @@ namespace Assets.AR_RPG.Scripts.Chat
             while (history.Count > maxMessanges)
             {
                 //Берём первый элемент, который будет удалён
-                var p = history.First();
-                var m = p.Value;
-                m.gameObject.SetActive(false);
+                var oldestItem = history.First().Value;
+                oldestItem.gameObject.SetActive(false);
                 // The index is looked up again, although it is 0 for the first element.
-                var index = history.IndexOfValue(m);
+                var index = history.IndexOfValue(oldestItem);
                 //Убираем его из списка
                 history.RemoveAt(index);
-                Object.Destroy(m.gameObject);
+                Object.Destroy(oldestItem.gameObject);
             }
         }
 
@@ -210,16 +209,16 @@ namespace Assets.AR_RPG.Scripts.Chat
         /// <summary>
         ///     Создаёт объект сообщения в памяти. Решает, какой префаб использовать.
         /// </summary>
-        /// <param name="mcApi"></param>
+        /// <param name="message"></param>
         /// <returns></returns>
-        private ChatMessageItem CreateMessageByApi(MessageGet mcApi)
+        private ChatMessageItem CreateMessageByApi(MessageGet message)
         {
-            Transform prefSource = null;
+            Transform messageTransform = null;
             // System messages use their own prefab. Other messages go right when the sender is the
             // active character and left otherwise.
-            if (mcApi.channel == ChatMessageType.System)
+            if (message.channel == ChatMessageType.System)
             {
-                prefSource = Object.Instantiate(messagePrefSystem.transform, Vector3.zero, Quaternion.identity);
+                messageTransform = Object.Instantiate(messagePrefSystem.transform, Vector3.zero, Quaternion.identity);
             }
             else
             {
@@ -227,27 +226,27 @@ namespace Assets.AR_RPG.Scripts.Chat
                 //Cid хранится в памяти до момента закрытия приложения
                 var mainCid = GlobalGameInfo.activeCharacterId;
 
-                if (mcApi.sender.characterId == mainCid)
+                if (message.sender.characterId == mainCid)
                 {
-                    prefSource = Object.Instantiate(messagePrefRight.transform, Vector3.zero, Quaternion.identity);
+                    messageTransform = Object.Instantiate(messagePrefRight.transform, Vector3.zero, Quaternion.identity);
                 }
                 else
                 {
-                    prefSource = Object.Instantiate(messagePrefLeft.transform, Vector3.zero, Quaternion.identity);
+                    messageTransform = Object.Instantiate(messagePrefLeft.transform, Vector3.zero, Quaternion.identity);
                 }
             }
 
-            var messageItem = prefSource.GetComponent<ChatMessageItem>();
+            var messageItem = messageTransform.GetComponent<ChatMessageItem>();
 
             messageItem.gameObject.SetActive(true);
 
             // The content is set before the item is parented; the parent and layout values are
             // then reset below.
-            messageItem.SetMessageMainChat(mcApi);
+            messageItem.SetMessageMainChat(message);
 
             messageItem.transform.SetParent(rootMessanges);
 
-            messageItem.messageApi = mcApi;
+            messageItem.messageApi = message;
 
             //Вся UI реактивность: КООРДИНАТЫ В UNITY
             var rt = messageItem.GetComponent<RectTransform>();

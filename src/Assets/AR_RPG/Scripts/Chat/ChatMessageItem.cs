@@ -50,7 +50,7 @@ namespace Assets.AR_RPG.Scripts.Chat
 
         protected override void Start()
         {
-            StartCoroutine(UpdateDebug());
+            StartCoroutine(UpdateCanvasAfterDelay());
         }
 
         /// <summary>
@@ -115,11 +115,9 @@ namespace Assets.AR_RPG.Scripts.Chat
             // Replaces each \U followed by 8 hex digits with that code point, for example
             // \U0001F600 becomes a single emoji. A code point that is not valid makes
             // ConvertFromUtf32 throw.
-            var andDecrypt = Regex.Replace(text, @"\\U(?<Value>[a-zA-Z0-9]{8})", m =>
+            return Regex.Replace(text, @"\\U(?<Value>[a-zA-Z0-9]{8})", m =>
                 char.ConvertFromUtf32(Int32.Parse(m.Groups["Value"].Value,
                     System.Globalization.NumberStyles.HexNumber)));
-
-            return andDecrypt;
         }
 
         public virtual void SetMessageMainChat(MessageGet message)
@@ -159,7 +157,7 @@ namespace Assets.AR_RPG.Scripts.Chat
             }
         }
 
-        private IEnumerator UpdateDebug()
+        private IEnumerator UpdateCanvasAfterDelay()
         {
             // Runs once, 0.1 s after Start, once the text layout has been built, to correct the
             // height.

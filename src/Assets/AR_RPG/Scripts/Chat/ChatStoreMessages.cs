@@ -31,20 +31,20 @@ namespace Assets.AR_RPG.Scripts.Chat
         /// </summary>
         private void OnNewMessageEvent(EventChatMessage.EventReply eventReply)
         {
-            var createReply = CreateByEventReply(eventReply);
+            var message = CreateByEventReply(eventReply);
             // System messages go into both stores so they show in either channel view; other
             // channel values are stored nowhere but are still passed to OnNewMessage.
             switch (eventReply.channel)
             {
                 case ChatMessageType.Public:
-                    messagesPublic.Add(createReply.timestamp, createReply);
+                    messagesPublic.Add(message.timestamp, message);
                     break;
                 case ChatMessageType.Group:
-                    messagesGroup.Add(createReply.timestamp, createReply);
+                    messagesGroup.Add(message.timestamp, message);
                     break;
                 case ChatMessageType.System:
-                    messagesPublic.Add(createReply.timestamp, createReply);
-                    messagesGroup.Add(createReply.timestamp, createReply);
+                    messagesPublic.Add(message.timestamp, message);
+                    messagesGroup.Add(message.timestamp, message);
                     break;
             }
 
@@ -171,16 +171,16 @@ namespace Assets.AR_RPG.Scripts.Chat
 
             // System history is loaded into a separate list and then copied into both the public
             // and group stores.
-            var listGroupMessages = new SortedList<long, GetChatMessages.MessageGet>(new SortListLongComparer());
-            yield return OnGetAllMessages(ChatMessageType.System, listGroupMessages);
-            foreach (var listGroupMessage in listGroupMessages)
+            var systemMessages = new SortedList<long, GetChatMessages.MessageGet>(new SortListLongComparer());
+            yield return OnGetAllMessages(ChatMessageType.System, systemMessages);
+            foreach (var systemMessage in systemMessages)
             {
-                messagesPublic.Add(listGroupMessage.Key, listGroupMessage.Value);
+                messagesPublic.Add(systemMessage.Key, systemMessage.Value);
             }
 
-            foreach (var listGroupMessage in listGroupMessages)
+            foreach (var systemMessage in systemMessages)
             {
-                messagesGroup.Add(listGroupMessage.Key, listGroupMessage.Value);
+                messagesGroup.Add(systemMessage.Key, systemMessage.Value);
             }
 
             waitIndicator.Hide();

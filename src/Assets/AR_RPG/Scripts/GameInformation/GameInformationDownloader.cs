@@ -326,13 +326,10 @@ namespace Assets.AR_RPG.Scripts.GameInformation
         {
             try
             {
-                JsonData json2 = LitJson.JsonMapper.ToObject(json);
+                JsonData root = LitJson.JsonMapper.ToObject(json);
 
-                // The local is named placeCreation, but it holds the client info JSON.
-                string placeCreation = json2["clientInfo"].ToJson();
-                ClientInfo clientInfo = LitJson.JsonMapper.ToObject<ClientInfo>(placeCreation);
-
-                GameResources.clientInfo = clientInfo;
+                string clientInfoJson = root["clientInfo"].ToJson();
+                GameResources.clientInfo = LitJson.JsonMapper.ToObject<ClientInfo>(clientInfoJson);
             }
             catch (Exception ex)
             {
@@ -489,12 +486,11 @@ namespace Assets.AR_RPG.Scripts.GameInformation
         {
             try
             {
-                JsonData json2 = LitJson.JsonMapper.ToObject(json);
+                JsonData root = LitJson.JsonMapper.ToObject(json);
 
-                string placeCreation = json2["placeCreation"].ToJson();
+                string placeCreationJson = root["placeCreation"].ToJson();
 
-                PlaceCreationInfo placeCreationInfo2 = LitJson.JsonMapper.ToObject<PlaceCreationInfo>(placeCreation);
-                GameResources.placeCreationInfo = placeCreationInfo2;
+                GameResources.placeCreationInfo = LitJson.JsonMapper.ToObject<PlaceCreationInfo>(placeCreationJson);
             }
             catch (Exception ex)
             {
@@ -530,16 +526,16 @@ namespace Assets.AR_RPG.Scripts.GameInformation
                 foreach (JsonData jsonData in list)
                 {
                     // A mapping error here is outside the inner try and aborts the whole table.
-                    var createReceiptItem = LitJson.JsonMapper.ToObject<ReceiptItem>(jsonData.ToJson());
+                    var receiptItem = LitJson.JsonMapper.ToObject<ReceiptItem>(jsonData.ToJson());
 
                     try
                     {
                         // Duplicate recipe keys are logged and skipped; the first recipe wins.
-                        tempDict.Add(createReceiptItem.item, createReceiptItem);
+                        tempDict.Add(receiptItem.item, receiptItem);
                     }
                     catch (Exception ex)
                     {
-                        Debug.LogError(ex.Message + " : " + createReceiptItem.item);
+                        Debug.LogError(ex.Message + " : " + receiptItem.item);
                     }
                 }
 

@@ -26,11 +26,11 @@ namespace Assets.AR_RPG.Scripts.GameInformation
         /// <summary>
         /// Keys are array positions as strings ("0", "1", ...), not item ids.
         /// </summary>
-        public static ImagesInfo GetImages(string itemId)
+        public static ImagesInfo GetImages(string index)
         {
             // Every getter here dereferences a static table, which is still null if its load
             // failed or has not run.
-            return dictImages.GetValueOrReturnNull<ImagesInfo>(itemId);
+            return dictImages.GetValueOrReturnNull<ImagesInfo>(index);
         }
 
         public static AdsPlacement GetAdsPlacement(string itemId)

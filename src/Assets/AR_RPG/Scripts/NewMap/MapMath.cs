@@ -31,7 +31,7 @@ namespace Assets.AR_RPG.Scripts.NewMap
             double n = Math.PI - 2 * Math.PI * y / countTiles;
 
             longitude = x / countTiles * 360 - 180;
-            latitude = 180 / Math.PI * Math.Atan(Math.Sinh(n));
+            latitude = Map3d.Utils.MapUtils.Rad2Deg * Math.Atan(Math.Sinh(n));
         }
     }
 }

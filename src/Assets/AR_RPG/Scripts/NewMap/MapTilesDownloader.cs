@@ -102,45 +102,44 @@ namespace Assets.AR_RPG.Scripts.NewMap
         {
             if (!LoadTileFromMemoryCache(info, loader))
             {
-                string value = "";
+                string url = "";
                 string filePath = GetPathTile(info);
                 if (File.Exists(filePath))
                 {
-                    value = GetWWWPathTile(info);
+                    url = GetWWWPathTile(info);
                 }
 
                 else
                 {
-                    value = Regex.Replace(_workMapUrl, "{\\w+}", (Match match) =>
+                    url = Regex.Replace(_workMapUrl, "{\\w+}", (Match match) =>
                     {
-                        string key = match.Value;
-                        string key2 = key.ToLower().Trim(new char[]
+                        string placeholderName = match.Value.ToLower().Trim(new char[]
                                         {
                     '{',
                     '}'
                                         });
-                        if (key2 == "zoom")
+                        if (placeholderName == "zoom")
                         {
                             return info.zoom.ToString();
                         }
-                        if (key2 == "x")
+                        if (placeholderName == "x")
                         {
                             return info.x.ToString();
                         }
-                        if (key2 == "y")
+                        if (placeholderName == "y")
                         {
                             return info.y.ToString();
                         }
                         // Unknown placeholders are replaced by their lowercased name without
                         // braces, e.g. "{S}" becomes "s".
-                        return key2;
+                        return placeholderName;
                     });
                 }
 
                 var downLoandTask = new DownloadTask();
                 downLoandTask.loader = loader;
                 downLoandTask.tileInfo = info;
-                downLoandTask.url = value;
+                downLoandTask.url = url;
 
                 downloadQueue.AddLast(downLoandTask);
 
@@ -204,13 +203,13 @@ namespace Assets.AR_RPG.Scripts.NewMap
                 {
                     // Next is taken before the current node may be removed, since a removed node's
                     // Next is null.
-                    var localLinkedListNode = linkedListNode.Next;
+                    var nextNode = linkedListNode.Next;
 
-                    var localValue = linkedListNode.Value;
-                    if (localValue == null)
+                    var task = linkedListNode.Value;
+                    if (task == null)
                     {
                         this.downloadQueue.Remove(linkedListNode);
-                        linkedListNode = localLinkedListNode;
+                        linkedListNode = nextNode;
                         continue;
                     }
 
@@ -218,34 +217,34 @@ namespace Assets.AR_RPG.Scripts.NewMap
 
                     else
                     {
-                        if (localValue.www != null)
+                        if (task.www != null)
                         {
-                            if (localValue.www.isDone)
+                            if (task.www.isDone)
                             {
-                                if (localValue.loader != null)
+                                if (task.loader != null)
                                 {
-                                    if (string.IsNullOrEmpty(localValue.www.error))
+                                    if (string.IsNullOrEmpty(task.www.error))
                                     {
                                         // Only successful downloads reach the memory and file
                                         // caches; a failed one reports null bytes.
-                                        MapTilesMemoryCache.instance.SaveTile(localValue.tileInfo, localValue.www.bytes);
-                                        mapTilesFileChache.SaveTile(localValue.tileInfo, localValue.www.bytes);
-                                        localValue.loader.EndLoadTexture(localValue.tileInfo, localValue.www.error, localValue.www.bytes);
+                                        MapTilesMemoryCache.instance.SaveTile(task.tileInfo, task.www.bytes);
+                                        mapTilesFileChache.SaveTile(task.tileInfo, task.www.bytes);
+                                        task.loader.EndLoadTexture(task.tileInfo, task.www.error, task.www.bytes);
 
                                     }
                                     else
                                     {
-                                        localValue.loader.EndLoadTexture(localValue.tileInfo, localValue.www.error, null);
-                                        Debug.Log(localValue.www.error);
+                                        task.loader.EndLoadTexture(task.tileInfo, task.www.error, null);
+                                        Debug.Log(task.www.error);
                                     }
 
                                 }
                                 // The slot is freed even when the loader is null, so finished
                                 // tasks never keep a thread count.
-                                localValue.www.Dispose();
+                                task.www.Dispose();
                                 currentThreads--;
                                 this.downloadQueue.Remove(linkedListNode);
-                                linkedListNode = localLinkedListNode;
+                                linkedListNode = nextNode;
                                 continue;
                             }
 
@@ -257,11 +256,11 @@ namespace Assets.AR_RPG.Scripts.NewMap
                             // frames.
                             if (currentThreads < maxLoadingThreads)
                             {
-                                localValue.www = new WWW(localValue.url);
+                                task.www = new WWW(task.url);
                                 currentThreads++;
                             }
                         }
-                        linkedListNode = localLinkedListNode;
+                        linkedListNode = nextNode;
                     }
                 }
             }

@@ -26,15 +26,14 @@ namespace Assets.AR_RPG.Scripts.StartScene
         }
 
         /// <summary>
-        /// Spawns the Loading prefab; its Awake sets _instance. Returns null if the prefab is
+        /// Spawns the Loading prefab; its Awake sets _instance. Throws if the prefab is
         /// missing.
         /// </summary>
         public static BaseLoader Init()
         {
             if (_instance == null)
             {
-                Transform obj = Resources.Load<Transform>("Objects/Loading");
-                Instantiate(obj);
+                Instantiate(Resources.Load<Transform>("Objects/Loading"));
             }
             return _instance;
         }

@@ -59,25 +59,25 @@ namespace Assets.AR_RPG.Scripts.StartScene
     /// </summary>
     private void SetPositionWebView()
     {
-        var bottomLeft = contentArea.TransformPoint(new Vector3(contentArea.rect.xMin, contentArea.rect.yMax));
+        var topLeft = contentArea.TransformPoint(new Vector3(contentArea.rect.xMin, contentArea.rect.yMax));
         var screenHeigth = Screen.height;
 
-        var topRight = contentArea.TransformPoint(new Vector3(contentArea.rect.xMax, contentArea.rect.yMin));
+        var bottomRight = contentArea.TransformPoint(new Vector3(contentArea.rect.xMax, contentArea.rect.yMin));
         var screenWidth = Screen.width;
 
         if (cameraGui != null)
         {
-            bottomLeft = cameraGui.WorldToScreenPoint(bottomLeft);
-            topRight = cameraGui.WorldToScreenPoint(topRight);
+            topLeft = cameraGui.WorldToScreenPoint(topLeft);
+            bottomRight = cameraGui.WorldToScreenPoint(bottomRight);
         }
 
 
-        int bottomValue = (int) bottomLeft.x;
-        int topValue = (int) (screenHeigth-bottomLeft.y);
-        int rightValue = (int)(screenWidth-topRight.x);
-        int leftValue = (int) topRight.y;
+        int leftMargin = (int) topLeft.x;
+        int topMargin = (int) (screenHeigth-topLeft.y);
+        int rightMargin = (int)(screenWidth-bottomRight.x);
+        int bottomMargin = (int) bottomRight.y;
 
-        webViewObject.SetMargins(bottomValue, topValue,  rightValue,leftValue);
+        webViewObject.SetMargins(leftMargin, topMargin,  rightMargin,bottomMargin);
     }
     /// <summary>
     /// Names starting with http load directly. Other names are read from StreamingAssets, with the

@@ -290,21 +290,21 @@ namespace Assets.AR_RPG.Scripts.UpdateObjectsFromApiScripts
                 }
 
                 if (eventReply.keepers != null && eventReply.keepers.Length > 0) {
-                    foreach (EventPlaceUpdate.ItemChange keepers in eventReply.keepers) {
+                    foreach (EventPlaceUpdate.ItemChange keeperChange in eventReply.keepers) {
                         // The keeper array is rebuilt for each change, so later changes in the
                         // same reply see the effect of earlier ones.
                         List<PlaceInfo.Keeper> keeperList = placeInfo.keepers.ToList();
-                        if (keepers.action == EventPlaceUpdate.Action.add) {
-                            keeperList.Add(keepers.item);
+                        if (keeperChange.action == EventPlaceUpdate.Action.add) {
+                            keeperList.Add(keeperChange.item);
                         }
-                        else if (keepers.action == EventPlaceUpdate.Action.remove) {
-                            keeperList.RemoveAll(x => x.characterId == keepers.item.characterId);
+                        else if (keeperChange.action == EventPlaceUpdate.Action.remove) {
+                            keeperList.RemoveAll(x => x.characterId == keeperChange.item.characterId);
                         }
-                        else if (keepers.action == EventPlaceUpdate.Action.update) {
+                        else if (keeperChange.action == EventPlaceUpdate.Action.update) {
                             // An update replaces every keeper with that characterId by the new
                             // entry, which goes to the end of the list.
-                            keeperList.RemoveAll(x => x.characterId == keepers.item.characterId);
-                            keeperList.Add(keepers.item);
+                            keeperList.RemoveAll(x => x.characterId == keeperChange.item.characterId);
+                            keeperList.Add(keeperChange.item);
                         }
 
                         placeInfo.keepers = keeperList.ToArray();
@@ -360,22 +360,22 @@ namespace Assets.AR_RPG.Scripts.UpdateObjectsFromApiScripts
             }
         }
 
-        private void OnUpdateQuestsBookEvent(EventUpdateQuestsBook.EventReply obj) {
-            CharInfo charInfo = GlobalGameInfo.GetCharInfoById(obj.objectId);
+        private void OnUpdateQuestsBookEvent(EventUpdateQuestsBook.EventReply eventReply) {
+            CharInfo charInfo = GlobalGameInfo.GetCharInfoById(eventReply.objectId);
 
             if (charInfo != null) {
                 if (charInfo.questBook == null) {
                     charInfo.questBook = new ServerTypes.QuestBookInfo();
                 }
 
-                if (obj.activated != null) {
-                    charInfo.questBook.activated = obj.activated.Value;
+                if (eventReply.activated != null) {
+                    charInfo.questBook.activated = eventReply.activated.Value;
                 }
 
                 // datatime marks the local time the renewVia value arrived, so the remaining time
                 // can be counted from there.
-                if (obj.renewVia != null) {
-                    charInfo.questBook.renewVia = obj.renewVia.Value;
+                if (eventReply.renewVia != null) {
+                    charInfo.questBook.renewVia = eventReply.renewVia.Value;
                     charInfo.questBook.datatime = DateTime.Now;
                 }
 
@@ -386,24 +386,24 @@ namespace Assets.AR_RPG.Scripts.UpdateObjectsFromApiScripts
 
                 questInfos.AddRange(charInfo.questBook.quests);
 
-                // obj.quests is enumerated without a null check, so a reply must always carry a
+                // eventReply.quests is enumerated without a null check, so a reply must always carry a
                 // quest list, even an empty one.
-                foreach (EventUpdateQuestsBook.QuestChangeEvent q in obj.quests) {
-                    if (q.action == ServerTypes.ChangeAction.add) {
-                        questInfos.Add(q.item);
+                foreach (EventUpdateQuestsBook.QuestChangeEvent questChange in eventReply.quests) {
+                    if (questChange.action == ServerTypes.ChangeAction.add) {
+                        questInfos.Add(questChange.item);
                     }
 
-                    if (q.action == ServerTypes.ChangeAction.remove) {
-                        questInfos.RemoveAll(x => x.questId == q.item.questId);
+                    if (questChange.action == ServerTypes.ChangeAction.remove) {
+                        questInfos.RemoveAll(x => x.questId == questChange.item.questId);
                     }
 
-                    if (q.action == ServerTypes.ChangeAction.update) {
+                    if (questChange.action == ServerTypes.ChangeAction.update) {
                         for (int i = 0; i < questInfos.Count; i++) {
-                            if (questInfos[i].questId == q.item.questId) {
-                                // Fields that are null in q.item keep their cached values, so an
+                            if (questInfos[i].questId == questChange.item.questId) {
+                                // Fields that are null in questChange.item keep their cached values, so an
                                 // update can carry only the changed fields. Only the first quest
                                 // with that questId is updated.
-                                ClassUtils.UpdateFieldsIfNotNull(questInfos[i], q.item);
+                                ClassUtils.UpdateFieldsIfNotNull(questInfos[i], questChange.item);
                                 break;
                             }
                         }
@@ -629,26 +629,26 @@ namespace Assets.AR_RPG.Scripts.UpdateObjectsFromApiScripts
         public static void RemoveAllObjects() {
             // Keys are copied before the loop because DeleteObject removes from the dictionary
             // being walked.
-            long[] idsP = GlobalGameInfo.dictPlaceInfo.Keys.ToArray();
+            long[] placeIds = GlobalGameInfo.dictPlaceInfo.Keys.ToArray();
 
-            foreach (long id in idsP) {
+            foreach (long id in placeIds) {
                 DeleteObject(id);
             }   
             
-            long[] idsS = GlobalGameInfo.dictStashInfo.Keys.ToArray();
+            long[] stashIds = GlobalGameInfo.dictStashInfo.Keys.ToArray();
 
-            foreach (long id in idsS) {
+            foreach (long id in stashIds) {
                 DeleteObject(id);
             }   
             
             // Entries are copied to an array first, because DeleteObject removes from this
             // dictionary and changing it during enumeration would throw. Characters marked my are
             // skipped.
-            KeyValuePair<long, CharInfo>[] idsC = GlobalGameInfo.dictCharactersInfo.ToArray();
+            KeyValuePair<long, CharInfo>[] characterEntries = GlobalGameInfo.dictCharactersInfo.ToArray();
 
-            foreach (KeyValuePair<long, CharInfo> id in idsC) {
-                if (!id.Value.my) {
-                    DeleteObject(id.Key);
+            foreach (KeyValuePair<long, CharInfo> entry in characterEntries) {
+                if (!entry.Value.my) {
+                    DeleteObject(entry.Key);
                 }
             }
         }

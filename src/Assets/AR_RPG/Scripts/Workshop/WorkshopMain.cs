@@ -60,19 +60,19 @@ namespace Assets.AR_RPG.Scripts.Workshop
             OnFilterByType(switcher.currentType);
         }
 
-        private void OnPressItemInScroller(WorkshopScrollerItem scrollerInventoryItem)
+        private void OnPressItemInScroller(WorkshopScrollerItem scrollerItem)
         {
             if (OnPressItem != null)
             {
-                OnPressItem(scrollerInventoryItem);
+                OnPressItem(scrollerItem);
             }
-            ShowInfo(scrollerInventoryItem);
+            ShowInfo(scrollerItem);
         }
 
-        private void ShowInfo(WorkshopScrollerItem scrollerInventoryItem)
+        private void ShowInfo(WorkshopScrollerItem scrollerItem)
         {
             window.OnPressButton = OnStartCreateThing;
-            window.ShowWindowInfo(scrollerInventoryItem.itemInfo, scrollerInventoryItem.thingDetails);
+            window.ShowWindowInfo(scrollerItem.itemInfo, scrollerItem.thingDetails);
         }
 
         private void OnStartCreateThing(ReceiptItem receiptItem)

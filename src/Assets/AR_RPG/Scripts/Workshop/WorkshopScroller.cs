@@ -122,11 +122,11 @@ namespace Assets.AR_RPG.Scripts.Workshop
             scrollItems.Sort((x, y) =>
             {
                 // A missing sort key counts as 0 and sorts first.
-                int level1 = x.thingDetails.customSortInWorkShop.GetValueOrDefault();
-                int level2 = y.thingDetails.customSortInWorkShop.GetValueOrDefault();
+                int sortKey1 = x.thingDetails.customSortInWorkShop.GetValueOrDefault();
+                int sortKey2 = y.thingDetails.customSortInWorkShop.GetValueOrDefault();
 
-                if (level1 > level2) return 1;
-                else if (level1 < level2) return -1;
+                if (sortKey1 > sortKey2) return 1;
+                else if (sortKey1 < sortKey2) return -1;
                 else return 0;
             });
 

@@ -66,8 +66,8 @@ namespace Assets.AR_RPG.Scripts.Workshop
 
             nameThing.text = Localization.Localization.GetThingName(itemInfo.item);
             descriptionText.text = this.descriptionInfoText.GetThingsLocalizeInfo(itemInfo.item);
-            // The icon handler is assigned after CreateItems. The rows read it when created, so
-            // the handler from the previous ShowWindowInfo call is the one they get.
+            // The icon handler is assigned after CreateItems. The rows read it only when an icon
+            // is pressed, so they get this one.
             itemsToNeedCreateThing.OnPressIcon = OnPressIconNeedThing;
 
             if (thingDetails.duration != null)

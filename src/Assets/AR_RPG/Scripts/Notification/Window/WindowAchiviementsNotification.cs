@@ -45,8 +45,7 @@ namespace Assets.AR_RPG.Scripts.Notification.Window
 
         void SetTextHeader(Assets.NetworkApi.Scripts.Api.Events.Event.EventAchievementUnlocked.EventReply value)
         {
-            string description = Localization.Localization.GetAchievementName(value.achievementId);
-            textName.text = description;
+            textName.text = Localization.Localization.GetAchievementName(value.achievementId);
         }
 
         /// <summary>
@@ -65,25 +64,25 @@ namespace Assets.AR_RPG.Scripts.Notification.Window
                 AchievementInfo info = GameInformation.GameResources.GetAchievementsInfoById(value.achievementId);
                 if (info != null)
                 {
-                    int value2 = 0;
-                    int[] array = new int[]{
+                    int threshold = 0;
+                    int[] thresholds = new int[]{
                         info.levels.level1.value,
                         info.levels.level2.value,
                         info.levels.level3.value,
                     };
-                    if (array.Length > level - 1)
+                    if (thresholds.Length > level - 1)
                     {
-                        level = Mathf.Clamp(level - 1, 0, array.Length - 1);
-                        value2 = array[level];
+                        level = Mathf.Clamp(level - 1, 0, thresholds.Length - 1);
+                        threshold = thresholds[level];
                     }
-                    else if (array.Length > 0)
+                    else if (thresholds.Length > 0)
                     {
-                        value2 = array[array.Length - 1];
+                        threshold = thresholds[thresholds.Length - 1];
                     }
                     if (description.Contains("N"))
                     {
                         // Replaces every capital N, including any inside ordinary words.
-                        description = description.Replace("N", value2.ToString());
+                        description = description.Replace("N", threshold.ToString());
                     }
 
                     textDescription.text = description;
@@ -113,14 +112,14 @@ namespace Assets.AR_RPG.Scripts.Notification.Window
             RemoveItems(rootItems);
             foreach (var item in value.award.items)
             {
-                Transform temp = Instantiate(prefItem);
-                ItemWindowAchiviementsInfo itemDisplay = temp.GetComponent<ItemWindowAchiviementsInfo>();
+                Transform itemTransform = Instantiate(prefItem);
+                ItemWindowAchiviementsInfo itemDisplay = itemTransform.GetComponent<ItemWindowAchiviementsInfo>();
                 itemDisplay.SetInfo(item);
                 // Parenting comes after creation, so the local position and scale are reset to fit
                 // the container.
-                temp.parent = rootItems;
-                temp.localPosition = Vector3.zero;
-                temp.localScale = new Vector3(1, 1, 1);
+                itemTransform.parent = rootItems;
+                itemTransform.localPosition = Vector3.zero;
+                itemTransform.localScale = new Vector3(1, 1, 1);
             }
         }
 
