@@ -17,18 +17,18 @@ public class ArenasListWindowCreateMyOffer : ModalWindowBase, IListenerCharUpdat
     {
         UpdateInfo();
 
-        // The counter is reset to 0 after UpdateInfo, so the window opens at zero and not at the
-        // minimum.
+        // SetCount clamps to the range UpdateInfo has just set, so the window opens at the
+        // minimum (arenaMinRate once the player's gold is known), not at zero.
         buttonsIncDec.SetCount(0);
         Show();
     }
 
     void UpdateInfo()
     {
-        var chatInfo = Assets.AR_RPG.Scripts.GlobalGameInfo.currentPlayerCharacterInfo;
-        if (chatInfo != null)
+        var charInfo = Assets.AR_RPG.Scripts.GlobalGameInfo.currentPlayerCharacterInfo;
+        if (charInfo != null)
         {
-            var gold = chatInfo.stats.GetInt("gold");
+            var gold = charInfo.stats.GetInt("gold");
             if (gold != null)
             {
                 // The allowed range runs from arenaMinRate up to the player's gold. When gold is

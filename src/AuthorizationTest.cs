@@ -32,10 +32,10 @@ public class AuthorizationTest : MonoBehaviour
     /// <summary>
     /// Keeps the latest account info so OnDetach can look up authId values by auth type.
     /// </summary>
-    private void OnEventAccountInfo(AccountInfoEvent obj)
+    private void OnEventAccountInfo(AccountInfoEvent accountInfo)
     {
-        accountInfoEvent = obj;
-        Debug.Log(obj);
+        accountInfoEvent = accountInfo;
+        Debug.Log(accountInfo);
     }
 
     public void OnGetTokenDeiveceId()
@@ -91,11 +91,11 @@ public class AuthorizationTest : MonoBehaviour
             Debug.Log("OnAttachGoogleTocken: errorcode -" + reply.code);
             Debug.Log("OnAttachGoogleTocken: message -" + reply.message);
 
-            authorization.LoginGPG(tokenGoogle, (Assets.NetworkApi.Scripts.Api.Commands.Authorization.Gpg.Reply reply2) =>
+            authorization.LoginGPG(tokenGoogle, (Assets.NetworkApi.Scripts.Api.Commands.Authorization.Gpg.Reply gpgReply) =>
             {
-                tokenServerGoogle = reply2.token;
-                Debug.Log("LoginGPG - " + reply2.token);
-                Debug.Log("LoginGPG  message - " + reply2.details);
+                tokenServerGoogle = gpgReply.token;
+                Debug.Log("LoginGPG - " + gpgReply.token);
+                Debug.Log("LoginGPG  message - " + gpgReply.details);
             });
         });
     }
@@ -158,9 +158,9 @@ public class AuthorizationTest : MonoBehaviour
         {
             if (accountInfoEvent.authList != null)
             {
-                foreach (var v in accountInfoEvent.authList)
-                    if (v.authType == type)
-                        authorization.AuthorizationDetach(v.authId, (Assets.NetworkApi.Scripts.Api.Commands.Game.AuthDetach.Reply reply) =>
+                foreach (var auth in accountInfoEvent.authList)
+                    if (auth.authType == type)
+                        authorization.AuthorizationDetach(auth.authId, (Assets.NetworkApi.Scripts.Api.Commands.Game.AuthDetach.Reply reply) =>
                         {
                             Debug.Log("OnDeatach: type - " + type);
                             Debug.Log("OnDeatach: errorcode -" + reply.code);

@@ -92,14 +92,14 @@ public class AutoAuthorization : MonoBehaviour
 
         // Fixed delay before requesting account data.
         yield return new WaitForSeconds(1.3f);
-        var paramsRequest2 = new GetSelf.Params()
+        var getSelfParams = new GetSelf.Params()
         {
         };
 
 
-        var command2 = new GetSelf(paramsRequest2);
+        var getSelfCommand = new GetSelf(getSelfParams);
 
-        yield return NetworkController.SendBackToReplyByEnumerator<GetSelf.Reply>(command2, (reply =>
+        yield return NetworkController.SendBackToReplyByEnumerator<GetSelf.Reply>(getSelfCommand, (reply =>
         {
             if (reply.error != 0)
             {

@@ -100,9 +100,7 @@ public class BattleLogPlayer : MonoBehaviour
     /// </summary>
     private void Parse()
     {
-        string text = debugAsset.text;
-
-        string[] lines = text.Split('\n');
+        string[] lines = debugAsset.text.Split('\n');
 
         List<string> strList = new List<string>();
 
@@ -134,9 +132,7 @@ public class BattleLogPlayer : MonoBehaviour
 
                             EventBattle battle = new EventBattle();
 
-                            string eventString = listLines[1];
-
-                            string datetime = eventString.Split(' ')[1].Replace("\r", string.Empty);
+                            string datetime = listLines[1].Split(' ')[1].Replace("\r", string.Empty);
 
                             battle.dataTime = DateTime.Parse(datetime);
 

@@ -100,12 +100,10 @@ public class CameraMouseLookOnlyEditor : MonoBehaviour
     void Update()
     {
         pos = pointCenter.position;
-        float worldStartPostX = pos.x;
-        float worldStartPostZ = pos.z;
         // World units become degrees by dividing by 100000 and 0.12, e.g. x = -120 adds 0.01 to
         // latitude; z feeds longitude.
-        double distX = (-worldStartPostX) / 100000 / 0.12f;
-        double distZ = (worldStartPostZ) / 100000 / 0.12f;
+        double distX = (-pos.x) / 100000 / 0.12f;
+        double distZ = (pos.z) / 100000 / 0.12f;
         MapCoordinates current = new MapCoordinates();
         // Requires the PositionGPSController instance to exist here; the success flag is not
         // checked.

@@ -6,22 +6,22 @@ public class CenterMesh : MonoBehaviour
 
     public void SetCenterMesh()
     {
-        var size = this.GetComponent<MeshFilter>().sharedMesh.bounds;
+        var bounds = this.GetComponent<MeshFilter>().sharedMesh.bounds;
         var parentPos = this.transform.parent.position;
         // Puts the bounds centre on the parent: pivot at origin, centre at (1,2,0) and parent at
         // (5,0,0) give (4,-2,0).
-        var centerErr = (this.transform.position - this.transform.TransformPoint(size.center));
+        var centerErr = (this.transform.position - this.transform.TransformPoint(bounds.center));
         this.transform.position = parentPos + centerErr;
     }
 
     public void SetGtoundMesh()
     {
-        var size = this.GetComponent<MeshFilter>().sharedMesh.bounds;
+        var bounds = this.GetComponent<MeshFilter>().sharedMesh.bounds;
         var parentPos = this.transform.parent.position;
         // Same, but aligns the mesh's local minimum-z face instead of its centre.
-        var centerErr = new Vector3(size.center.x, size.center.y, size.min.z);
-        var t = this.transform.TransformPoint(centerErr);
-        var centerErr1 = (this.transform.position - t);
-        this.transform.position = parentPos + centerErr1;
+        var groundPointLocal = new Vector3(bounds.center.x, bounds.center.y, bounds.min.z);
+        var groundPointWorld = this.transform.TransformPoint(groundPointLocal);
+        var offset = (this.transform.position - groundPointWorld);
+        this.transform.position = parentPos + offset;
     }
 }

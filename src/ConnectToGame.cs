@@ -97,17 +97,13 @@ public class ConnectToGame : MonoBehaviour
     /// </summary>
     public void OnAddThingsToAddPowerPlace()
     {
-        PlaceCreationInfo placeCreationInfo = GameResources.placeCreationInfo;
-
-        StartCoroutine(AddThingsToCreatePowerPlace(placeCreationInfo.commissioning));
+        StartCoroutine(AddThingsToCreatePowerPlace(GameResources.placeCreationInfo.commissioning));
 
     }
 
     public void OnAddThingsToCreatePowerPlace()
     {
-        PlaceCreationInfo placeCreationInfo = GameResources.placeCreationInfo;
-
-        StartCoroutine(AddThingsToCreatePowerPlace(placeCreationInfo.foundation));
+        StartCoroutine(AddThingsToCreatePowerPlace(GameResources.placeCreationInfo.foundation));
     }
 
     /// <summary>

@@ -19,16 +19,16 @@ public class CreateModelByAsset : MonoBehaviour
             if (model.fraction== fraction && model.sex==sex)
             {
                 // Activated explicitly, so a prefab stored inactive still shows up.
-                var obj= Instantiate(model.transform, rootModel);
-                obj.gameObject.SetActive(true);
-                obj.localPosition = new Vector3(0, 0, 0);
-                obj.localRotation = Quaternion.Euler(0, 0, 0);
+                var modelTransform= Instantiate(model.transform, rootModel);
+                modelTransform.gameObject.SetActive(true);
+                modelTransform.localPosition = new Vector3(0, 0, 0);
+                modelTransform.localRotation = Quaternion.Euler(0, 0, 0);
 
                // The prefab must carry a CharacterModel, or the calls that follow fail.
-               var c= obj.GetComponent<CharacterModel>();
-                c.SetNormalModel();
-                c.DisableRadiusAttackEffect();
-                return c;
+               var characterModel= modelTransform.GetComponent<CharacterModel>();
+                characterModel.SetNormalModel();
+                characterModel.DisableRadiusAttackEffect();
+                return characterModel;
             }
         }
         // Returns null when no model matches the faction and sex.

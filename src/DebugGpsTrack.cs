@@ -33,9 +33,9 @@ public class DebugGpsTrack : MonoBehaviour
 
     private void Set(string line)
     {
-        string[] lineTh = line.Split('_');
-        latitude = double.Parse(lineTh[0], System.Globalization.CultureInfo.InvariantCulture);
-        longitude = double.Parse( lineTh[1], System.Globalization.CultureInfo.InvariantCulture);
+        string[] latLon = line.Split('_');
+        latitude = double.Parse(latLon[0], System.Globalization.CultureInfo.InvariantCulture);
+        longitude = double.Parse( latLon[1], System.Globalization.CultureInfo.InvariantCulture);
         Debug.Log(latitude + " - " + longitude);
 
     }

@@ -72,11 +72,11 @@ public class DebugPlayerInfo : MonoBehaviour
         {
             if (GlobalGameInfo.currentPlayerCharacterInfo != null)
             {
-                CharInfo char_ = GlobalGameInfo.currentPlayerCharacterInfo;
-                playerObjectId = char_.objectId;
-                playerCharacterId = char_.characterId;
+                CharInfo character = GlobalGameInfo.currentPlayerCharacterInfo;
+                playerObjectId = character.objectId;
+                playerCharacterId = character.characterId;
                 activeCharacterId = GlobalGameInfo.activeCharacterId;
-                InventoryItem[] items = char_.inventory.items;
+                InventoryItem[] items = character.inventory.items;
                 // A fresh list each pass, so items from an earlier character never linger.
                 listThings = new List<InventoryItem>();
                 foreach (var item in items)
@@ -87,8 +87,8 @@ public class DebugPlayerInfo : MonoBehaviour
 
             if (GlobalGameInfo.currentPlayerCharacterInfo != null)
             {
-                CharInfo char_ = GlobalGameInfo.currentPlayerCharacterInfo;
-                Stat[] stats = char_.stats.GetStats();
+                CharInfo character = GlobalGameInfo.currentPlayerCharacterInfo;
+                Stat[] stats = character.stats.GetStats();
                 // Rebuilt each pass for the same reason as the inventory list.
                 statsInfo = new List<StatsInfo>();
                 foreach (var item in stats)
@@ -102,9 +102,9 @@ public class DebugPlayerInfo : MonoBehaviour
 
             if (GlobalGameInfo.currentPlayerCharacterInfo != null)
             {
-                LabyrinthData labyrinthData_ = GlobalGameInfo.currentPlayerCharacterInfo.labyrinth;
+                LabyrinthData charLabyrinth = GlobalGameInfo.currentPlayerCharacterInfo.labyrinth;
                 // Null labyrinth data clears the inspector section instead of keeping old values.
-                if (labyrinthData_ == null)
+                if (charLabyrinth == null)
                 {
                     labyrinthData = null;
                 }
@@ -112,9 +112,9 @@ public class DebugPlayerInfo : MonoBehaviour
                 {
                     labyrinthData = new LabyrinthDataDebug();
                     // A missing value reads as false.
-                    labyrinthData.closed = labyrinthData_.closed ?? false;
-                    labyrinthData.gateOpened = labyrinthData_.gateOpened ?? false;
-                    labyrinthData.haveGateKey = labyrinthData_.haveGateKey ?? false;
+                    labyrinthData.closed = charLabyrinth.closed ?? false;
+                    labyrinthData.gateOpened = charLabyrinth.gateOpened ?? false;
+                    labyrinthData.haveGateKey = charLabyrinth.haveGateKey ?? false;
 
                 }
             }

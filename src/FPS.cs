@@ -41,8 +41,7 @@ public class FPS : MonoBehaviour
         {
             float avFPS = accum / frames;
 
-            string format = string.Format("{0:F0}", avFPS);
-            text.text = format;
+            text.text = string.Format("{0:F0}", avFPS);
 
             // Below 10 shows red, below 30 yellow, otherwise green.
             if (avFPS < 10)

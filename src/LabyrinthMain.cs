@@ -49,7 +49,7 @@ public class LabyrinthMain : MonoBehaviour {
 	public WebSocketEvent webSocketEvent;
 
 	private bool isStartOpenGate = false;
-	private bool isPlayerExitToLabyrinth = false;
+	private bool isPlayerInLabyrinth = false;
 
 	private void ConnectEvents()
 	{
@@ -66,11 +66,10 @@ public class LabyrinthMain : MonoBehaviour {
 	/// </summary>
 	private void OnUpdateCurrentPlayerCharInfo(CharInfo charInfo)
 	{
-		var playerStats = GlobalGameInfo.currentPlayerCharacterInfo.stats;
-		var isPlayerExitToLabyrinth = playerStats.GetBool ("in_labyrinth");
-		if (isPlayerExitToLabyrinth != null) {
-			this.isPlayerExitToLabyrinth = isPlayerExitToLabyrinth.Value;
-			if(this.isStartOpenGate == false && this.isPlayerExitToLabyrinth == false){
+		var isPlayerInLabyrinth = GlobalGameInfo.currentPlayerCharacterInfo.stats.GetBool ("in_labyrinth");
+		if (isPlayerInLabyrinth != null) {
+			this.isPlayerInLabyrinth = isPlayerInLabyrinth.Value;
+			if(this.isStartOpenGate == false && this.isPlayerInLabyrinth == false){
 				UpdateObjectsFromApi.OnUpdateCurrentPlayerCharInfo -= OnUpdateCurrentPlayerCharInfo;
 				LoadScene.Load ("Map3dScene", false);
 			}

@@ -19,11 +19,11 @@ public class LabyrinthModelsCollection : MonoBehaviour
         {
             if (model.fraction == fraction && model.sex == sex)
             {
-                var obj = Instantiate(model.prefab, root);
-                obj.gameObject.SetActive(true);
-                obj.localPosition = new Vector3(0, 0, 0);
-                obj.localRotation = Quaternion.Euler(0, 0, 0);
-                return obj;
+                var modelInstance = Instantiate(model.prefab, root);
+                modelInstance.gameObject.SetActive(true);
+                modelInstance.localPosition = new Vector3(0, 0, 0);
+                modelInstance.localRotation = Quaternion.Euler(0, 0, 0);
+                return modelInstance;
             }
         }
         return null;

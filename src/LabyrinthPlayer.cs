@@ -44,12 +44,12 @@ public class LabyrinthPlayer : MonoBehaviour
     /// </summary>
     private void PlayerSetToStartPoint()
     {
-        PositionCharacter savedp = AccessController<LabyrinthController>.instance.GetSavedPlayerPositon();
+        PositionCharacter savedPosition = AccessController<LabyrinthController>.instance.GetSavedPlayerPositon();
 
-        if (savedp != null)
+        if (savedPosition != null)
         {
-            characterMove.transform.position = savedp.position;
-            cameraRotate.m_LookAngle = savedp.angle;
+            characterMove.transform.position = savedPosition.position;
+            cameraRotate.m_LookAngle = savedPosition.angle;
             AccessController<LabyrinthController>.instance.SavePositionPlayer(null);
         }
         else

@@ -20,14 +20,14 @@ public class LabyrinthsListWindowYouNeedKey : ModalWindowImageBase
         // Shows the first entrance fee item; the window is opened even when there is none.
         if (itemInfo != null && itemInfo.entranceFee.Length > 0)
         {
-            var keyInfo1 = itemInfo.entranceFee[0];
+            var keyFee = itemInfo.entranceFee[0];
 
-            var keyInfo = GameResources.GetThingInfo(keyInfo1.itemId);
-            if (keyInfo != null)
+            var keyDetails = GameResources.GetThingInfo(keyFee.itemId);
+            if (keyDetails != null)
             {
-                SetImage(keyInfo.icon);
+                SetImage(keyDetails.icon);
             }
-            SetText(keyInfo1.itemId);
+            SetText(keyFee.itemId);
         }
     }
 

@@ -35,7 +35,7 @@ namespace Assets.AR_RPG.Scripts.Achiviements
                 {
                     // Targets for the three levels; the current level indexes the target to reach
                     // next.
-                    var maxHard = new[]
+                    var levelTargets = new[]
                     {
                         resourcesInfo.levels.level1.value,
                         resourcesInfo.levels.level2.value,
@@ -44,9 +44,9 @@ namespace Assets.AR_RPG.Scripts.Achiviements
 
                     // Level 1 shows "value/level2 target"; from level 3 on, with no next target,
                     // only the value is shown.
-                    if (maxHard.Length > achiviementsInfo.level)
+                    if (levelTargets.Length > achiviementsInfo.level)
                     {
-                        progressText.text = achiviementsInfo.value + "/" + maxHard[achiviementsInfo.level];
+                        progressText.text = achiviementsInfo.value + "/" + levelTargets[achiviementsInfo.level];
                     }
                     else
                     {

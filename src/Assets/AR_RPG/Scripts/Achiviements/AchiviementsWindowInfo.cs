@@ -39,7 +39,7 @@ namespace Assets.AR_RPG.Scripts.Achiviements
                 {
                     // Stays 0 only if no target could be chosen.
                     int toNumber = 0;
-                    var list1 = new[]
+                    var levelTargets = new[]
                     {
                         resourcesInfo.levels.level1.value,
                         resourcesInfo.levels.level2.value,
@@ -47,13 +47,13 @@ namespace Assets.AR_RPG.Scripts.Achiviements
                     };
                     // Past the last level the last target is used, so level 3 or above shows level
                     // 3's value.
-                    if (list1.Length > achiviementsInfo.level)
+                    if (levelTargets.Length > achiviementsInfo.level)
                     {
-                        toNumber = list1[achiviementsInfo.level];
+                        toNumber = levelTargets[achiviementsInfo.level];
                     }
-                    else if(list1.Length > 0)
+                    else if(levelTargets.Length > 0)
                     {
-                        toNumber = list1[list1.Length - 1];
+                        toNumber = levelTargets[levelTargets.Length - 1];
                     }
                     // Every capital "N" in the localized text is replaced, including any inside
                     // words.

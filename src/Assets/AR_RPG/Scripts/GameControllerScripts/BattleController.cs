@@ -133,8 +133,7 @@ namespace Assets.AR_RPG.Scripts.GameControllerScripts
             // battle at once.
             if (reply.state == EventBattleInfo.BattleState.waiting && reply.players != null && reply.players.Length == 2)
             {
-                EventBattleInfo.BattleType battleType = reply.battleType;
-                if (battleType == EventBattleInfo.BattleType.arena)
+                if (reply.battleType == EventBattleInfo.BattleType.arena)
                 {
                     if (reply.players[0].characterId == GlobalGameInfo.activeCharacterId)
                     {

@@ -152,21 +152,20 @@ namespace Assets.AR_RPG.Scripts.PreloadResources
             urlsLoad = new HashSet<string>();
             foreach (var jsonProcessingContext in gameInformationDownloader.jsonProcessingContexts)
             {
-                string replacedStr = jsonProcessingContext.loadedJson;
                 // Matches any run of slashes, dots, word characters, whitespace or hyphens that
                 // ends in jpg, gif or png, for example "img/items/sword.png".
                 string regPattern = "([/|.|\\w|\\s|\\-])*(?:jpg|gif|png)";
 
-                foreach (Match match in Regex.Matches(replacedStr, regPattern))
+                foreach (Match match in Regex.Matches(jsonProcessingContext.loadedJson, regPattern))
                 {
-                    string match1 = match.Groups[0].Value;
-                    string urlImage = GlobalApiValues.GetUrlWithRootServer(match1);
+                    string imagePath = match.Groups[0].Value;
+                    string urlImage = GlobalApiValues.GetUrlWithRootServer(imagePath);
                     urlsLoad.Add(urlImage);
                     // Contexts marked preloadHalfImages also queue a small version of each image,
                     // so they add two URLs per match.
                     if (jsonProcessingContext.preloadHalfImages)
                     {
-                        urlImage = GlobalApiValues.CreateUrlSmallImage(match1);
+                        urlImage = GlobalApiValues.CreateUrlSmallImage(imagePath);
                         urlsLoad.Add(urlImage);
                     }
                 }

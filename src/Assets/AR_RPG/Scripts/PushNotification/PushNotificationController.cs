@@ -62,22 +62,22 @@ namespace Assets.AR_RPG.Scripts.PushNotification
             FirebaseMessaging.MessageReceived += OnMessageReceived;
         }
 
-        private void OnTokenReceived(object sender, TokenReceivedEventArgs token)
+        private void OnTokenReceived(object sender, TokenReceivedEventArgs e)
         {
-            GlobalApiValues.tokenFirebasePush = token.Token;
-            SendPushId(token.Token);
+            GlobalApiValues.tokenFirebasePush = e.Token;
+            SendPushId(e.Token);
         }
 
         private void OnMessageReceived(object sender, MessageReceivedEventArgs e)
         {
-            string str = string.Empty;
+            string battleIdText = string.Empty;
 
             // Only the first battle push is used while isPlayed is false; if parsing fails the
             // battle id becomes 0.
-            if (!isPlayed && e.Message.Data.TryGetValue("battleId", out str))
+            if (!isPlayed && e.Message.Data.TryGetValue("battleId", out battleIdText))
             {
                 long battleId;
-                long.TryParse(str, out battleId);
+                long.TryParse(battleIdText, out battleId);
                 GlobalGameInfo.battleIdFromPush = battleId;
                 isPlayed = true;
             }

@@ -91,11 +91,9 @@ namespace Assets.AR_RPG.Scripts.Settings
     /// Opens a mail draft to support with the Firebase push token as its body.
     /// </summary>
     public void OnGetPushId() {
-      string pushToken =  GlobalApiValues.tokenFirebasePush;
-
       string email = "support@game.example";
       string subject = MyEscapeURL("Report");
-      string body = MyEscapeURL(pushToken);
+      string body = MyEscapeURL(GlobalApiValues.tokenFirebasePush);
       Application.OpenURL("mailto:"+email+"?subject="+subject+"&body="+body);
 
     }

@@ -214,11 +214,11 @@ namespace Assets.AR_RPG.Scripts.Sfx
     {
       if (_instance == null)
       {
-        var obj = Resources.Load<Transform>("Objects/GameSoundMusic");
-        if (obj == null)
+        var prefab = Resources.Load<Transform>("Objects/GameSoundMusic");
+        if (prefab == null)
           Debug.LogError("Dont load GameSoundMusic");
 
-        MonoBehaviour.Instantiate(obj);
+        MonoBehaviour.Instantiate(prefab);
       }
 
       return _instance;

@@ -28,8 +28,7 @@ namespace Assets.Labyrinth.Scripts.Labyrinth
         public void SetTimerInfo(LabyrinthData durationTotalData)
         {
             isTimerPlay = true;
-            var dt2 = DateTime.Now;
-            var removeTime = (float)(dt2 - durationTotalData.dateTimeSet).TotalSeconds;
+            var removeTime = (float)(DateTime.Now - durationTotalData.dateTimeSet).TotalSeconds;
 
             Debug.Log(removeTime);
             UpdateTimer(durationTotalData.timeout.current - removeTime);

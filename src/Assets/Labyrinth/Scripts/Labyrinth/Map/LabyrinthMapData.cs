@@ -20,23 +20,23 @@ namespace Assets.Labyrinth.Scripts.Labyrinth.Map
         /// </summary>
         public string GetMapToString()
         {
-            var tempListCellordLine = new List<string>(this.width);
-            var tempListLines = new List<string>(this.hight);
+            var rowCells = new List<string>(this.width);
+            var rows = new List<string>(this.hight);
             for (var y = 0; y < hight; y++)
             {
-                tempListCellordLine.Clear();
+                rowCells.Clear();
                 for (var x = 0; x < width; x++)
                 {
                     var cell = GetCell(x, y);
 
                     var str = string.Format("{0}*{1}", cell.idPattern, cell.rotateAngle);
-                    tempListCellordLine.Add(str);
+                    rowCells.Add(str);
                 }
-                tempListLines.Add(string.Join(",", tempListCellordLine.ToArray()));
+                rows.Add(string.Join(",", rowCells.ToArray()));
             }
 
 
-            return string.Join("\n", tempListLines.ToArray());
+            return string.Join("\n", rows.ToArray());
         }
 
 
@@ -67,9 +67,8 @@ namespace Assets.Labyrinth.Scripts.Labyrinth.Map
                 for (var x = 0; x < width; ++x)
                 {
                     var xf = x + tempOffsetX;
-                    var yf = y;
 
-                    newArray.Add(new LabyrinthMapGridCell { x = xf, y = yf });
+                    newArray.Add(new LabyrinthMapGridCell { x = xf, y = y });
                 }
             }
             CopyToNewArray(newArray, offsetX, offsetY);
