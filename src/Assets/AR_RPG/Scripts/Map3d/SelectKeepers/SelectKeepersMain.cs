@@ -52,6 +52,8 @@ namespace Assets.AR_RPG.Scripts.Map3d.SelectKeepers
             foreach (var keeper in placeInfo.keepers)
             {
                 var model = poolModels.GetObjectFractionAndSex(keeper.fraction, keeper.sex);
+                if (model == null)
+                    continue;
                 model.transform.SetParent(horizontalSwipeKeepers.rootModels, false);
                 horizontalSwipeKeepers.AddObject(model.transform, keeper);
             }
