@@ -27,7 +27,7 @@ namespace Assets.AR_RPG.Scripts.Tutorial.Steps
 
         protected virtual void ShowInfoWindow()
         {
-            // The localized strings are cast to string when the window opens.
+            // The localized strings are turned into text when the window opens.
             learningSteps.learningGameInterface.ShowInfoWindow(textMessageWindowL, textButtonL, anchorPosition, mentorPosition, OnPressButtonWindow);
             // Background is set after the window is shown.
             learningSteps.learningGameInterface.SetBackground(this.typeBackground);
