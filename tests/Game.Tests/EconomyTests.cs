@@ -53,6 +53,16 @@ namespace Game.Tests
 
         int Gold() { lock (Server.State) return InventoryCommands.Gold(Me()); }
 
+        /// <summary>A new player on the map, with the shop's amulet offer open.</summary>
+        void OpenTheAmuletOffer()
+        {
+            NewPlayerOnTheMap();
+            Open("Shop", "Shop");
+            Assert.True(Click("Artifacts"));
+            Assert.True(Click("Amulet"));
+            Settle();
+        }
+
         [Fact]
         public void EquipSendsTheThingAndSlotAndTheDollShowsItAfterTheInventoryUpdate()
         {
@@ -137,11 +147,7 @@ namespace Game.Tests
         public void BuyingTwoOfAThingSendsCountTwoAndTheGotThingsWindowListsThem()
         {
             if (Isolated.Run(this)) return;
-            NewPlayerOnTheMap();
-            Open("Shop", "Shop");
-            Assert.True(Click("Artifacts"));
-            Assert.True(Click("Amulet"));
-            Settle();
+            OpenTheAmuletOffer();
             Assert.True(Click("More"));
             See("GoldPriceValue: 100");
 
@@ -249,11 +255,7 @@ namespace Game.Tests
         public void ARefusedBuyShowsNoLaterThingsAsBought()
         {
             if (Isolated.Run(this)) return;
-            NewPlayerOnTheMap();
-            Open("Shop", "Shop");
-            Assert.True(Click("Artifacts"));
-            Assert.True(Click("Amulet"));
-            Settle();
+            OpenTheAmuletOffer();
             Assert.True(Click("More"));
             Assert.True(Click("More"));
             See("GoldPriceValue: 150");
