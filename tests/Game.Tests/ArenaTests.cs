@@ -50,7 +50,8 @@ namespace Game.Tests
         {
             if (Isolated.Run(this)) return;
             var player = OpenTheMapAsANewPlayer();
-            lock (Server.State) BattleCommands.Start(Server, BattleCommands.Rival(Server.State), player, "simple");
+            Battle battle;
+            lock (Server.State) battle = BattleCommands.Start(Server, BattleCommands.Rival(Server.State), player, "simple");
 
             Until(() => Screen.Contains("You are attacked!") && Screen.Contains("Enemy: Vlad"));
             Assert.False(SceneIs("Arena", 1f));
@@ -63,6 +64,15 @@ namespace Game.Tests
             // The debug button asks the server for the battle's state.
             Assert.True(Click("DebugBattleInfo"));
             Until(() => Server.ReceivedNamed("battle.get_info").Length == 1);
+
+            // Actions that name no slot, then their damage or miss: handled without a throw, and the client is ready again.
+            var thrown = 0;
+            Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) thrown++; };
+            foreach (var action in new[] { new JsonObject { ["type"] = "action" }, new JsonObject { ["type"] = "damage", ["damage"] = 5 },
+                new JsonObject { ["type"] = "action" }, new JsonObject { ["type"] = "fail", ["failType"] = "miss" } })
+                Server.SendEvent("event.battle_event", new JsonObject { ["battleId"] = battle.BattleId, ["action"] = action });
+            Until(() => Server.ReceivedNamed("battle.ready_for_turn").Length == 3);
+            Assert.Equal(0, thrown);
         }
 
         [Fact]

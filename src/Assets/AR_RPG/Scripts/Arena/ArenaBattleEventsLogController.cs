@@ -191,11 +191,9 @@ namespace Assets.AR_RPG.Scripts.Arena {
                 arenaGuiControlPanel.StopWaitTimer();
 
                 message = new ServerTypes.FighterDeathMessage();
-                // slotId.Value is read before the null check below, so an action event must carry
-                // a slot id.
-                message.itemSlot = action.slotId.Value;
 
                 if (action.slotId != null) {
+                    message.itemSlot = action.slotId.Value;
                     if (action.slotId.Value <= 2) {
                         message.magicHit = new ServerTypes.MagicHit();
                         message.type = ServerTypes.TypeAttack.magic_attack;
@@ -345,8 +343,9 @@ namespace Assets.AR_RPG.Scripts.Arena {
                                 break;
                         }
 
-                        // A fail event must carry a slot id, or this throws.
-                        message.itemSlot = action.slotId.Value;
+                        // A fail event without a slot id keeps the action's slot.
+                        if (action.slotId != null)
+                            message.itemSlot = action.slotId.Value;
 
                         arenaBattleLogAnimator.OnHitMoment = OnDeferredActionsInHitMoment;
 
