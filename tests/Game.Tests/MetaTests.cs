@@ -3,6 +3,7 @@ using System.Text.Json.Nodes;
 using Assets.AR_RPG.Scripts;
 using Assets.AR_RPG.Scripts.Notification;
 using Assets.AR_RPG.Scripts.SavePrefs;
+using Assets.AR_RPG.Scripts.Utils.AnimationToTime;
 using Assets.AR_RPG.Scripts.Sfx;
 using Firebase.Messaging;
 using GameServer;
@@ -157,6 +158,35 @@ namespace Game.Tests
 
             Assert.True(SceneIs(Scenes.Inventory), Screen);
             Assert.Equal(1, NotificationController.CountNotifications());
+        }
+
+        [Fact]
+        public void TheNotificationButtonShowsAgainForANewNotificationAfterTheListWasClearedAwayFromTheMap()
+        {
+            if (Isolated.Run(this)) return;
+            NewPlayerOnTheMap();
+            var button = Object.FindObjectOfType<NotificationButton>();
+            var fade = button.gameObject.AddComponent<AnimationToTimeChangeCanvasGroup>();
+            fade.canvasGroup = button.gameObject.AddComponent<CanvasGroup>();
+            fade.endAlpha = 1f;
+            button.showHideAnimation.anumations = new ITime[] { fade };
+            var transfer = new JsonObject { ["item"] = new JsonObject { ["itemId"] = "iron", ["count"] = 1 } };
+
+            Server.SendEvent("event.item_transferred", transfer);
+            See("<NotificationButton: 1>");
+            Assert.True(RunUntil(() => fade.canvasGroup.alpha > 0.9f));
+            // The list, still open in another scene, is cleared there.
+            Assert.True(Click("NotificationButton"));
+            See("Notification: You were given a thing");
+            Assert.True(Click("Inventory"));
+            Assert.True(SceneIs(Scenes.Inventory));
+            Assert.True(Click("ClearNotifications"));
+            Assert.True(Click("Back"));
+            Assert.True(SceneIs(Scenes.Map3d));
+            Assert.True(RunUntil(() => fade.canvasGroup.alpha == 0f));
+
+            Server.SendEvent("event.item_transferred", transfer);
+            Assert.True(RunUntil(() => fade.canvasGroup.alpha > 0.9f));
         }
 
         [Fact]

@@ -103,7 +103,7 @@ namespace Assets.AR_RPG.Scripts.Notification
         void SetIfNeed()
         {
             // Resets to hidden at once without animating, then jumps to shown if notifications
-            // already exist.
+            // already exist; with none, a later Show plays again.
             showHideAnimation.ChangeValue(0);
 
             var count = NotificationController.CountNotifications();
@@ -115,6 +115,8 @@ namespace Assets.AR_RPG.Scripts.Notification
             else
             {
                 showHideAnimation.ChangeValue(0);
+                isShow = false;
+                buttonPress.onClick.RemoveAllListeners();
             }
         }
     }
