@@ -268,6 +268,10 @@ namespace Game.Tests
             PlayerLoop.Frame();
             Assert.Equal(3, constructor.rootMap.childCount);
             Assert.Equal(new Vector3(2f, 0f, 1f), constructor.rootMap.GetChild(2).localPosition);
+
+            // A resized grid keeps its cells' turns.
+            map.Resize(4, 2);
+            Assert.Equal("1*0,2*0,-1*0,-1*0\n-1*0,-1*0,4*90,-1*0", map.GetMapToString());
         }
     }
 }

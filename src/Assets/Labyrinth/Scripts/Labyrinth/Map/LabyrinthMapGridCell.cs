@@ -12,13 +12,13 @@ namespace Assets.Labyrinth.Scripts.Labyrinth.Map
         public bool isEnable = true;
 
         /// <summary>
-        /// Copies position and pattern, but rotateAngle always becomes 0.
+        /// Copies position, pattern and rotation.
         /// </summary>
         public void Set(LabyrinthMapGridCell cubeInMap)
         {
             x = cubeInMap.x;
             y = cubeInMap.y;
-            rotateAngle = 0;
+            rotateAngle = cubeInMap.rotateAngle;
             idPattern = cubeInMap.idPattern;
         }
     }
