@@ -66,6 +66,8 @@ namespace Game.Tests
             Assert.Equal(GameServer.ErrorCodes.WrongLogin, reply.error);
             Assert.False(string.IsNullOrEmpty(reply.message));
             Assert.Null(reply.token);
+            // A command's own text for a code, also when it was made without parameters.
+            Assert.Equal("Пользователь авторизован", new GetSelf().GetErrorFromNumber(0));
         }
 
         [Fact]

@@ -113,14 +113,13 @@ namespace Assets.NetworkApi.Scripts.Api.Scripts
         protected virtual string UrlPref { get { return string.Empty; } }
 
         /// <summary>
-        /// Only fills the table when it is null; the default constructor creates an empty one, so
-        /// for those commands this setter adds nothing.
+        /// Only fills the table when it is null or empty, so it is filled once.
         /// </summary>
         public string[] errorStrings
         {
             set
             {
-                if (errorDictionary == null)
+                if (errorDictionary == null || errorDictionary.Count == 0)
                 {
                     errorDictionary = new Dictionary<int, string>();
                     // The array index is the error code, e.g. value[2] is the text for code 2.
