@@ -85,6 +85,12 @@ namespace Game.Tests
             Assert.True(RunUntil(() => received != null));
             Assert.Equal(7, received.objectId);
             Assert.Equal(-15, received.delta);
+
+            EventItemLost.EventReply lost = null;
+            WebSocketClient.AddEventListener(new EventItemLost(e => lost = e));
+            Server.SendEvent("event.item_lost", new { objectId = 7, itemId = "iron", count = 2 });
+            Assert.True(RunUntil(() => lost != null));
+            Assert.Equal(2, lost.count);
         }
 
         [Fact]

@@ -8,11 +8,7 @@ namespace Assets.NetworkApi.Scripts.Api.Events.Event {
         public EventItemLost(Action<EventReply> OnEvent) : base(OnEvent) {
         }
 
-        /// <summary>
-        /// Unlike the other names this one begins with a slash; messages match only with that exact
-        /// text.
-        /// </summary>
-        public override string name => "/event.item_lost";
+        public override string name => "event.item_lost";
 
         public class EventReply {
             public long objectId;
