@@ -183,7 +183,7 @@ namespace Assets.AR_RPG.Scripts.Arena.ArrenaBattleDebugerScripts
             deaths.type = TypeAttack.fighter_death;
             fighterDeathMessage.Add(deaths);
 
-            createResult.winnerId = (int)fighterDeathMessage.Last().attacker;
+            createResult.winnerId = (int)fighterDeathMessage.Last(m => m.type != TypeAttack.fighter_death).attacker;
 
             createResult.log = fighterDeathMessage.ToArray();
         }
