@@ -65,13 +65,15 @@ namespace Game.Tests
             Assert.True(Click("DebugBattleInfo"));
             Until(() => Server.ReceivedNamed("battle.get_info").Length == 1);
 
-            // Actions that name no slot, then their damage or miss: handled without a throw, and the client is ready again.
+            // Actions that name no slot, then their damage or miss: handled without a throw, and each attack, once
+            // played, tells the server the client is ready again (after the arena's own two readies).
+            Until(() => Server.ReceivedNamed("battle.ready_for_turn").Length == 2);
             var thrown = 0;
             Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) thrown++; };
             foreach (var action in new[] { new JsonObject { ["type"] = "action" }, new JsonObject { ["type"] = "damage", ["damage"] = 5 },
                 new JsonObject { ["type"] = "action" }, new JsonObject { ["type"] = "fail", ["failType"] = "miss" } })
                 Server.SendEvent("event.battle_event", new JsonObject { ["battleId"] = battle.BattleId, ["action"] = action });
-            Until(() => Server.ReceivedNamed("battle.ready_for_turn").Length == 3);
+            Until(() => Server.ReceivedNamed("battle.ready_for_turn").Length == 4);
             Assert.Equal(0, thrown);
         }
 
